@@ -1,0 +1,7 @@
+namespace TIP.Enums
+{
+	/// <summary>
+	/// None means that nothing is selected.
+	/// </summary>
+	public enum SelectedItem { Table, Image, Widget, None };
+}

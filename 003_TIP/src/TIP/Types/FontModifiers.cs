@@ -1,0 +1,68 @@
+namespace TIP.Types
+{
+    /// <summary>
+    /// Records which styling requests were given; each flag starts false and is only ever set true.
+    /// </summary>
+    public class FontModifiers
+	{
+		public bool Italic, Bold, Underline, Reset, None;
+
+		public enum FontModifer
+		{
+			Italic, Bold, Underline, Reset, None
+		}
+
+		/// <summary>
+		/// Repeating a modifier sets its flag twice with no other effect, and the order of
+		/// arguments does not matter.
+		/// </summary>
+		public FontModifiers(FontModifer first) {
+			GetType(first);
+		}
+		public FontModifiers(FontModifer first, FontModifer second) {
+			GetType(first);
+			GetType(second);
+		}
+		public FontModifiers(FontModifer first, FontModifer second, FontModifer third) {
+			GetType(first);
+			GetType(second);
+			GetType(third);
+		}
+		public FontModifiers(FontModifer first, FontModifer second, FontModifer third, FontModifer fourth) {
+			GetType(first);
+			GetType(second);
+			GetType(third);
+			GetType(fourth);
+		}
+		public FontModifiers(FontModifer first, FontModifer second, FontModifer third, FontModifer fourth, FontModifer fifth) {
+			GetType(first);
+			GetType(second);
+			GetType(third);
+			GetType(fourth);
+			GetType(fifth);
+		}
+
+		/// <summary>
+		/// Unlisted enum values fall through the switch and set no flag.
+		/// </summary>
+		private void GetType(FontModifer mod) {
+			switch(mod) {
+				case FontModifer.Bold:
+					this.Bold = true;
+					break;
+				case FontModifer.Italic:
+					this.Italic = true;
+					break;
+				case FontModifer.Reset:
+					this.Reset = true;
+					break;
+				case FontModifer.None:
+					this.None = true;
+					break;
+				case FontModifer.Underline:
+					this.Underline = true;
+					break;
+			}
+		}
+	}
+}

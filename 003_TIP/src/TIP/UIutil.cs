@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Caldelin;
+
+namespace TIP
+{
+	public class UIutil
+	{
+
+		public UIutil() { }
+
+		public static void TreeViewUpdateKeepSelection(TreeView list, object[] options)
+		{
+			// The old selection is matched by reference, so only an options entry that is the same
+			// object as the previous node's Tag gets reselected.
+			object oldSelect = (list.SelectedNode != null ? list.SelectedNode.Tag : null);
+			TreeNode selectedNode = null;
+			// BeginUpdate defers redrawing until EndUpdate while the nodes are cleared and
+			// rebuilt.
+			list.BeginUpdate();
+			list.Nodes.Clear();
+			TreeNode n;
+			foreach (object s in options)
+			{
+				n = new TreeNode(s.ToString());
+				n.Tag = s;
+				if (s == oldSelect)
+				{
+					selectedNode = n;
+				}
+				list.Nodes.Add(n);
+			}
+			if (selectedNode != null)
+			{
+				list.SelectedNode = selectedNode;
+			}
+			list.EndUpdate();
+		}
+
+		public static void ComboBoxUpdateKeepSelection(ComboBox list, Object[] options)
+		{
+			Object selectedBeforeUpdate = list.SelectedItem;
+			list.Items.Clear();
+			list.Items.AddRange(options);
+			try
+			{
+				// Setting SelectedItem to an object no longer in the list leaves nothing selected,
+				// which the check below handles.
+				list.SelectedItem = selectedBeforeUpdate;
+			}
+			catch (Exception ex)
+			{
+				string massage = ("Exception thrown: " + ex.ToString() +
+						" Message is: " + ex.Message + " StackTrace is: " +
+						ex.StackTrace);
+				DebugLog.Write(massage);
+			}
+			// Falls back to the first entry so a non-empty drop-down never ends up with no
+			// selection.
+			if (list.SelectedItem == null && list.Items.Count > 0)
+			{
+				list.SelectedIndex = 0;
+			}
+		}
+
+		public static void ListBoxUpdateKeepSelection(ListBox list, Object[] options)
+		{
+			// The selection is copied out first because clearing Items also empties SelectedItems.
+			Object[] selectedBeforeUpdate = new Object[list.SelectedItems.Count];
+			list.SelectedItems.CopyTo(selectedBeforeUpdate, 0);
+			list.Items.Clear();
+			list.Items.AddRange(options);
+			try
+			{
+				for (int i = 0; i < selectedBeforeUpdate.Length; i++)
+				{
+					// IndexOf uses Equals, so items equal to an old selection are reselected even
+					// if they are new objects.
+					int newIndex = list.Items.IndexOf(selectedBeforeUpdate[i]);
+					if (newIndex != -1)
+					{
+						list.SetSelected(newIndex, true);
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				string massage = ("Exception thrown: " + ex.ToString() +
+						" Message is: " + ex.Message + " StackTrace is: " +
+						ex.StackTrace);
+				DebugLog.Write(massage);
+			}
+		}
+
+		public static ListAction ComboBoxSelectOrCreate(ComboBox list, object select)
+		{
+			ListAction ret = ListAction.NONE;
+			if (select != null)
+			{
+				// FindString matches by prefix, ignoring case, so "Hea" finds "Heading 1"; a new
+				// entry is only inserted when no item starts with that text.
+				int i = list.FindString(select.ToString());
+				if (i != -1)
+				{
+					if (list.Items.Count > i)
+					{
+						list.SelectedIndex = i;
+						ret = ListAction.SELECT;
+					}
+				}
+				else
+				{
+					// A new entry goes at the top and becomes the selection.
+					list.Items.Insert(0, select);
+					list.SelectedIndex = 0;
+					ret = ListAction.CREATE;
+				}
+			}
+			else if (list.Items.Count > 0)
+			{
+				list.SelectedIndex = 0;
+				ret = ListAction.DEFAULT;
+			}
+			return ret;
+		}
+
+		/// <summary>
+		/// Same steps as ComboBoxSelectOrCreate.
+		/// </summary>
+		public static ListAction ListBoxSelectOrCreate(ListBox list, object select)
+		{
+			ListAction ret = ListAction.NONE;
+			if (select != null)
+			{
+				int i = list.FindString(select.ToString());
+				if (i != -1)
+				{
+					if (list.Items.Count > i)
+					{
+						list.SelectedIndex = i;
+						ret = ListAction.SELECT;
+					}
+				}
+				else
+				{
+					list.Items.Insert(0, select);
+					list.SelectedIndex = 0;
+					ret = ListAction.CREATE;
+				}
+			}
+			else if (list.Items.Count > 0)
+			{
+				list.SelectedIndex = 0;
+				ret = ListAction.DEFAULT;
+			}
+			return ret;
+		}
+	}
+}

@@ -1,0 +1,244 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+
+using Microsoft.Office.Tools.Ribbon;
+using Microsoft.Win32;
+
+using Caldelin.Config;
+using Caldelin.Remote;
+using Caldelin.UI;
+
+
+namespace TIPExcel2007
+{
+    public partial class CaldelinRibbon
+    {
+        /// <summary>
+        /// Registry subkey under HKEY_CURRENT_USER holding the "ShowSaveDialog" flag; it is passed
+        /// to the confirmation dialog too. Nothing shown assigns it, so while it stays null
+        /// OpenSubKey throws and the catch ends the click silently.
+        /// </summary>
+        private string Regkey;
+
+        private void CaldelinRibbon_Load(object sender, RibbonUIEventArgs e)
+        {
+
+        }
+        
+        private void PubWorkbookSplit_Click(object sender, RibbonControlEventArgs e)
+        {
+            string localPath = Globals.ThisAddIn.GetWorkBook(); 
+
+            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, null, false);
+
+        }
+   
+        /// <summary>
+        /// Publishes the workbook with a saved copy attached. The confirmation is skipped only when
+        /// the stored value is exactly the string "True"; a missing key, a missing value or any
+        /// other text shows the dialog.
+        /// </summary>
+        private void PubWorkbookWithOrig_Click(object sender, RibbonControlEventArgs e)
+        {
+            RegistryKey currentUserKey = Registry.CurrentUser;
+           
+            try
+            {
+                RegistryKey caldelinRegistryKey = currentUserKey.OpenSubKey(Regkey, true);
+                
+                // GetValue returns null for a missing value, and the cast then yields null, which
+                // compares unequal without throwing.
+                if (caldelinRegistryKey != null && (string)caldelinRegistryKey.GetValue("ShowSaveDialog") == "True") 
+                {
+                    // SaveForAttachment must run before SaveOrigPath is read, because the
+                    // attachment path is built from that property.
+                    Globals.ThisAddIn.SaveForAttachment();
+
+                    string localPath = Globals.ThisAddIn.GetWorkBook();
+
+                    // The ".xlsx" suffix is appended here, so SaveOrigPath is expected to hold the
+                    // path without its extension.
+                    string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+
+                    RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                }
+                else
+                {
+                    // The dialog gets Regkey, and its "don't show again" choice decides whether
+                    // later clicks skip this prompt.
+                    MessageBoxDontShow msg = new MessageBoxDontShow("TIP is going to save a new vesrion of your current sheet", Regkey);
+                    msg.ShowDialog();
+                    // Any result other than OK, including closing the window, cancels the publish
+                    // with nothing saved.
+                    if (msg.DialogResult == DialogResult.OK)
+                    {
+                        Globals.ThisAddIn.SaveForAttachment();
+
+                        string localPath = Globals.ThisAddIn.GetWorkBook();
+
+                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+
+                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                    }
+                }
+            }
+            catch
+            {
+
+            }
+        }
+       
+        private void PubSheetSplit_Click(object sender, RibbonControlEventArgs e)
+        {
+            string localPath = Globals.ThisAddIn.GetSheet();
+
+            // An empty path from GetSheet means no sheet was extracted, and nothing is published.
+            if (localPath != "")
+            {
+                RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, null, false);
+            }
+
+        }
+        
+        /// <summary>
+        /// Same flow as the workbook variant, but the sheet is extracted after the save and
+        /// publishing is skipped on an empty path.
+        /// </summary>
+        private void PubSheetOrig_Click(object sender, RibbonControlEventArgs e)
+        {
+            RegistryKey currentUserKey = Registry.CurrentUser;
+            
+            try
+            {
+                RegistryKey caldelinRegistryKey = currentUserKey.OpenSubKey(Regkey, true);
+                
+                if (caldelinRegistryKey != null && (string)caldelinRegistryKey.GetValue("ShowSaveDialog") == "True") 
+                {
+                    Globals.ThisAddIn.SaveForAttachment();
+
+                    string localPath = Globals.ThisAddIn.GetSheet();
+
+                    // The save has already run at this point, so the saved copy stays on disk even
+                    // when nothing is published.
+                    if (localPath != "")
+                    {
+                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+
+                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                    }
+                }
+                else
+                {
+                    MessageBoxDontShow msg = new MessageBoxDontShow("TIP is going to save a new vesrion of your current sheet", Regkey);
+                    msg.ShowDialog();
+                    if (msg.DialogResult == DialogResult.OK)
+                    {
+                        Globals.ThisAddIn.SaveForAttachment();
+
+                        string localPath = Globals.ThisAddIn.GetSheet();
+
+                        if (localPath != "")
+                        {
+
+                            string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+
+                            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                        }
+                    }
+                }
+            }
+            catch
+            {
+ 
+            }
+        }
+       
+        private void PubSelcSplit_Click(object sender, RibbonControlEventArgs e)
+        {
+            // Unlike the sheet handlers, the selection path is not checked for empty before
+            // publishing.
+            string localPath = Globals.ThisAddIn.GetSelection();
+
+            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, null, false);        
+        }
+        
+        private void PubSelcOrig_Click(object sender, RibbonControlEventArgs e)
+        {
+            RegistryKey currentUserKey = Registry.CurrentUser;
+            
+            try
+            {
+                RegistryKey caldelinRegistryKey = currentUserKey.OpenSubKey(Regkey, true);
+                
+                if (caldelinRegistryKey != null && (string)caldelinRegistryKey.GetValue("ShowSaveDialog") == "True") 
+                {
+                    Globals.ThisAddIn.SaveForAttachment();
+
+                    string localPath = Globals.ThisAddIn.GetSelection();
+
+                    string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+
+                    RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                }
+                else
+                {
+                    MessageBoxDontShow msg = new MessageBoxDontShow("TIP is going to save a new vesrion of your current sheet", Regkey);
+                    msg.ShowDialog();
+                    if (msg.DialogResult == DialogResult.OK)
+                    {
+
+                        Globals.ThisAddIn.SaveForAttachment();
+
+                        string localPath = Globals.ThisAddIn.GetSelection();
+
+                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+
+                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                    }
+                }
+            }
+            catch
+            {
+ 
+            }
+        }
+
+        private void ServerSettings_Click(object sender, RibbonControlEventArgs e)
+        {
+            RemoteManager.GetPublishAPI().ShowSettings();
+        }
+
+        /// <summary>
+        /// With UseShellExecute set, the dashboard URL opens in the default browser rather than
+        /// being run as a program.
+        /// </summary>
+        private void CaldelinHomeButton_Click(object sender, RibbonControlEventArgs e)
+        {
+            System.Diagnostics.Process p = new System.Diagnostics.Process();
+            p.StartInfo.UseShellExecute = true;
+            p.StartInfo.FileName = Caldelin.Config.ConfigurationManager.DefaultServer.Configuration.Url;
+            p.Start();
+        }
+        
+        /// <summary>
+        /// The plain menu item and the face of the split button share one handler, so both publish
+        /// the same way.
+        /// </summary>
+        private void PubWorkbook_Click(object sender, RibbonControlEventArgs e)
+        {
+            PubWorkbookSplit_Click(sender, e);
+        }
+        
+        private void PubSelc_Click(object sender, RibbonControlEventArgs e)
+        {
+            PubSelcSplit_Click(sender, e);
+        }
+
+        private void PubSheet_Click(object sender, RibbonControlEventArgs e)
+        {
+            PubSheetSplit_Click(sender, e);
+        }
+    }
+
+}
