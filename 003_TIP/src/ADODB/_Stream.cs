@@ -5,7 +5,6 @@ namespace ADODB
 {
 	[ComImport]
 	[Guid("00000565-0000-0010-8000-00AA006D2EA4")]
-	[TypeIdentifier]
 	public interface _Stream
 	{
 		[DispId(11)]

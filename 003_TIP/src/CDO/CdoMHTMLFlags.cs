@@ -5,7 +5,6 @@ namespace CDO
 	/// <summary>
 	/// Bit flags that can be combined; cdoSuppressAll (31) sets all five bits 1|2|4|8|16.
 	/// </summary>
-	[TypeIdentifier("cd000000-8b95-11d1-82db-00c04fb1625d", "CDO.CdoMHTMLFlags")]
 	public enum CdoMHTMLFlags
 	{
 		cdoSuppressNone,

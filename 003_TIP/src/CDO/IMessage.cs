@@ -7,7 +7,6 @@ namespace CDO
 	/// Only the CDO message members used here: building an MHTML body from a URL and reading the
 	/// result back as a stream.
 	/// </summary>
-	[TypeIdentifier]
 	[ComImport]
 	[Guid("CD000020-8B95-11D1-82DB-00C04FB1625D")]
 	public interface IMessage

@@ -10,7 +10,6 @@ namespace Redemption
 	//     in the attachment's internal MAPI message. Also, it allows flexible management
 	//     of the attachment - Save/Delete/Move/Copy.
 	[ComImport]
-	[TypeIdentifier]
 	[Guid("47146231-B550-4B13-B9E7-4257F740F39D")]
 	public interface IAttachment
 	{

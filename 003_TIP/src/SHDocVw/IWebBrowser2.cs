@@ -9,7 +9,6 @@ namespace SHDocVw
 	/// control.
 	/// </summary>
 	[ComImport]
-	[TypeIdentifier]
 	[Guid("D30C1661-CDAF-11D0-8A3E-00C04FC9E26E")]
 	[DefaultMember("Name")]
 	public interface IWebBrowser2 : IWebBrowserApp, IWebBrowser

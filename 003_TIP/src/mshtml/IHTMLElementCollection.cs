@@ -7,7 +7,7 @@ namespace mshtml
 	/// <summary>
 	/// Exposes the elements collection of a given HTML document.
 	/// </summary>
-	[Guid("3050F21F-98B5-11CF-BB82-00AA00BDCE0B"), DefaultMember("item"), ComImport, TypeIdentifier]
+	[Guid("3050F21F-98B5-11CF-BB82-00AA00BDCE0B"), DefaultMember("item"), ComImport]
 	public interface IHTMLElementCollection : IEnumerable
     {
 		/// <summary>

@@ -9,7 +9,7 @@ namespace mshtml
     /// reference as a VARIANT, so box either an int or a string into an object variable before the
     /// call. The result may be one frame or a collection, so test its type before casting.
     /// </summary>
-    [Guid("332C4426-26CB-11D0-B483-00C04FD90119"), DefaultMember("item"), ComImport, TypeIdentifier]
+    [Guid("332C4426-26CB-11D0-B483-00C04FD90119"), DefaultMember("item"), ComImport]
     public interface IHTMLFramesCollection2
     {
         /// <summary>

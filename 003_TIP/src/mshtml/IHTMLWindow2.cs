@@ -4,10 +4,10 @@ namespace mshtml
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// The Guid must stay as written, because TypeIdentifier matches this interface to the COM type
+    /// The Guid must stay as written, because COM matches this interface to the COM type
     /// by that identifier. Keep the members in their declared order.
     /// </summary>
-    [ComImport, DefaultMember("item"), Guid("332C4427-26CB-11D0-B483-00C04FD90119"), TypeIdentifier]
+    [ComImport, DefaultMember("item"), Guid("332C4427-26CB-11D0-B483-00C04FD90119")]
     public interface IHTMLWindow2 : IHTMLFramesCollection2
     {
         #region Properties

@@ -5,7 +5,7 @@ namespace mshtml
     /// <summary>
     /// The Guid identifies the COM interface, so it must not change.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("3050F240-98B5-11CF-BB82-00AA00BDCE0B")]
+    [ComImport, Guid("3050F240-98B5-11CF-BB82-00AA00BDCE0B")]
     public interface IHTMLImgElement
     {
         #region src
@@ -21,7 +21,7 @@ namespace mshtml
     /// These members are called through the interface layout, so do not reorder, insert or remove
     /// them without matching the COM definition.
     /// </summary>
-    [ComImport, Guid("3050F1FF-98B5-11CF-BB82-00AA00BDCE0B"), TypeIdentifier]
+    [ComImport, Guid("3050F1FF-98B5-11CF-BB82-00AA00BDCE0B")]
     public interface IHTMLElement
     {
         #region function setAttribute
@@ -82,7 +82,7 @@ namespace mshtml
 
     }
 
-    [ComImport, Guid("3050F1D9-98B5-11CF-BB82-00AA00BDCE0B"), TypeIdentifier]
+    [ComImport, Guid("3050F1D9-98B5-11CF-BB82-00AA00BDCE0B")]
     public interface IHTMLFontElement
     {
         #region face
@@ -102,7 +102,7 @@ namespace mshtml
 
     }
 
-	[ComImport, Guid("3050F23C-98B5-11CF-BB82-00AA00BDCE0B"), TypeIdentifier]
+	[ComImport, Guid("3050F23C-98B5-11CF-BB82-00AA00BDCE0B")]
     public interface IHTMLTableRow
     {
         #region function deleteCell
@@ -117,7 +117,7 @@ namespace mshtml
 
     }
 
-    [ComImport, Guid("3050F23D-98B5-11CF-BB82-00AA00BDCE0B"), TypeIdentifier]
+    [ComImport, Guid("3050F23D-98B5-11CF-BB82-00AA00BDCE0B")]
     public interface IHTMLTableCell
     {
         #region rowSpan

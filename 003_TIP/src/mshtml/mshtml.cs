@@ -8,7 +8,6 @@ namespace mshtml
 	/// type library.
 	/// </summary>
 	[ComImport]
-	[TypeIdentifier]
 	[Guid("332C4425-26CB-11D0-B483-00C04FD90119")]
 	public interface IHTMLDocument2 : IHTMLDocument
 	{
@@ -43,6 +42,14 @@ namespace mshtml
 			get;
 		}
 
+		[DispId(1017)]
+		IHTMLSelectionObject selection
+		{
+			[DispId(1017)]
+			[return: MarshalAs(UnmanagedType.Interface)]
+			get;
+		}
+
 		[DispId(1025)]
 		string url
 		{
@@ -58,7 +65,6 @@ namespace mshtml
 
 	[ComImport]
 	[Guid("3050F485-98B5-11CF-BB82-00AA00BDCE0B")]
-	[TypeIdentifier]
 	public interface IHTMLDocument3
 	{
 		/// <summary>

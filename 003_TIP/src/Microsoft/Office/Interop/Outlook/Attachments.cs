@@ -9,7 +9,6 @@ namespace Microsoft.Office.Interop.Outlook
 	//     A collection of Attachment objects that represent all the attachments for
 	//     the specified item.
 	[ComImport]
-    [System.Runtime.InteropServices.TypeIdentifier]
     [Guid("0006303C-0000-0000-C000-000000000046")]
     [DefaultMember("Item")]
 	public interface Attachments : IEnumerable

@@ -5,14 +5,12 @@ namespace Microsoft.Office.Interop.Outlook
 {
 	// Summary:
 	//     Represents the signature for the Send evnet.
-	[TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemEvents_10_SendEventHandler")]
 	public delegate void ItemEvents_10_SendEventHandler([In][Out] ref bool Cancel);
 
 	/// <summary>
 	/// A dispatch-only source interface, so events are matched by DispId; Send must keep 61445.
 	/// </summary>
 	[Guid("0006302B-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
 	public interface ItemEvents_10

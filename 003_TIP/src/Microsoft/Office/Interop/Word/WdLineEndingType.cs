@@ -6,7 +6,6 @@ namespace Microsoft.Office.Interop.Word
 	/// Line ending choices that can be passed as SaveAs LineEnding. wdCRLF (0) is the one that
 	/// matches the CRLF output used for MIME.
 	/// </summary>
-	[TypeIdentifier("00020905-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Word.WdLineEndingType")]
 	public enum WdLineEndingType
 	{
 		wdCRLF = 0,

@@ -8,7 +8,6 @@ namespace Microsoft.Office.Interop.Word
 	/// Name is the default member, so a late-bound read of the document gives its name.
 	/// </summary>
 	[ComImport]
-	[TypeIdentifier]
 	[DefaultMember("Name")]
 	[Guid("0002096B-0000-0000-C000-000000000046")]
 	public interface _Document
