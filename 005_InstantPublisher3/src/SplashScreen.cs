@@ -288,7 +288,7 @@ namespace InstantPublisher3
 						    path = path.Replace(@"\\",@"\");
 						    System.IO.File.Copy(attachment.Replace(@"\\",@"\"),path);
 						    System.IO.File.Delete(attachment.Replace(@"\\",@"\"));
-						    c.AttachmentsControl.Attachments.Add(new Caldelin.Types.Attachment(path, AttachmentSource.Outlook));
+						    c.AttachmentsControl.Attachments.Add(new Caldelin.Types.Attachment(path, AttachmentSource.OUTLOOK));
 						} catch (Exception ex) {
 							String[] s = new String[6];
 							s[0] = "Exception thrown: ";
@@ -349,7 +349,7 @@ namespace InstantPublisher3
                 Compose c = new Compose(this.TrayIcon, this.Spell);
                 String path = c.autoSaveClass.AutoSavePath + System.IO.Path.GetFileName(file);
                 System.IO.File.Copy(file, path);
-                c.AttachmentsControl.Attachments.Add(new Caldelin.Types.Attachment(path, AttachmentSource.Disk));
+                c.AttachmentsControl.Attachments.Add(new Caldelin.Types.Attachment(path, AttachmentSource.LocalDisk));
                 c.Show();
                 c.Activate();
         }
@@ -588,7 +588,7 @@ namespace InstantPublisher3
             foreach (String file in files) {
                 String path = c.autoSaveClass.AutoSavePath + System.IO.Path.GetFileName(file);
                 System.IO.File.Copy(file, path);
-                c.AttachmentsControl.Attachments.Add(new Caldelin.Types.Attachment(file, AttachmentSource.Disk));
+                c.AttachmentsControl.Attachments.Add(new Caldelin.Types.Attachment(file, AttachmentSource.LocalDisk));
             }
             foreach (String s in subdirectoryEntries) {
                 CopyAllSubFiles(c, s);

@@ -11,6 +11,7 @@ using Microsoft.Office.Interop.Word;
 
 using Caldelin.Util;
 using Caldelin.Types;
+using TIP;
 
 namespace Caldelin {
   public class PublishContext {

@@ -31,6 +31,17 @@ namespace mshtml
 		[DispId(1001)]
 		[return: MarshalAs(UnmanagedType.IDispatch)]
 		object createRange();
+
+		/// <summary>
+		/// "None", "Text" or "Control".
+		/// </summary>
+		[DispId(1004)]
+		string type
+		{
+			[DispId(1004)]
+			[return: MarshalAs(UnmanagedType.BStr)]
+			get;
+		}
 	}
 
 	[ComImport]

@@ -1,5 +1,4 @@
 using Caldelin.Util;
-using Caldelin.Workspace;
 
 namespace Caldelin.Types
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Caldelin.Publish;
 using Caldelin.Util;
 
 namespace Caldelin.Types

@@ -87,7 +87,7 @@ namespace TIP.Cleaning
                                 if (File.Exists(origpath))
                                 {
                                     File.Copy(origpath, browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), true);
-                                    browser.AttachmentControl.Attachments.Add(new Caldelin.Types.Attachment(browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), Caldelin.Types.AttachmentSource.LocalDrive));
+                                    browser.AttachmentControl.Attachments.Add(new Caldelin.Types.Attachment(browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), Caldelin.Types.AttachmentSource.LocalDisk));
                                     tempelement.setAttribute("src", browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), 0);
                                 }
                             }
@@ -99,7 +99,7 @@ namespace TIP.Cleaning
                                     if (IsRelativeInsideFolder(origpath))
                                     {
                                         File.Copy(folderpath + origpath, browser.AutoSave.AutoSavePath + origpath, true);
-                                        browser.AttachmentControl.Attachments.Add(new Caldelin.Types.Attachment(browser.AutoSave.AutoSavePath + origpath, Caldelin.Types.AttachmentSource.LocalDrive));
+                                        browser.AttachmentControl.Attachments.Add(new Caldelin.Types.Attachment(browser.AutoSave.AutoSavePath + origpath, Caldelin.Types.AttachmentSource.LocalDisk));
                                         tempelement.setAttribute("src", browser.AutoSave.AutoSavePath + origpath, 0);
                                     }
                                 }

@@ -305,7 +305,7 @@ namespace TIP.UI
             // configuration returns its current list and later calls UpdateProjects again once the
             // async fetch completes.
             if (commentTarget_ == null)
-                currentProjects = c.GetProjects(perm_, Caldelin.RefreshMode.Async, UpdateProjects);
+                currentProjects = c.GetProjects(perm_, Caldelin.RefreshMode.ASYNC, UpdateProjects);
             else
                 currentProjects = c.ServerAPI.GetProjectsForComment(commentTarget_);
             // Applies whatever is available now, so the list fills immediately and is refreshed

@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using System.Windows.Forms;
 
 using Caldelin.Types;
+using Label = Caldelin.Types.Label;
 
 namespace Caldelin.UI.Edit
 {

@@ -241,7 +241,7 @@ namespace TIP.UI.Labels
         public void AsyncRefresh( Caldelin.Types.Server server )
         {
             // Cached refresh; the callback syncs the groups and raises LabelSourceRefreshed.
-            server.Configuration.RefreshLabels( Caldelin.RefreshMode.UsingCache, new Caldelin.Config.LabelsRefreshed( HandleLabelsRefreshed ) );
+            server.Configuration.RefreshLabels( Caldelin.RefreshMode.CACHED, new Caldelin.Config.LabelsRefreshed( HandleLabelsRefreshed ) );
         }
 
         [Browsable( false )]
@@ -444,7 +444,7 @@ namespace TIP.UI.Labels
                     {
                         // Bypasses the cache. Project may be null when nothing is selected, and
                         // that failure is caught and only logged.
-                        Project.Server.Configuration.RefreshLabels( Caldelin.RefreshMode.BypassCache, new Caldelin.Config.LabelsRefreshed( HandleLabelsRefreshed ) );
+                        Project.Server.Configuration.RefreshLabels( Caldelin.RefreshMode.SYNC, new Caldelin.Config.LabelsRefreshed( HandleLabelsRefreshed ) );
                     }
                     catch (Exception e)
                     {
