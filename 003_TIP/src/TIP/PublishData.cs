@@ -11,7 +11,6 @@ using TIP.UI;
 using mshtml;
 using Caldelin.Types;
 using Caldelin.Process;
-using Caldelin.Util.Xml;
 using StringExt;
 
 namespace TIP

@@ -52,7 +52,8 @@ namespace Caldelin.Remote
             // rejectRemoteRequests limits the channel to calls from the local machine.
             props["rejectRemoteRequests"] = true;
             TcpServerChannel channel = new TcpServerChannel(props,null);
-            ChannelServices.RegisterChannel(channel, true);
+            // Not secured: Mono's TCP channel is not securable and throws when asked to be.
+            ChannelServices.RegisterChannel(channel, false);
             // The object URI must match the one built in GetPublishAPI. Both read "RemoteService"
             // with the same default.
             RemotingConfiguration.RegisterWellKnownServiceType(
@@ -82,7 +83,8 @@ namespace Caldelin.Remote
                     // Registering the channel a second time would throw.
                     if (!registeredType_)
                     {
-                        ChannelServices.RegisterChannel(new TcpClientChannel(), true);
+                        // Not secured: Mono's TCP channel is not securable and throws when asked to be.
+                        ChannelServices.RegisterChannel(new TcpClientChannel(), false);
                         RemotingConfiguration.RegisterWellKnownClientType(typeof(PublishAPI), 
                             "tcp://127.0.0.1:" + ConfigurationManager.AppConfig.RemotePort + "/"
                             + SimpleProperties.LoadString(ConfigurationManager.AppConfig, "RemoteService", DEFAULT_PUBLISHAPI_SERVICE));

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using mshtml;
-using Caldelin.Util.Xml;
 using Caldelin.Net;
 using System.IO;
 using CDO;

@@ -1,0 +1,133 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Threading;
+using System.Windows.Forms;
+using Caldelin.Config;
+using Caldelin.Props;
+using Caldelin.Remote;
+using Caldelin.Types;
+using Xunit;
+
+namespace Caldelin.Tests
+{
+    public class RemoteTests
+    {
+        static Server RegisterServer(string address, int port, string user)
+        {
+            Server server = new Server();
+            ServerConfig cfg = (ServerConfig)server.Configuration;
+            cfg.Name = address;
+            cfg.Protocol = "http";
+            cfg.Address = address;
+            cfg.Port = port;
+            cfg.Username = user;
+            cfg.Password = "pw";
+            server.Register();
+            return server;
+        }
+
+        [Fact]
+        public void UrlGivesPathParametersAndConfiguredServer()
+        {
+            Server server = RegisterServer("remote.example", 8080, "Bob");
+
+            RemoteUrl url = new RemoteUrl("caldelinpublish://REMOTE.example:8080/newentry?title=Hello%20world&proj=P1&user=bob");
+
+            Assert.Equal("newentry", url.Path);
+            Assert.Equal("Hello world", url["title"]);
+            Assert.Equal("P1", url["proj"]);
+            Assert.Equal(server, url.Server);
+        }
+
+        [Fact]
+        public void ColonInQueryIsNoPortAndHttpsDefaultsTo443()
+        {
+            Server server = RegisterServer("secure.example", 443, "Ann");
+
+            RemoteUrl url = new RemoteUrl("caldelinpublish://secure.example/publish?url=http://a.example:81/p&https=true");
+
+            Assert.Equal("http://a.example:81/p", url["url"]);
+            Assert.Equal(server, url.Server);
+        }
+
+        [Fact]
+        public void ActionTargetPrefersCurentryThenFirstRec()
+        {
+            Assert.Equal("12", new RemoteUrl("caldelinpublish://s/comment?rec=12&rec=34").ActionTarget);
+            Assert.Equal("7", new RemoteUrl("caldelinpublish://s/comment?rec=12&curentry=7").ActionTarget);
+        }
+
+        class Handler : IRemoteHandler
+        {
+            public Control control = new Control();
+            public int threadId;
+            public string title, content, sourceUrl;
+            public string[] files;
+
+            public Control Control { get { return control; } }
+            public PublishHandler PublishHandler
+            {
+                get
+                {
+                    return delegate(string t, string c, string s, string[] f) {
+                        threadId = Thread.CurrentThread.ManagedThreadId;
+                        title = t; content = c; sourceUrl = s; files = f;
+                    };
+                }
+            }
+            public UrlHandler UrlHandler { get { return null; } }
+            public FromExcel FromExcel { get { return null; } }
+            public FromWord FromWord { get { return null; } }
+            public FromOutlook FromOutlook { get { return null; } }
+            public FromPowerPoint FromPowerPoint { get { return null; } }
+            public FromIE FromIE { get { return null; } }
+            public FromFile FromFile { get { return null; } }
+            public FromFolder FromFolder { get { return null; } }
+            public FromTIPFile FromTIPFile { get { return null; } }
+            public OpenScreenCapture OpenScreenCapture { get { return null; } }
+            public ShowSettings ShowSettings { get { return null; } }
+        }
+
+        [Fact]
+        public void PublishOverTcpRunsHandlerOnControlThread()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            new UserRegistryPropStore(ConfigurationManager.TIP3Key).PutProperty("RemotePort", port.ToString());
+
+            Handler handler = new Handler();
+            IntPtr handle = handler.control.Handle;  // creates it on this thread
+            RemoteManager.SetupServer(handler);
+
+            // The publisher and its client share this process here, so the client gets its own
+            // channel name.
+            ChannelServices.RegisterChannel(new TcpClientChannel("remote-test-client", null), false);
+            PublishAPI api = (PublishAPI)Activator.GetObject(typeof(PublishAPI),
+                "tcp://127.0.0.1:" + port + "/Caldelin/PublishAPI.soap");
+            Assert.True(RemotingServices.IsTransparentProxy(api));
+
+            Exception error = null;
+            Thread caller = new Thread(() => {
+                try { api.Publish("Title", "Body", new string[] { "a.txt", "b.txt" }); }
+                catch (Exception e) { error = e; }
+            });
+            caller.Start();
+            // The handler runs on this thread, which owns the control, so pump its messages.
+            while (!caller.Join(10)) Application.DoEvents();
+
+            Assert.Null(error);
+
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, handler.threadId);
+            Assert.Equal("Title", handler.title);
+            Assert.Equal("Body", handler.content);
+            Assert.Null(handler.sourceUrl);
+            Assert.Equal(new string[] { "a.txt", "b.txt" }, handler.files);
+        }
+    }
+}
