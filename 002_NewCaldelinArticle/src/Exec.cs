@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Caldelin;
 using Caldelin.Util;
 using Caldelin.Config;
-using Caldelin.Sql;
 using Caldelin.Remote;
 using Caldelin.UI;
 

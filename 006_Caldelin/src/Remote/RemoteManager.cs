@@ -71,10 +71,11 @@ namespace Caldelin.Remote
         {
             PublishAPI api = null;
             int tries = SimpleProperties.LoadInt(ConfigurationManager.AppConfig, "RemoteExecTries", 10);
-            int wait = SimpleProperties.LoadInt(ConfigurationManager.AppConfig, "RemoteExecWait", 50);
+            int wait = SimpleProperties.LoadInt(ConfigurationManager.AppConfig, "RemoteExecWait", 1000);
             bool launched = false;
             // Each pass tries a connection, then sleeps for wait milliseconds on failure. With the
-            // defaults, 10 tries at 50 ms is about half a second before giving up with null.
+            // defaults, 10 tries at 1000 ms is about ten seconds, time for a launched publisher to
+            // come up, before giving up with null.
             while (api == null && tries-- > 0)
             {
                 try
