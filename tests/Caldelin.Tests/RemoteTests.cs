@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting;
@@ -67,6 +69,7 @@ namespace Caldelin.Tests
             public int threadId;
             public string title, content, sourceUrl;
             public string[] files;
+            public RemoteUrl url;
 
             public Control Control { get { return control; } }
             public PublishHandler PublishHandler
@@ -79,7 +82,7 @@ namespace Caldelin.Tests
                     };
                 }
             }
-            public UrlHandler UrlHandler { get { return null; } }
+            public UrlHandler UrlHandler { get { return delegate(RemoteUrl u) { url = u; }; } }
             public FromExcel FromExcel { get { return null; } }
             public FromWord FromWord { get { return null; } }
             public FromOutlook FromOutlook { get { return null; } }
@@ -92,19 +95,39 @@ namespace Caldelin.Tests
             public ShowSettings ShowSettings { get { return null; } }
         }
 
-        [Fact]
-        public void PublishOverTcpRunsHandlerOnControlThread()
+        // One publisher serves this test process, as the tray program does: its control lives on
+        // a thread of its own that pumps messages.
+        static int port;
+        static int uiThreadId;
+        static readonly Handler publisher = Serve();
+
+        static Handler Serve()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             new UserRegistryPropStore(ConfigurationManager.TIP3Key).PutProperty("RemotePort", port.ToString());
 
             Handler handler = new Handler();
-            IntPtr handle = handler.control.Handle;  // creates it on this thread
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread ui = new Thread(() => {
+                IntPtr handle = handler.control.Handle;  // creates it on this thread
+                uiThreadId = Thread.CurrentThread.ManagedThreadId;
+                ready.Set();
+                Application.Run();
+            });
+            ui.IsBackground = true;
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            ready.WaitOne();
             RemoteManager.SetupServer(handler);
+            return handler;
+        }
 
+        [Fact]
+        public void PublishOverTcpRunsHandlerOnControlThread()
+        {
             // The publisher and its client share this process here, so the client gets its own
             // channel name.
             ChannelServices.RegisterChannel(new TcpClientChannel("remote-test-client", null), false);
@@ -112,22 +135,30 @@ namespace Caldelin.Tests
                 "tcp://127.0.0.1:" + port + "/Caldelin/PublishAPI.soap");
             Assert.True(RemotingServices.IsTransparentProxy(api));
 
-            Exception error = null;
-            Thread caller = new Thread(() => {
-                try { api.Publish("Title", "Body", new string[] { "a.txt", "b.txt" }); }
-                catch (Exception e) { error = e; }
-            });
-            caller.Start();
-            // The handler runs on this thread, which owns the control, so pump its messages.
-            while (!caller.Join(10)) Application.DoEvents();
+            api.Publish("Title", "Body", new string[] { "a.txt", "b.txt" });
 
-            Assert.Null(error);
+            Assert.Equal(uiThreadId, publisher.threadId);
+            Assert.Equal("Title", publisher.title);
+            Assert.Equal("Body", publisher.content);
+            Assert.Null(publisher.sourceUrl);
+            Assert.Equal(new string[] { "a.txt", "b.txt" }, publisher.files);
+        }
 
-            Assert.Equal(Thread.CurrentThread.ManagedThreadId, handler.threadId);
-            Assert.Equal("Title", handler.title);
-            Assert.Equal("Body", handler.content);
-            Assert.Null(handler.sourceUrl);
-            Assert.Equal(new string[] { "a.txt", "b.txt" }, handler.files);
+        [Fact]
+        public void LauncherHandsUrlToRunningPublisher()
+        {
+            string dir = Path.GetDirectoryName(new Uri(typeof(RemoteTests).Assembly.CodeBase).LocalPath);
+            while (!File.Exists(Path.Combine(dir, "out", "NewCaldelinArticle.exe")))
+                dir = Path.GetDirectoryName(dir);
+            string exe = Path.Combine(dir, "out", "NewCaldelinArticle.exe");
+            ProcessStartInfo start = new ProcessStartInfo("mono",
+                "\"" + exe + "\" -url \"caldelinpublish://127.0.0.1:1/new?title=From%20launcher\"");
+            start.UseShellExecute = false;
+            Process launcher = Process.Start(start);
+            Assert.True(launcher.WaitForExit(60000));
+
+            Assert.Equal("new", publisher.url.Path);
+            Assert.Equal("From launcher", publisher.url["title"]);
         }
     }
 }

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Web.Services.Protocols;
+using System.Windows.Forms;
+using LordeVik;
+using OutlookSocialProvider;
+using Xunit;
+
+namespace Caldelin.Tests
+{
+    /// <summary>
+    /// The Outlook provider against the replacement server (users alice and bob).
+    /// </summary>
+    public class LordeVikTests : IClassFixture<ServerFixture>
+    {
+        readonly string url;
+
+        public LordeVikTests(ServerFixture server)
+        {
+            url = "http://127.0.0.1:" + server.Port;
+        }
+
+        ISocialSession Session()
+        {
+            ISocialSession session = new CaldelinProvider().GetSession();
+            session.SiteUrl = url;
+            return session;
+        }
+
+        [Fact]
+        public void LogonGivesTheOtherUsersAsFriends()
+        {
+            ISocialSession session = Session();
+            session.Logon("alice", "wonderland");
+
+            ISocialProfile me = session.GetLoggedOnUser();
+            Assert.Equal("alice", session.LoggedOnUserID);
+            Assert.Equal(new[] { "bob" }, me.GetFriendsAndColleaguesIDs());
+            Assert.Equal(new[] { true, false }, me.AreFriendsOrColleagues(new[] { "bob", "alice" }));
+            Assert.Contains("<userID>bob</userID>", me.GetFriendsAndColleagues());
+            Assert.Contains("<userID>bob</userID>", session.GetPerson("bob").GetDetails());
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            SoapException e = Assert.Throws<SoapException>(() => Session().Logon("alice", "nope"));
+            Assert.Contains("username or password invalid", e.Message);
+        }
+
+        [Fact]
+        public void AddMoreServersMarksTheRefusedLogin()
+        {
+            using (AddMoreServers form = new AddMoreServers(url + "/rpc", "alice", "wonderland"))
+            {
+                List<PanelEx> panels = new List<PanelEx>();
+                Button ok = null;
+                Collect(form, panels, ref ok);
+                panels[1].URL = url + "/rpc";
+                panels[1].Username = "bob";
+                panels[1].Password = "wrong";
+
+                form.Show();
+                ok.PerformClick();
+
+                Assert.False(panels[0].Error);
+                Assert.True(panels[1].Error);
+                Assert.Equal(new[] { url + "/rpc" }, form.URLS);
+                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+            }
+        }
+
+        static void Collect(Control parent, List<PanelEx> panels, ref Button ok)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is PanelEx)
+                    panels.Add((PanelEx)c);
+                else if (c is Button && c.Text == "OK")
+                    ok = (Button)c;
+                Collect(c, panels, ref ok);
+            }
+        }
+    }
+}
