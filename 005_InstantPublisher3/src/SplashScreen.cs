@@ -230,7 +230,7 @@ namespace InstantPublisher3
 			}
                 Compose c = new Compose(this.TrayIcon, this.Spell);
                 DebugLog.Write("The content from Excel is " + content);
-                c.pubData = new PublishData(content, PublishSource.Windows);
+                c.pubData = new PublishData(content, PublishSource.Excel);
                 c.SCLoad();
                 Application.DoEvents();
                 c.Show();
@@ -522,7 +522,7 @@ namespace InstantPublisher3
 							if (url.Server.Configuration.AdvancedMapping != null && url.Url.Contains(url.Server.Configuration.AdvancedMapping)) {
 								url2 = url.Url.Replace(url.Server.Configuration.AdvancedMapping, url.Server.Configuration.Address);
 							}
-							c.pubData = new PublishData(entry.Body, PublishSource.Caldelin, url2);
+							c.pubData = new PublishData(entry.Body, PublishSource.Edit, url2);
 							c.pctx.AttachOriginal = true;
 							c.Labels = entry.Labels;
 
@@ -546,7 +546,7 @@ namespace InstantPublisher3
 			String url1 = url["url"];
 			var wi = WindowUtil.GetForegroundWindowInfo();    
 			Compose c2 = new Compose(this.TrayIcon, this.Spell);
-			c2.pubData = new PublishData("", PublishSource.Embed, url1);
+			c2.pubData = new PublishData("", PublishSource.IE, url1);
             c2.SCLoad();
             Application.DoEvents();
             c2.Show();
@@ -564,7 +564,7 @@ namespace InstantPublisher3
 			}
 
                 Compose c = new Compose(this.TrayIcon, this.Spell);
-                c.pubData = new PublishData(body, PublishSource.Embed, url);
+                c.pubData = new PublishData(body, PublishSource.IE, url);
                 c.SCLoad();
                 Application.DoEvents();
                 c.Show();
@@ -1099,13 +1099,13 @@ namespace InstantPublisher3
 
 		void ContextMenuStrip_Opening(object sender, System.ComponentModel.CancelEventArgs e)
 		{  
-		    if (((this.lastWindow_ != null) && (this.lastWindow_.Type == WindowType.Ie))){
+		    if (((this.lastWindow_ != null) && (this.lastWindow_.Type == WindowType.IE))){
 		    	//hide the publish options
 		    	this.PublishSelection.Visible = false;
 		    	this.PublishOriginal.Visible = false;
 		    	this.PublishSeparator.Visible = false;
 			    	  	
-		    } else if ((this.lastWindow_ != null) && (this.lastWindow_.Type == WindowType.Office)){
+		    } else if ((this.lastWindow_ != null) && (this.lastWindow_.Type == WindowType.WORD)){
 		    	//Show options to publish
 		    	this.PublishSelection.Visible = true;
 		    	this.PublishOriginal.Visible = true;
@@ -1113,7 +1113,7 @@ namespace InstantPublisher3
 		    	
 		    } else {
 		    	
-		    	if ((this.lastWindow_ != null) && (this.lastWindow_.Type == WindowType.Unknown)) {
+		    	if ((this.lastWindow_ != null) && (this.lastWindow_.Type == WindowType.UNKNOWN)) {
 		    		//hide the publish options
 			    	this.PublishSelection.Visible = false;
 			    	this.PublishOriginal.Visible = false;
@@ -1154,7 +1154,7 @@ namespace InstantPublisher3
 					wi.Class != "WindowsForms10.Window.0.app1" && 
 					wi.HWnd != this.TrayIcon.ContextMenuStrip.Handle) {
 					this.lastWindow_ = wi;
-					if (this.lastWindow_.Type == WindowType.Ie || this.lastWindow_.Type == WindowType.Office) {
+					if (this.lastWindow_.Type == WindowType.IE || this.lastWindow_.Type == WindowType.WORD) {
 						this.lastKnownWindow_ = this.lastWindow_;
 					}
 				}
@@ -1187,10 +1187,10 @@ namespace InstantPublisher3
 		}
 
 		private void Publish_Click(bool attachOriginal) {
-			if (this.lastKnownWindow_ != null && this.lastKnownWindow_.Type == WindowType.Ie) {
+			if (this.lastKnownWindow_ != null && this.lastKnownWindow_.Type == WindowType.IE) {
 				this.PublishWindow(this.lastKnownWindow_, attachOriginal);
 
-			} else if (this.lastKnownWindow_ != null && this.lastKnownWindow_.Type == WindowType.Office) {
+			} else if (this.lastKnownWindow_ != null && this.lastKnownWindow_.Type == WindowType.WORD) {
 				this.PublishWindow(this.lastKnownWindow_, attachOriginal);
 
 			} else {
