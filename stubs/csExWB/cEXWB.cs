@@ -283,6 +283,12 @@ namespace csExWB
             return true;
         }
 
+        /// <summary>Typed characters are text for the page, not mnemonics of the form's menus.</summary>
+        protected override bool IsInputChar(char charCode)
+        {
+            return true;
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);

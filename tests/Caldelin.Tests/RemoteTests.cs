@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting;
@@ -147,10 +146,7 @@ namespace Caldelin.Tests
         [Fact]
         public void LauncherHandsUrlToRunningPublisher()
         {
-            string dir = Path.GetDirectoryName(new Uri(typeof(RemoteTests).Assembly.CodeBase).LocalPath);
-            while (!File.Exists(Path.Combine(dir, "out", "NewCaldelinArticle.exe")))
-                dir = Path.GetDirectoryName(dir);
-            string exe = Path.Combine(dir, "out", "NewCaldelinArticle.exe");
+            string exe = OutFolder.Path("NewCaldelinArticle.exe");
             ProcessStartInfo start = new ProcessStartInfo("mono",
                 "\"" + exe + "\" -url \"caldelinpublish://127.0.0.1:1/new?title=From%20launcher\"");
             start.UseShellExecute = false;

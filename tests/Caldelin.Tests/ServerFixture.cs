@@ -32,11 +32,8 @@ namespace Caldelin.Tests
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
 
-            string dir = Path.GetDirectoryName(new Uri(typeof(ServerFixture).Assembly.CodeBase).LocalPath);
-            while (!File.Exists(Path.Combine(dir, "out", "CaldelinServer.exe")))
-                dir = Path.GetDirectoryName(dir);
             ProcessStartInfo start = new ProcessStartInfo("mono",
-                "\"" + Path.Combine(dir, "out", "CaldelinServer.exe") + "\" --port " + Port + " --data \"" + DataDir + "\"");
+                "\"" + OutFolder.Path("CaldelinServer.exe") + "\" --port " + Port + " --data \"" + DataDir + "\"");
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             process = Process.Start(start);

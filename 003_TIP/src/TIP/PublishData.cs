@@ -4,13 +4,11 @@ using System.Windows.Forms;
 using Caldelin.Util;
 using Redemption;
 using Microsoft.Office.Interop.Outlook;
-using TIP.CaptureScripts;
 using Microsoft.Office.Interop.Word;
 
 using TIP.UI;
 using mshtml;
 using Caldelin.Types;
-using Caldelin.Process;
 using StringExt;
 
 namespace TIP

@@ -31,6 +31,11 @@ namespace Caldelin.Types
         private ArrayList attachments_ = new ArrayList();
         private int minNumber_ = 1;
 
+        /// <summary>
+        /// Raised after an attachment is added or removed, on the thread that changed the set.
+        /// </summary>
+        public event EventHandler Changed;
+
         public AttachmentSet()
         {
         }
@@ -58,7 +63,14 @@ namespace Caldelin.Types
                 attachment.Number = next;
             }
             attachments_.Add(attachment);
+            if (Changed != null) Changed(this, EventArgs.Empty);
             return attachment;
+        }
+
+        public void Remove(Attachment attachment)
+        {
+            attachments_.Remove(attachment);
+            if (Changed != null) Changed(this, EventArgs.Empty);
         }
 
         public Attachment Add(string path, AttachmentSource source)

@@ -4,9 +4,9 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
-using TIP.Caldelin;
+using Caldelin;
 using TIP.UI;
-using TIP.Caldelin.Types;
+using Caldelin.Types;
 
 namespace TIP.Mhtml
 {

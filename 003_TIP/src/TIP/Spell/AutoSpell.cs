@@ -6,7 +6,6 @@ using NHunspell;
 using System.IO;
 using TIP.UI;
 using Caldelin;
-using Ext.System;
 using IfacesEnumsStructsClasses;
 
 namespace TIP.Spell

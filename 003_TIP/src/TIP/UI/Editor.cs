@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -1120,7 +1121,7 @@ namespace TIP.UI
                 // paragraph after the selected image, or at the caret.
                 if (att != null)
                 {
-                    InlineResource inlineResource = new InlineResource(newFilename);
+                    TIP.Types.InlineResource inlineResource = new TIP.Types.InlineResource(newFilename);
 
                     if (selectedItem == SelectedItem.Table)
                     {

@@ -86,7 +86,8 @@ namespace TIP.UI
                 /* check if word paste because all we want to do is paste the word image and not the html which doesnt show in our editor */
             if (command == "Paste")
             {
-                string[] formats = Clipboard.GetDataObject().GetFormats();
+                // Mono answers null for an empty clipboard, where Windows gives an empty object.
+                string[] formats = (Clipboard.GetDataObject() ?? new DataObject()).GetFormats();
                 if (formats.Contains(DataFormats.Bitmap) || formats.Contains(DataFormats.MetafilePict) || formats.Contains("DeviceIndependentBitmap"))
                     newState = true;
             }
@@ -109,7 +110,7 @@ namespace TIP.UI
             /* check if word paste because all we want to do is paste the word image and not the html which doesnt show in our editor */
             if (command == "Paste")
             {
-                string[] formats = Clipboard.GetDataObject().GetFormats();
+                string[] formats = (Clipboard.GetDataObject() ?? new DataObject()).GetFormats();
                 if (formats.Contains(System.Windows.Forms.DataFormats.Bitmap) || formats.Contains(System.Windows.Forms.DataFormats.MetafilePict) || formats.Contains("DeviceIndependentBitmap"))
                     newState = true;
             }
@@ -126,7 +127,7 @@ namespace TIP.UI
         public void UpdateTableOptions(ToolStripMenuItem item)
         {
             // Table items are enabled when nothing is selected or when any cells are selected.
-            if (browser.selectedItem == eselectedItems.itemNothing || browser.currentTable.SelectedCellList.Count != 0)
+            if (browser.selectedItem == TIP.Enums.SelectedItem.None || browser.currentTable.SelectedCellList.Count != 0)
                 item.Enabled = true;
             else
                 item.Enabled = false;

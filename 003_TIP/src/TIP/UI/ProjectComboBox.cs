@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
-using TIP.Caldelin;
-using TIP.Caldelin.Types;
+using Caldelin;
+using Caldelin.Types;
 
 namespace TIP.UI
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Caldelin.Net;
 using Caldelin.Types;
-using N = Caldelin.NullableUtilities;
 
 using Caldelin.UI;
 

@@ -13,12 +13,11 @@ using Microsoft.Win32;
 using TIP.UI;
 using TIP.UI.Format;
 using StringExt;
-using TIP.LOG;
 using IfacesEnumsStructsClasses;
 
 using Caldelin;
 using Caldelin.Types;
-using Caldelin.Sources;
+using Label = System.Windows.Forms.Label;
 using System.Net.Cache;
 
 namespace TIP.Widget
@@ -343,7 +342,8 @@ namespace TIP.Widget
                     {
 
                         PanelEx pan = new PanelEx();
-                        pan.Width = splitContainer1.Panel1.Width - 5;
+                        // Size, as Mono's SplitterPanel reports Width 0 until the form is shown.
+                        pan.Width = splitContainer1.Panel1.Size.Width - 5;
                         pan.BackColor = System.Drawing.Color.FromName("Control");
                         //get the type first
                         foreach (XmlNode nsub in node.FirstChild.ChildNodes)
@@ -1550,7 +1550,8 @@ namespace TIP.Widget
                     {
 
                         PanelEx pan = new PanelEx();
-                        pan.Width = splitContainer1.Panel1.Width - 5;
+                        // Size, as Mono's SplitterPanel reports Width 0 until the form is shown.
+                        pan.Width = splitContainer1.Panel1.Size.Width - 5;
                         pan.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right)));
                         //get the type first
                         foreach (XmlNode nsub in node.FirstChild.ChildNodes)

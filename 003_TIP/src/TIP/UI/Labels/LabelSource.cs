@@ -232,7 +232,7 @@ namespace TIP.UI.Labels
                 {
                     // Replacing the projects refreshes the group list as well, since groups depend
                     // on the selected project.
-                    TIP.UI.UIutil.ComboBoxUpdateKeepSelection(ProjectList, p);
+                    TIP.UIutil.ComboBoxUpdateKeepSelection(ProjectList, p);
                     Sync();
                 }
             }
@@ -292,7 +292,7 @@ namespace TIP.UI.Labels
             {
                 lock (this)
                 {
-                    TIP.UI.UIutil.ComboBoxSelectOrCreate(ProjectList, p);
+                    TIP.UIutil.ComboBoxSelectOrCreate(ProjectList, p);
                 }
             }
         }
@@ -345,7 +345,7 @@ namespace TIP.UI.Labels
             {
                 lock (this)
                 {
-                    TIP.UI.UIutil.ComboBoxSelectOrCreate(GroupSelect, g);
+                    TIP.UIutil.ComboBoxSelectOrCreate(GroupSelect, g);
                 }
             }
         }
@@ -589,7 +589,7 @@ namespace TIP.UI.Labels
                     {
                         // Groups are filtered by the selected project, and the current selection
                         // is kept where it still exists.
-                        TIP.UI.UIutil.ComboBoxUpdateKeepSelection( GroupSelect, this.Labels.GetLabelGroups( this.Project ) );
+                        TIP.UIutil.ComboBoxUpdateKeepSelection( GroupSelect, this.Labels.GetLabelGroups( this.Project ) );
                     }
                     catch (Exception e)
                     {
@@ -616,8 +616,8 @@ namespace TIP.UI.Labels
                         // The tree and the hidden list are filled from the same array so that both
                         // show the same labels; any error leaves them as they were.
                         Label[] labels = this.Labels.GetLabels(this.Group);
-                        TIP.UI.UIutil.TreeViewUpdateKeepSelection(LabelsTree, labels);
-                        TIP.UI.UIutil.ListBoxUpdateKeepSelection(LabelsList, labels);
+                        TIP.UIutil.TreeViewUpdateKeepSelection(LabelsTree, labels);
+                        TIP.UIutil.ListBoxUpdateKeepSelection(LabelsList, labels);
                     }
                     catch (Exception) { }
                 }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Caldelin.Types;
 using Caldelin.UI.Edit;
-using N = Caldelin.NullableUtilities;
 using Label = Caldelin.Types.Label;
 
 namespace TIP.UI.Labels
