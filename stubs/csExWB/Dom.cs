@@ -579,8 +579,24 @@ namespace csExWB
 
         public string src { get { return Attr("src"); } set { SetAttr("src", value); } }
         public string name { get { return Attr("name"); } set { SetAttr("name", value); } }
-        public int height { get { return IntAttr("height", 0); } set { SetAttr("height", value); } }
-        public int width { get { return IntAttr("width", 0); } set { SetAttr("width", value); } }
+        public int height { get { return IntAttr("height", Natural().Height); } set { SetAttr("height", value); } }
+        public int width { get { return IntAttr("width", Natural().Width); } set { SetAttr("width", value); } }
+
+        /// <summary>Without a size attribute IE gave the picture's own size; read here from a local file, else 0.</summary>
+        System.Drawing.Size Natural()
+        {
+            try
+            {
+                string s = src ?? "";
+                s = s.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? new Uri(s).LocalPath : s;
+                using (System.Drawing.Image i = System.Drawing.Image.FromFile(s.Replace('\\', System.IO.Path.DirectorySeparatorChar)))
+                    return i.Size;
+            }
+            catch (Exception)
+            {
+                return System.Drawing.Size.Empty;
+            }
+        }
 
         /// <summary>The file part of src.</summary>
         public string nameProp

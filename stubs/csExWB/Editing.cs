@@ -33,7 +33,7 @@ namespace csExWB
     {
         static readonly HashSet<string> Hidden = new HashSet<string> { "head", "script", "style", "title", "meta", "link", "base" };
         static readonly HashSet<string> Objects = new HashSet<string> { "img", "input", "select", "textarea", "iframe", "object", "embed" };
-        static readonly HashSet<string> Containers = new HashSet<string> { "html", "body", "table", "tbody", "thead", "tfoot", "tr", "ul", "ol", "dl", "colgroup" };
+        internal static readonly HashSet<string> Containers = new HashSet<string> { "html", "body", "table", "tbody", "thead", "tfoot", "tr", "ul", "ol", "dl", "colgroup" };
 
         public static List<Unit> Units(INode root)
         {
@@ -183,12 +183,16 @@ namespace csExWB
 
         /// <summary>
         /// The DOM point of a position: inside the text before it, else inside the text after it,
-        /// else inside the empty block after it, else after the unit before it (so into a block
-        /// just entered).
+        /// else inside the empty block after it, else inside the empty block before it when that
+        /// stands in table or list structure (where text cannot), else after the unit before it
+        /// (so into a block just entered).
         /// </summary>
         internal DomPoint Caret(List<Unit> u, int k)
         {
             bool after = k < u.Count && (u[k].IsChar || u[k].Empty);
+            IElement structure = k > 0 && !after && u[k - 1].Empty ? u[k - 1].ANode as IElement : null;
+            if (structure != null && structure.LocalName != "body" && Stream.Containers.Contains(structure.LocalName))
+                return new DomPoint(u[k - 1].BNode, u[k - 1].BOff);
             if (k > 0 && (u[k - 1].IsChar || !after))
                 return new DomPoint(u[k - 1].ANode, u[k - 1].AOff);
             if (k < u.Count)

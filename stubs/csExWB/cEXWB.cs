@@ -340,6 +340,8 @@ namespace csExWB
                 bool hard = e.KeyChar == ' ' && (before == null || before == " " || before == "\r\n");
                 r.pasteHTML(hard ? "&nbsp;" : e.KeyChar.ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;"));
             }
+            // Typed text joins the text beside it, as IE kept one text node per run of text.
+            Doc.Dom.Body.Normalize();
             r.select();
             Invalidate();
         }

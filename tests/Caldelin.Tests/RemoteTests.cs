@@ -110,9 +110,9 @@ namespace Caldelin.Tests
 
             Handler handler = new Handler();
             ManualResetEvent ready = new ManualResetEvent(false);
+            // The thread touches no static of this class, which is still being initialized.
             Thread ui = new Thread(() => {
                 IntPtr handle = handler.control.Handle;  // creates it on this thread
-                uiThreadId = Thread.CurrentThread.ManagedThreadId;
                 ready.Set();
                 Application.Run();
             });
@@ -120,6 +120,7 @@ namespace Caldelin.Tests
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             ready.WaitOne();
+            uiThreadId = ui.ManagedThreadId;
             RemoteManager.SetupServer(handler);
             return handler;
         }

@@ -175,9 +175,13 @@ namespace TIP.Cleaning {
             foreach (IHTMLElement element in (IHTMLElementCollection)children) {
                 try {
                     // CheckForList returns the element's own markup unless the element is a list
-                    // wrapper. A wrapper is replaced by a real OL or UL before its children are
-                    // walked.
-                    element.outerHTML = CheckForList(element);
+                    // wrapper, which is replaced by a real OL or UL. Setting outerHTML detaches the
+                    // element, so only a wrapper is replaced, and nothing more is done on it.
+                    string list = CheckForList(element);
+                    if (list != element.outerHTML) {
+                        element.outerHTML = list;
+                        continue;
+                    }
                     CleanupChildren_IE(element.children, depth + 1, cleanup);
 
                     this.Progress.Progress2.Increment(1);
@@ -551,7 +555,6 @@ namespace TIP.Cleaning {
 
         private void SimplifyHtml(IHTMLElement e, CleanupOptions cleanup) {
             this.SimplifyStyleAttribute(e, cleanup);
-            this.SimplifyClassName(e);
 
             bool done = false;
             bool isAttachmentReference = false;
@@ -721,6 +724,8 @@ namespace TIP.Cleaning {
                 e.removeAttribute("color", 0);
                 e.removeAttribute("bgcolor", 0);
             }
+            // Last, as it replaces the element through outerHTML, which detaches e.
+            this.SimplifyClassName(e);
         }
 
         private bool IsItemID(IHTMLElement e) {

@@ -171,11 +171,15 @@ namespace TIP.Spell
                             SCF.InitSuggestionList(suggestions);
                             SCF.ShowDialog();
 
-                            // Cancel only leaves the inner foreach; the outer loop exits because
-                            // first was already reset only when another word was handled.
-                            if (SCF.DialogResult == DialogResult.Cancel)
+                            // Cancel leaves the inner foreach and the outer loop; first was set for
+                            // this word above, so without resetting it the same word came back.
+                            if (SCF.DialogResult == DialogResult.Cancel) {
+                                first = false;
                                 break;
-                            currentPara.innerHTML = SCF.htmlText;
+                            }
+                            // The dialog's buttons change the page themselves; writing SCF.htmlText
+                            // back into the body (after Ignore Once only the word's own markup)
+                            // replaced the text and left the rest of this walk on detached spans.
                             // The flag is cleared here so the next word's dialog does not inherit
                             // it.
                             if (SCF.IgAllOccured) {

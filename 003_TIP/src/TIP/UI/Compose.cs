@@ -499,7 +499,7 @@ namespace TIP.UI
 			if (props.m_Result == DialogResult.OK)
 			{
 				int id = 1;
-				while (this.editor.Doc.body.innerHTML.Contains("CaldelinHTMLTable" + id))
+				while ((this.editor.Doc.body.innerHTML ?? "").Contains("CaldelinHTMLTable" + id))
 					id++;
 				this.editor.currentTable.AppendTable(props.m_Cols, props.m_Rows, props.m_BorderSize, props.m_Alignment, props.m_CellPadding,
 					props.m_CellSpacing, props.m_WidthPercent, props.m_WidthPixels, props.m_BackColor, props.m_BorderColor, id);

@@ -388,14 +388,17 @@ namespace TIP.UI
                     currentTable.AssignRowAndCell((mshtml.IHTMLTableCell)indElem, ((IHTMLTableRow)indElem.parentElement));
                     
             }
-            else if (elemEvent.keyCode == 9) // Tab
+            // Not chained to the cell branch above: the caret in a cell's own text has that cell
+            // as its parent, and Tab must still move from it (keypress never sees Tab).
+            if (elemEvent.keyCode == 9) // Tab
             {
-                // Tab in a table moves between cells through CurrentTable; elsewhere it indents.
+                // Tab in a table moves between cells through CurrentTable; elsewhere Tab indents
+                // and Shift+Tab outdents.
                 if (selectedItem == SelectedItem.Table) {
                     currentTable.TabPressed(elemEvent.ShiftKey);
                 }
                 else
-                    Doc.execCommand("Indent", false, null);
+                    Doc.execCommand(elemEvent.ShiftKey ? "Outdent" : "Indent", false, null);
             }
 
             else if (elemEvent.keyCode == 83 && elemEvent.CtrlKey) //Save Backup
@@ -986,6 +989,8 @@ namespace TIP.UI
                         // The flag stops a later DocumentComplete from publishing the same page
                         // again.
                         PubFromIEComplete = true;
+                        // The page's body, as the IE handler gives it, is what the publish cleans.
+                        Doc.body.innerHTML = compose.pubData.Content;
                         PCTX.BeginPublish(compose.pubData.URL, Caldelin.PublishType.Web);
                         cleanHtml.ProcessPublish();
                     }
@@ -1623,8 +1628,8 @@ namespace TIP.UI
             img.id = path;
 
             // Image.FromFile throws for a file GDI+ cannot read, which stops before anything is
-            // pasted.
-            System.Drawing.Image image = System.Drawing.Image.FromFile(path);
+            // pasted. GDI+ takes the path as it stands, so it gets this system's separators.
+            System.Drawing.Image image = System.Drawing.Image.FromFile(path.Replace('\\', Path.DirectorySeparatorChar));
             double y1 = Convert.ToDouble(image.Height);
             double x1 = Convert.ToDouble(image.Width);
 
@@ -2489,7 +2494,8 @@ namespace TIP.UI
         /// </summary>
         public void FixLabelsFromEdit()
         {
-            // Every top-level P is expected to carry caldelin_rs with at least one "]]". The value
+            // Each top-level P with caldelin_rs (a P without it has no labels, and reading it threw
+            // and ended the restore) is expected to hold at least one "]]". The value
             // is split into pieces ending in "]]". The first piece stays on the P, and each other
             // piece fills the first empty SPAN in that P, which is then made non-editable.
             // Example: "[[a]][[b]]" leaves "[[a]]" on the P and writes "[[b]]" into the first
@@ -2498,7 +2504,7 @@ namespace TIP.UI
             {
 
                 String item = entry.tagName.ToLower();
-                if (item == "p")
+                if (item == "p" && entry.getAttribute("caldelin_rs", 0) != null)
                 {
                     IHTMLElement def = entry;
                     var caldelin_rs = def.getAttribute("caldelin_rs", 0).ToString();

@@ -126,8 +126,8 @@ namespace TIP.UI
         /// <param name="item"></param>
         public void UpdateTableOptions(ToolStripMenuItem item)
         {
-            // Table items are enabled when nothing is selected or when any cells are selected.
-            if (browser.selectedItem == TIP.Enums.SelectedItem.None || browser.currentTable.SelectedCellList.Count != 0)
+            // Table items are enabled when the caret is in a table or when any cells are selected.
+            if (browser.selectedItem == TIP.Enums.SelectedItem.Table || browser.currentTable.SelectedCellList.Count != 0)
                 item.Enabled = true;
             else
                 item.Enabled = false;

@@ -191,7 +191,8 @@ namespace TIP.UI.Table
 							}
 						}
 						IfacesEnumsStructsClasses.IHTMLElement2 cell2 = cell as IfacesEnumsStructsClasses.IHTMLElement2;
-						cell2.tabIndex = (short)(r * maxrownum + c + browser.TabIndex + 1);
+						// Cells are numbered row by row, so a row holds colnum of them.
+						cell2.tabIndex = (short)(r * colnum + c + browser.TabIndex + 1);
 					}
 				}
 			}
@@ -1021,7 +1022,8 @@ namespace TIP.UI.Table
 			int colId = Convert.ToInt32(substring);
             if (cell.rowSpan > 1) {
                 if (rowIndex != 0) {
-                    for (int i = rowIndex + 1; i < (cell.rowSpan + 1); i++) {
+                    // The cell covers rows rowIndex to rowIndex + rowSpan - 1.
+                    for (int i = rowIndex + 1; i < (rowIndex + cell.rowSpan); i++) {
                         row = GetRow(table, i);
                         s = "Row" + i.ToString() + " Col" + colId.ToString();
                         Row_InsertCell(row, colId, s);
@@ -1089,8 +1091,8 @@ namespace TIP.UI.Table
                     }
                 }
                 // The new row was inserted at rowIndex, which pushed the original row down to
-                // rowIndex + 1.
-                DeleteRow(table, rowIndex + 1);
+                // rowIndex + 1. The new row takes its place, so the rows below keep their ids.
+                table.deleteRow(rowIndex + 1);
             }
         }
 
@@ -1409,6 +1411,8 @@ namespace TIP.UI.Table
 			if (curTable != null)
 			{
 				DeleteCol(curTable, colIndex);
+				// As the inserts count cols up; TabPressed and the row copies read it.
+				curTable.cols--;
 			}
 		}
 

@@ -1,0 +1,338 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Caldelin.Types;
+using csExWB;
+using IfacesEnumsStructsClasses;
+using TIP;
+using TIP.Enums;
+using TIP.UI;
+using TIP.UI.Format;
+using TIP.UI.Table;
+using Xunit;
+
+namespace Caldelin.Tests
+{
+    /// <summary>
+    /// The editor's formatting, table, picture and find commands, run from their buttons, menus
+    /// and keys in a Compose window on a document typed into through the browser stand-in.
+    /// </summary>
+    public class EditorCommandTests : IClassFixture<ServerFixture>
+    {
+        ServerFixture fixture;
+
+        public EditorCommandTests(ServerFixture fixture)
+        {
+            this.fixture = fixture;
+            OutFolder.BesideProgram("SpellCheck");
+        }
+
+        Compose Open(string html)
+        {
+            Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
+            if (html != null)
+                c.pubData = new PublishData(html, PublishSource.Comment);
+            c.Show();
+            Application.DoEvents();
+            return c;
+        }
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+        }
+
+        static Editor EditorOf(Compose c)
+        {
+            return (Editor)Field(c, "editor");
+        }
+
+        static void Click(object owner, string item)
+        {
+            ((ToolStripItem)Field(owner, item)).PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>Raises a protected event method of a control, as WinForms does.</summary>
+        static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+            Application.DoEvents();
+        }
+
+        static void Key(Compose c, Keys key, char ch)
+        {
+            Control browser = EditorOf(c).cEXWB1;
+            Raise(browser, "OnKeyDown", new KeyEventArgs(key));
+            if (ch != '\0')
+                Raise(browser, "OnKeyPress", new KeyPressEventArgs(ch));
+            Raise(browser, "OnKeyUp", new KeyEventArgs(key));
+        }
+
+        static void Type(Compose c, string text)
+        {
+            foreach (char ch in text)
+                Key(c, ch == '\r' ? Keys.Enter : (Keys)char.ToUpperInvariant(ch), ch);
+        }
+
+        /// <summary>A left click; without layout it lands where the caret is.</summary>
+        static void ClickDocument(Compose c)
+        {
+            Raise(EditorOf(c).cEXWB1, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Raise(EditorOf(c).cEXWB1, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        }
+
+        /// <summary>An element event with Ctrl or Shift held, handed to the editor's handler.</summary>
+        class Held : IHTMLEventObj
+        {
+            public IHTMLElement SrcElement { get; set; }
+            public IHTMLElement ToElement { get { return null; } }
+            public int keyCode { get; set; }
+            public bool CtrlKey { get; set; }
+            public bool ShiftKey { get; set; }
+            public int Button { get { return 1; } }
+            public int X { get { return 0; } }
+            public int Y { get { return 0; } }
+            public int ClientX { get { return 0; } }
+            public int ClientY { get { return 0; } }
+            public int ScreenX { get { return 0; } }
+            public int ScreenY { get { return 0; } }
+        }
+
+        static void Fire(Compose c, string handler, int keyCode, bool ctrl, bool shift)
+        {
+            Editor e = EditorOf(c);
+            Held obj = new Held { SrcElement = e.Doc.elementFromPoint(0, 0), keyCode = keyCode, CtrlKey = ctrl, ShiftKey = shift };
+            typeof(Editor).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, new object[] { null, new HTMLElementEventArgs { EventObj = obj } });
+            Application.DoEvents();
+        }
+
+        /// <summary>Selects the first occurrence of the text, through a text range as the editor's own code does.</summary>
+        static void Select(Compose c, string text)
+        {
+            IHTMLTxtRange r = ((IHTMLBodyElement)EditorOf(c).Doc.body).createTextRange();
+            int at = r.text.Replace("\r\n", "\n").IndexOf(text);
+            r.collapse(true);
+            r.move("character", at);
+            r.moveEnd("character", text.Length);
+            r.select();
+        }
+
+        static IHTMLElement[] All(Compose c, string tag)
+        {
+            return ((IHTMLElement2)EditorOf(c).Doc.body).getElementsByTagName(tag).Cast<IHTMLElement>().ToArray();
+        }
+
+        /// <summary>Puts the caret in the cell and clicks there.</summary>
+        static void ClickCell(Compose c, string id)
+        {
+            IHTMLTxtRange r = ((IHTMLBodyElement)EditorOf(c).Doc.body).createTextRange();
+            r.moveToElementText(All(c, "TD").First(td => td.id.Trim() == id));
+            r.collapse(false);
+            r.select();
+            ClickDocument(c);
+        }
+
+        /// <summary>Acts on the dialog once it shows, while its ShowDialog holds the test.</summary>
+        static void WhenShown<T>(Action<T> act) where T : Form
+        {
+            Timer t = new Timer { Interval = 50 };
+            t.Tick += delegate
+            {
+                T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible);
+                if (f == null)
+                    return;
+                t.Stop();
+                act(f);
+            };
+            t.Start();
+        }
+
+        [Fact]
+        public void ToolbarButtonsFormatTheSelectionAndTheToolbarFollows()
+        {
+            Compose c = Open(null);
+            Type(c, "Hello brave world\rSecond line");
+
+            Select(c, "brave");
+            c.simpleToolbar.simpleBold.PerformClick();
+            ClickDocument(c);
+            Assert.True(c.advancedToolbar.editBoldIcon.Checked);
+
+            Select(c, "world");
+            Click(c.simpleToolbar, "SimpleLink");
+            Select(c, "Second");
+            c.simpleToolbar.simpleNumber.PerformClick();
+            Assert.Equal("<P>Hello <STRONG>brave</STRONG> <A href=world>world</A></P>\r\n<OL>\r\n<LI>Second line</LI></OL>", c.Content);
+
+            // The style box's "Big": Verdana, size 5, bold; the box then reads the caret's font back.
+            Select(c, "Hello");
+            c.advancedToolbar.FontStyleComboBox.SelectedIndex = 3;
+            typeof(AdvancedToolbar).GetMethod("FontStyleComboBox_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.advancedToolbar, new object[] { null, null });
+            Assert.StartsWith("<P><FONT face=Verdana size=5><STRONG>Hello</STRONG></FONT>", c.Content);
+            ClickDocument(c);
+            Assert.Equal("Big", c.advancedToolbar.FontStyleComboBox.Text);
+            c.Close();
+        }
+
+        [Fact]
+        public void TabIndentsAndShiftTabOutdents()
+        {
+            Compose c = Open(null);
+            Type(c, "Quoted");
+            Key(c, Keys.Tab, '\t');
+            Key(c, Keys.Tab, '\t');
+            Assert.Equal(2, All(c, "BLOCKQUOTE").Length);
+            // Shift+Tab reaches the editor only as key-up, as Tab does.
+            Fire(c, "m_docelemevents_elemonkeyup", 9, false, true);
+            Assert.Single(All(c, "BLOCKQUOTE"));
+            c.Close();
+        }
+
+        [Fact]
+        public void TableFromTheDialogTakesRowsColumnsAndTab()
+        {
+            Compose c = Open(null);
+            WhenShown<frmTable>(f => ((Button)Field(f, "okButton")).PerformClick());
+            Click(c.advancedToolbar, "insertTableToolStripMenuItem");
+            Assert.Equal(4, All(c, "TD").Length);
+
+            ClickCell(c, "Row0 Col0");
+            Assert.True(c.advancedToolbar.tablePropertiesToolStripMenuItem.Enabled);
+            Click(c.advancedToolbar, "insertRowBelowToolStripMenuItem");
+            Click(c.advancedToolbar, "insertColumnRightToolStripMenuItem");
+            Assert.Equal(new[] { "Row0 Col0", "Row0 Col1", "Row0 Col2", "Row1 Col0", "Row1 Col1", "Row1 Col2", "Row2 Col0", "Row2 Col1", "Row2 Col2" },
+                All(c, "TD").Select(td => td.id.Trim()));
+
+            Click(c.advancedToolbar, "deleteColumnToolStripMenuItem");
+            Assert.Equal(2, ((IHTMLTable)All(c, "TABLE")[0]).cols);
+            // Tab moves on from the cell, and Tab in the last cell adds a row of as many cells.
+            ClickCell(c, "Row0 Col0");
+            Key(c, Keys.Tab, '\t');
+            Type(c, "x");
+            Assert.Equal("x", All(c, "TD")[1].innerText);
+            ClickCell(c, "Row2 Col1");
+            Key(c, Keys.Tab, '\t');
+            Assert.Equal(8, All(c, "TD").Length);
+            c.Close();
+        }
+
+        [Fact]
+        public void PictureFromAFileIsAttachedAndResizesInProportion()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap b = new Bitmap(300, 150))
+                b.Save(file, ImageFormat.Png);
+            Compose c = Open("<P>See </P>");
+            Editor editor = EditorOf(c);
+            Select(c, "See");
+
+            // What the picture button does once its file dialog gives the file.
+            string copy = editor.FileCopyAndAttach(file);
+            typeof(Compose).GetMethod("InsertImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { copy });
+            Assert.Contains(c.AttachmentsControl.Attachments.Cast<Attachment>(), a => a.Path == copy);
+            IHTMLImgElement img = (IHTMLImgElement)All(c, "IMG").Single();
+            Assert.Equal("file:///" + copy, img.src);
+
+            // A click on the picture selects it; the button then offers its size.
+            editor.selectedItem = SelectedItem.Image;
+            editor.SelectedImage = (IHTMLElement)img;
+            WhenShown<ImageSize>(f =>
+            {
+                ((ComboBox)Field(f, "sizeCombo")).SelectedIndex = 0;
+                ((Button)Field(f, "okayButton")).PerformClick();
+            });
+            c.EditPictureButton_Click(null, null);
+            Assert.Equal(50, img.width);
+            Assert.Equal(25, img.height);
+            c.Close();
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void FindHighlightsEveryMatchAndSelectsTheNext()
+        {
+            Compose c = Open(null);
+            Type(c, "The cat sat\rA cat ran");
+            Fire(c, "m_docelemevents_elemonkeypress", 6, true, false);
+            Assert.True(c.FindPanel.Visible);
+
+            c.FindTextBox.Text = "cat";
+            Assert.Equal(2, All(c, "FONT").Count(f => f.style.backgroundColor as string == "#ffff00" && f.innerText == "cat"));
+            Raise(c.FindTextBox, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Assert.Equal("cat", EditorOf(c).cEXWB1.GetSelectedText(false, false));
+
+            c.FindTextBox.Text = "dog";
+            Assert.Equal(Color.Red, c.FindTextBox.BackColor);
+            c.Close();
+        }
+
+        /// <summary>A table of "r,c[ attributes][:text]" cells, ";" between cells and "|" between rows, with the ids AppendTable gives.</summary>
+        CurrentTable Table(Compose c, string rows, string cell)
+        {
+            c.Content = "<TABLE id=CaldelinHTMLTable1><TBODY><TR>" + string.Join("</TR><TR>", rows.Split('|').Select(r => string.Concat(r.Split(';').Select(x =>
+            {
+                string[] p = (x + ":").Split(':');
+                return "<TD id=\"Row" + p[0][0] + " Col" + p[0][2] + "\"" + p[0].Substring(3) + ">" + p[1] + "</TD>";
+            })))) + "</TR></TBODY></TABLE>";
+            IHTMLElement td = All(c, "TD").First(x => x.id == cell);
+            return new CurrentTable("CaldelinHTMLTable1", (IHTMLTable)All(c, "TABLE")[0], (mshtml.IHTMLTableCell)td, (IHTMLTableRow)td.parentElement, EditorOf(c));
+        }
+
+        static string Cells(Compose c)
+        {
+            return string.Join("|", All(c, "TR").Select(tr => string.Join(" ", ((IHTMLTableRow)tr).cells.Cast<IHTMLTableCell>()
+                .Select(x => ((IHTMLElement)x).id + (x.colSpan > 1 ? "+" + x.colSpan : "") + (x.rowSpan > 1 ? "^" + x.rowSpan : "")))));
+        }
+
+        [Fact]
+        public void SplitGivesBackTheCellsASpanCovered()
+        {
+            Compose c = Open(null);
+            // A cell spanning the last two rows: the last row gets its cell back in that column.
+            CurrentTable t = Table(c, "0,0;0,1|1,0;1,1|2,0 rowSpan=2;2,1|3,1", "Row2 Col0");
+            t.SplitMergedTableCells(t.curTable);
+            Assert.Equal("Row0 Col0 Row0 Col1|Row1 Col0 Row1 Col1|Row2 Col0 Row2 Col1|Row3 Col0 Row3 Col1", Cells(c));
+
+            // A cell spanning two columns becomes two; the rows below keep their ids.
+            t = Table(c, "0,0 colSpan=2:ab;0,2:c|1,0;1,1;1,2", "Row0 Col0");
+            t.SplitMergedTableCells(t.curTable);
+            Assert.Equal("Row0 Col0 Row0 Col1 Row0 Col2|Row1 Col0 Row1 Col1 Row1 Col2", Cells(c));
+            Assert.Equal(new[] { "ab", "&nbsp;", "c" }, All(c, "TD").Take(3).Select(x => x.innerHTML));
+            c.Close();
+        }
+
+        [Fact]
+        public void MergeJoinsOnlyNeighbouringCells()
+        {
+            Compose c = Open(null);
+            CurrentTable t = Table(c, "0,0:a;0,1 colSpan=2:b;0,3:c|1,0:d;1,1;1,2;1,3|2,0:h;2,1;2,2;2,3", "Row0 Col0");
+            IHTMLTableRow[] rows = All(c, "TR").Cast<IHTMLTableRow>().ToArray();
+
+            // a and c have b between them.
+            t.CtrlClicked();
+            t.AssignRowAndCell((mshtml.IHTMLTableCell)t.Row_GetCell(rows[0], 2), rows[0]);
+            t.CtrlClicked();
+            Assert.False(t.MergeTableCells());
+
+            // b starts where a ends, and c where b's two columns end.
+            t.AssignRowAndCell((mshtml.IHTMLTableCell)t.Row_GetCell(rows[0], 1), rows[0]);
+            t.CtrlClicked();
+            Assert.True(t.MergeTableCells());
+            Assert.Equal("a b c", All(c, "TD")[0].innerText);
+
+            // d over h: one column, the row below.
+            t.AssignRowAndCell((mshtml.IHTMLTableCell)t.Row_GetCell(rows[1], 0), rows[1]);
+            t.CtrlClicked();
+            t.AssignRowAndCell((mshtml.IHTMLTableCell)t.Row_GetCell(rows[2], 0), rows[2]);
+            t.CtrlClicked();
+            Assert.True(t.MergeTableCells());
+            Assert.Equal("Row0 Col0+4|Row1 Col0^2 Row1 Col1 Row1 Col2 Row1 Col3|Row2 Col1 Row2 Col2 Row2 Col3", Cells(c));
+            c.Close();
+        }
+    }
+}
