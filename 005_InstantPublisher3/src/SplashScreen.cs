@@ -729,6 +729,8 @@ namespace InstantPublisher3
 
 				Application.Run(splashScreen_);
 			} catch (System.Net.Sockets.SocketException) {
+					// As on exit: Mono would remove the tray icon only after the X connection went.
+					splashScreen_.TrayIcon.Visible = false;
 					MessageBox.Show("A socket used by this application (" +
 								    ConfigurationManager.AppConfig.RemotePort + ") is already in use.\n\n" +
 								    "This usually indicates that the application is already running.\n\n" +
@@ -1175,6 +1177,9 @@ namespace InstantPublisher3
 		}
 
 		private void MenuExit_Click(Object sender, EventArgs e) {
+			// Mono removes a still visible tray icon only in its finalizer, after the X connection
+			// has gone, which ends the exit with an exception or a hang.
+			this.TrayIcon.Visible = false;
 			this.Close();
 		}
 

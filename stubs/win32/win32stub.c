@@ -142,12 +142,17 @@ int GlobalUnlock(HANDLE mem)
 
 /* ---- gdi32: the display. Under Mono a device context is a libgdiplus Graphics (what
  * Graphics.GetHdc returns and Graphics.FromHdc takes), so the display's is one on a blank
- * bitmap; copying from it leaves the destination as it was. ---- */
+ * bitmap; there is nothing on the display, so what is copied from it is opaque black. ---- */
 
 typedef void GpImage;
 typedef void GpGraphics;
 extern int GdipCreateBitmapFromScan0(int width, int height, int stride, int format, void *scan0, GpImage **bitmap);
 extern int GdipGetImageGraphicsContext(GpImage *image, GpGraphics **graphics);
+extern int GdipCreateSolidFill(unsigned argb, void **brush);
+extern int GdipFillRectangleI(GpGraphics *graphics, void *brush, int x, int y, int width, int height);
+extern int GdipDeleteBrush(void *brush);
+extern int GdipGetDC(GpGraphics *graphics, HANDLE *hdc);
+extern int GdipReleaseDC(GpGraphics *graphics, HANDLE hdc);
 
 #define PixelFormat32bppARGB 0x26200A
 
@@ -164,5 +169,14 @@ HANDLE CreateDC(const char *driver, const char *device, const char *output, void
 
 int BitBlt(HANDLE dest, int x, int y, int width, int height, HANDLE src, int srcX, int srcY, int rop)
 {
-	return dest != NULL && src != NULL;
+	void *black;
+	HANDLE hdc;
+	if (dest == NULL || src == NULL || GdipCreateSolidFill(0xFF000000, &black) != 0)
+		return 0;
+	/* A Graphics handed out as a device context takes no drawing until it is released. */
+	GdipReleaseDC(dest, dest);
+	GdipFillRectangleI(dest, black, x, y, width, height);
+	GdipGetDC(dest, &hdc);
+	GdipDeleteBrush(black);
+	return 1;
 }

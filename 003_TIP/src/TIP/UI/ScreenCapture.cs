@@ -157,7 +157,8 @@ namespace TIP.UI {
         dest_g.Dispose ();
         buffer_g.Dispose ();
 
-        // Blocks until Hide ends the modal loop. The result depends on whether a selection
+        // Blocks until Close ends the modal loop (Mono leaves the other windows disabled when
+        // Hide ends it). The result depends on whether a selection
         // remained in lastRect_.
         ShowDialog ();
         return !lastRect_.IsEmpty;
@@ -487,7 +488,7 @@ namespace TIP.UI {
           lastRect_ = Rectangle.Empty;
         }
         makingSelection_ = false;
-        this.Hide ();
+        this.Close ();
       }
     }
 
@@ -813,7 +814,7 @@ namespace TIP.UI {
           lastRect_ = Rectangle.Empty;
         }
         else {
-          Hide ();
+          Close ();
         }
       }
       else if (e.KeyCode == Keys.ControlKey) {

@@ -1,0 +1,198 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Caldelin.Types;
+using TIP.MenuItem;
+using TIP.Save;
+using TIP.UI;
+using Xunit;
+
+namespace Caldelin.Tests
+{
+    /// <summary>
+    /// The jobs of the tray menu and of the Compose window, joined as the tray program joins them.
+    /// </summary>
+    public class TrayJobTests : IClassFixture<ServerFixture>
+    {
+        ServerFixture fixture;
+        string browserLog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".log");
+
+        public TrayJobTests(ServerFixture fixture)
+        {
+            this.fixture = fixture;
+            OutFolder.BesideProgram("SpellCheck");
+            // RuntimeContext.LaunchInBrowser runs the browser stand-in, which logs each URL.
+            string browser = Path.GetFullPath(Path.Combine(OutFolder.Path(""), "..", "stubs", "browser"));
+            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(browser))
+                Environment.SetEnvironmentVariable("PATH", browser + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("CALDELIN_BROWSER_LOG", browserLog);
+        }
+
+        static string TempFile(string name, string text)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, name), text);
+            return Path.Combine(dir, name);
+        }
+
+        /// <summary>
+        /// The recent list (and its backup) lives beside the running program, here the test
+        /// host, so the tests that open files remove it.
+        /// </summary>
+        static void ForgetRecent()
+        {
+            string list = Path.GetDirectoryName(Application.ExecutablePath) + "/recentFiles.xml";
+            File.Delete(list);
+            File.Delete(list + "~");
+        }
+
+        static Compose Shown(Server server)
+        {
+            Compose c = new Compose(server, null, null);
+            c.Show();
+            Application.DoEvents();
+            return c;
+        }
+
+        [Fact]
+        public void NewEntryPublishedAsDraftArrivesWithAttachmentAndLabels()
+        {
+            Server server = fixture.AddServer("alice", "wonderland");
+            Compose c = Shown(server);
+            c.Title = "Harbour report";
+            c.Content = "<p>The ferry runs at nine.</p>";
+            c.Project = new Project(server, "news");
+            c.Labels = "Topic:Sales";
+            c.AttachmentsControl.Attachments.Add(TempFile("tides.txt", "high water at six"), AttachmentSource.UserAdded);
+            ((CheckBox)c.Controls.Find("DraftCheck", true)[0]).Checked = true;
+            ((Button)c.Controls.Find("PublishButton", true)[0]).PerformClick();
+
+            Assert.True(c.IsDisposed);
+            XmlDocument data = new XmlDocument();
+            data.Load(Path.Combine(fixture.DataDir, "caldelin.xml"));
+            XmlElement entry = (XmlElement)data.SelectSingleNode("//entry[title='Harbour report']");
+            Assert.Equal("news", entry.GetAttribute("project"));
+            Assert.Equal("1", entry.GetAttribute("status"));
+            Assert.Equal("Topic:Sales", entry["labels"].InnerText);
+            Assert.Equal("tides.txt", ((XmlElement)entry.SelectSingleNode("attachment")).GetAttribute("filename"));
+            Assert.Equal("high water at six", File.ReadAllText(Path.Combine(fixture.DataDir, "files", entry.GetAttribute("id") + "@1")));
+            string shown = "http://127.0.0.1:" + fixture.Port + "/rs/" + entry.GetAttribute("id");
+            for (int i = 0; i < 50 && !(File.Exists(browserLog) && File.ReadAllText(browserLog).Contains(shown)); i++)
+                Thread.Sleep(100);
+            Assert.Contains(shown, File.ReadAllText(browserLog));
+        }
+
+        [Fact]
+        public void AutosavedEntryReopensThroughTheOpenPath()
+        {
+            Server server = fixture.AddServer("bob", "builder");
+            Compose a = Shown(server);
+            a.Title = "Minutes";
+            a.Content = "<p>Agreed.</p>";
+            a.Project = new Project(server, "notes");
+            a.AttachmentsControl.Attachments.Add(TempFile("agenda.txt", "1. tides"), AttachmentSource.UserAdded);
+            // what the editor's autosave timer calls
+            a.autoSaveClass.AutoSave();
+            string tip = a.autoSaveClass.AutoSaveTIPfilePath;
+            a.Close();
+
+            // as the tray's Open and its recent files open a .tip
+            Compose b = new Compose(null, null);
+            b.SCLoad();
+            Application.DoEvents();
+            b.OpenFromFileClicked(tip);
+            b.Show();
+            Application.DoEvents();
+
+            Assert.Equal("Minutes", b.Title);
+            Assert.Equal("<p>Agreed.</p>", b.Content, ignoreCase: true);
+            Assert.Equal(server.Name, b.Server.Name);
+            Assert.Equal("notes", b.Project.Name);
+            Attachment att = b.AttachmentsControl.Attachments.Cast<Attachment>().Single();
+            Assert.Equal("1. tides", File.ReadAllText(att.Path));
+            ToolStripMenuItem open = new ToolStripMenuItem();
+            OpenRecent.AddToContext(open);
+            Assert.Equal(tip, ((OpenRecentMenuItem)open.DropDownItems[0]).Path);
+            b.Close();
+            ForgetRecent();
+        }
+
+        [Fact]
+        public void ChoosingAnotherServerMovesComposeAndItsCheckMark()
+        {
+            Server alice = fixture.AddServer("alice", "wonderland");
+            Server bob = fixture.AddServer("bob", "builder");
+            Compose c = Shown(alice);
+            ToolStripMenuItem menu = (ToolStripMenuItem)c.MainMenuStrip.Items["ServerMenu"];
+            NewServerMenuItem[] items = menu.DropDownItems.OfType<NewServerMenuItem>().ToArray();
+            NewServerMenuItem bobItem = items.Single(i => i.Text == bob.Name);
+
+            bobItem.PerformClick();
+
+            Assert.Equal(bob.Name, c.Server.Name);
+            Assert.Equal("New Entry - " + bob.Name, c.Text);
+            Assert.Equal(new[] { bob.Name }, items.Where(i => i.Checked).Select(i => i.Text));
+            c.Close();
+        }
+
+        [Fact]
+        public void ScreenCaptureRegionIsAttachedAndInsertedAndOtherWindowsStayUsable()
+        {
+            Server server = fixture.AddServer("alice", "wonderland");
+            Form other = new Form();
+            other.Show();
+            Compose c = new Compose(server, null, null);
+            // the user drags a region over the capture, which runs modally
+            System.Windows.Forms.Timer drag = new System.Windows.Forms.Timer();
+            drag.Interval = 300;
+            drag.Tick += delegate
+            {
+                drag.Stop();
+                Form capture = Application.OpenForms.OfType<ScreenCapture>().Single();
+                Mouse(capture, "OnMouseDown", 10, 10);
+                Mouse(capture, "OnMouseMove", 60, 40);
+                Mouse(capture, "OnMouseUp", 60, 40);
+            };
+            drag.Start();
+            c.DoScreenCapture(Screen.PrimaryScreen, true);
+            c.Show();
+            Application.DoEvents();
+
+            Attachment att = c.AttachmentsControl.Attachments.Cast<Attachment>().Single();
+            using (Image image = Image.FromFile(att.Path))
+                Assert.Equal(new Size(49, 29), image.Size);
+            Assert.Contains("caldelin_tokentype", c.Content);
+            Assert.True(other.Enabled);
+            c.Close();
+            other.Close();
+        }
+
+        static void Mouse(Control control, string method, int x, int y)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+        }
+
+        [Fact]
+        public void RecentListMovesAReopenedFileUpKeepsFiveAndDropsAMissingOne()
+        {
+            ForgetRecent();
+            for (int i = 1; i <= 6; i++)
+                OpenRecent.Add("/docs/" + i + ".tip");
+            OpenRecent.Add("/docs/4.tip");
+            // the tray's answer to a recent file that no longer exists
+            OpenRecent.RemoveFromList("/docs/5.tip");
+
+            ToolStripMenuItem open = new ToolStripMenuItem();
+            OpenRecent.AddToContext(open);
+            Assert.Equal(new[] { "4.tip", "6.tip", "3.tip", "2.tip" }, open.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            ForgetRecent();
+        }
+    }
+}
