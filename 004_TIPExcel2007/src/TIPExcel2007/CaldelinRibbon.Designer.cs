@@ -4,6 +4,12 @@ namespace TIPExcel2007
     {
         private System.ComponentModel.IContainer components = null;
 
+        public CaldelinRibbon()
+            : base(Globals.Factory.GetRibbonFactory())
+        {
+            InitializeComponent();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

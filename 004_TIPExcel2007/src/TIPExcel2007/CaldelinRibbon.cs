@@ -16,10 +16,9 @@ namespace TIPExcel2007
     {
         /// <summary>
         /// Registry subkey under HKEY_CURRENT_USER holding the "ShowSaveDialog" flag; it is passed
-        /// to the confirmation dialog too. Nothing shown assigns it, so while it stays null
-        /// OpenSubKey throws and the catch ends the click silently.
+        /// to the confirmation dialog too.
         /// </summary>
-        private string Regkey;
+        private string Regkey = ConfigurationManager.TIP3Key + "\\Excel";
 
         private void CaldelinRibbon_Load(object sender, RibbonUIEventArgs e)
         {

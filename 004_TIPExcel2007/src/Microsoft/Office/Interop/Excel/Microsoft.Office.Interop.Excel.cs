@@ -7,11 +7,6 @@ using System.Resources;
 
 namespace Microsoft.Office.Interop.Excel
 {
-    /// <summary>
-    /// Embedded interop type: the GUID and full name let the CLR treat it as the same type as
-    /// Excel's own interop assembly.
-    /// </summary>
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlSaveAsAccessMode")]
     public enum XlSaveAsAccessMode : int
     {
         /// <summary>
@@ -23,7 +18,6 @@ namespace Microsoft.Office.Interop.Excel
         xlShared = 2,
     }
 
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlDirection")]
     public enum XlDirection : int
     {
         /// <summary>
@@ -35,11 +29,15 @@ namespace Microsoft.Office.Interop.Excel
         xlUp = -4162,
     }
 
+    public enum XlFileFormat : int
+    {
+        xlOpenXMLWorkbook = 51,
+    }
+
     /// <summary>
     /// Only the members the add-in calls are declared. Each call goes through its DispId, so these
     /// numbers must match Excel's.
     /// </summary>
-    [TypeIdentifier]
     [Guid("000208D5-0000-0000-C000-000000000046")]
     [ComImport()]
     [DefaultMember("_Default")]
@@ -52,7 +50,6 @@ namespace Microsoft.Office.Interop.Excel
         int Hwnd { [DispId(1950)] get; }
     }
 
-    [TypeIdentifier]
     [Guid("000208CF-0000-0000-C000-000000000046")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
@@ -66,7 +63,6 @@ namespace Microsoft.Office.Interop.Excel
     }
 
 
-    [TypeIdentifier]
     [Guid("000208D6-0000-0000-C000-000000000046")]
     [ComImport()]
     public interface _Chart
@@ -88,7 +84,58 @@ namespace Microsoft.Office.Interop.Excel
         bool Export([In, MarshalAs(UnmanagedType.BStr)] string Filename, [In, MarshalAs(UnmanagedType.Struct), Optional] object FilterName, [In, MarshalAs(UnmanagedType.Struct), Optional] object Interactive);
     }
 
-    [TypeIdentifier]
+    [Guid("000208D6-0000-0000-C000-000000000046")]
+    [ComImport()]
+    public interface Chart : _Chart
+    {
+    }
+
+    [Guid("000208DA-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport]
+    public interface Workbook
+    {
+        string Name { [DispId(110)][return: MarshalAs(UnmanagedType.BStr)] get; }
+        /// <summary>
+        /// Saves under a new name, which the workbook carries from then on. The arguments left out
+        /// keep Excel's defaults.
+        /// </summary>
+        [DispId(1925)]
+        void SaveAs([In, MarshalAs(UnmanagedType.Struct), Optional] object Filename, [In, MarshalAs(UnmanagedType.Struct), Optional] object FileFormat, [In, MarshalAs(UnmanagedType.Struct), Optional] object Password, [In, MarshalAs(UnmanagedType.Struct), Optional] object WriteResPassword, [In, MarshalAs(UnmanagedType.Struct), Optional] object ReadOnlyRecommended, [In, MarshalAs(UnmanagedType.Struct), Optional] object CreateBackup, [In] XlSaveAsAccessMode AccessMode = XlSaveAsAccessMode.xlNoChange);
+    }
+
+    [Guid("000208D8-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport]
+    public interface Worksheet
+    {
+        string Name { [DispId(110)][return: MarshalAs(UnmanagedType.BStr)] get; }
+        /// <summary>
+        /// Cell1 is an address ("A1" or "A1:C3") or a Range; Cell2, when given, is the opposite corner.
+        /// </summary>
+        [DispId(197)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        [SpecialName]
+        Range get_Range([In, MarshalAs(UnmanagedType.Struct)] object Cell1, [In, MarshalAs(UnmanagedType.Struct), Optional] object Cell2);
+        /// <summary>
+        /// Without an index, the collection of the sheet's embedded charts.
+        /// </summary>
+        [DispId(1060)]
+        [return: MarshalAs(UnmanagedType.IDispatch)]
+        object ChartObjects([In, MarshalAs(UnmanagedType.Struct), Optional] object Index);
+    }
+
+    [Guid("000208D0-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport]
+    public interface ChartObjects : System.Collections.IEnumerable
+    {
+        [DispId(-4)]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, " +
+                    "CustomMarshalers, Version=1.0.5000.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
+        new System.Collections.IEnumerator GetEnumerator();
+    }
+
     [Guid("000208D7-0000-0000-C000-000000000046")]
     [ComImport()]
     [DefaultMember("_Default")]
@@ -104,7 +151,6 @@ namespace Microsoft.Office.Interop.Excel
         new System.Collections.IEnumerator GetEnumerator();
     }
 
-    [TypeIdentifier]
     [Guid("00020893-0000-0000-C000-000000000046")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
@@ -117,7 +163,6 @@ namespace Microsoft.Office.Interop.Excel
     }
 
 
-    [TypeIdentifier]
     [Guid("00020846-0000-0000-C000-000000000046")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
@@ -128,6 +173,8 @@ namespace Microsoft.Office.Interop.Excel
         [MethodImpl(MethodImplOptions.PreserveSig)]
         object Copy([MarshalAs(UnmanagedType.Struct), In, Optional] object Destination);
         int Count { [MethodImpl(MethodImplOptions.PreserveSig)][DispId(118)] get; }
+        int Row { [DispId(257)] get; }
+        int Column { [DispId(240)] get; }
         /// <summary>
         /// Default member at DispId 0; row and column may be left out, as an optional indexer on
         /// the range.
