@@ -1,6 +1,8 @@
 using System;
 
 namespace Caldelin {
+  // Serializable, as HandleUrl throws it over remoting to PublishAPI's caller.
+  [Serializable]
   public class CaldelinException : Exception {
     private CaldelinExceptionFlags flags_;
     /// <summary>
@@ -24,6 +26,10 @@ namespace Caldelin {
       this.prependToLiteral_ = prependToLiteral;
       this.flags_ = flags;
 
+    }
+    protected CaldelinException(System.Runtime.Serialization.SerializationInfo info,
+      System.Runtime.Serialization.StreamingContext context
+    ) : base(info, context) {
     }
 
 

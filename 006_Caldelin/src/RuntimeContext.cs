@@ -149,8 +149,10 @@ namespace Caldelin
                                            Exception e)
         {
             TempFileCollection tfiles = new TempFileCollection();
-            // BasePath is used here as a directory, so it is created first if missing.
-            string path = tfiles.BasePath + "\\" + "error.htm";
+            // BasePath is used here as a directory, so it is created first if missing. The path
+            // is handed to the browser as an argument, where Mono drops a backslash, so it gets
+            // this system's separator.
+            string path = Path.Combine(tfiles.BasePath, "error.htm");
             if (!Directory.Exists(tfiles.BasePath))
             {
                 Directory.CreateDirectory(tfiles.BasePath);

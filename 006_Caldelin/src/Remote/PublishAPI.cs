@@ -84,9 +84,20 @@ namespace Caldelin.Remote
             Run(RemoteManager.Remote.ShowSettings);
         }
 
+        /// <summary>
+        /// A handler's exception reaches the caller as it was thrown; Mono's Invoke wraps it in a
+        /// TargetInvocationException, which is taken off here.
+        /// </summary>
         private static void Run(Delegate handler, params object[] args)
         {
-            RemoteManager.Remote.Control.Invoke(handler, args);
+            try
+            {
+                RemoteManager.Remote.Control.Invoke(handler, args);
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
         }
     }
 }
