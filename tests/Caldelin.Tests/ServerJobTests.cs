@@ -5,6 +5,7 @@ using System.Net;
 using Caldelin.Config;
 using Caldelin.Net;
 using Caldelin.Types;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Caldelin.Tests
@@ -27,6 +28,9 @@ namespace Caldelin.Tests
             // what the registry holds now, as the next start reads it
             ServerConfig loaded = new ServerConfig(server);
             Assert.Equal("http://127.0.0.1:" + fixture.Port, loaded.Url);
+            Assert.Equal("wonderland", loaded.Password);
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(ConfigurationManager.GetServerKey(server)))
+                Assert.NotEqual("wonderland", key.GetValue("password_encrypted"));
             Project[] projects = loaded.GetProjects(ProjectPermission.Post, RefreshMode.SYNC, null);
             Assert.Equal(new[] { "news", "notes" }, projects.Select(p => p.Name));
             Assert.Equal("Company News", projects[0].nameF.displayName);

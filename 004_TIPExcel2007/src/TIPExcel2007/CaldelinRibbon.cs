@@ -214,10 +214,9 @@ namespace TIPExcel2007
         /// </summary>
         private void CaldelinHomeButton_Click(object sender, RibbonControlEventArgs e)
         {
-            System.Diagnostics.Process p = new System.Diagnostics.Process();
-            p.StartInfo.UseShellExecute = true;
-            p.StartInfo.FileName = Caldelin.Config.ConfigurationManager.DefaultServer.Configuration.Url;
-            p.Start();
+            // Opened in the browser as the rest of the program opens pages: Mono cannot shell-execute
+            // a URL.
+            Caldelin.RuntimeContext.LaunchInBrowser(Caldelin.Config.ConfigurationManager.DefaultServer.Configuration.Url);
         }
         
         /// <summary>
