@@ -41,6 +41,19 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void PeopleDetailsFindsAFriendByHashedAddress()
+        {
+            CaldelinSession session = (CaldelinSession)Session();
+            session.Logon("alice", "wonderland");
+
+            // bob's address in the seed is Bob@Example.com; base64 SHA-1 of "bob@example.com", as Outlook hashes it.
+            string details = session.GetPeopleDetails("<hashedAddresses xmlns=\"http://schemas.microsoft.com/office/outlook/2010/06/socialprovider.xsd\">"
+                + "<personAddresses><index>3</index><hashedAddress>pGDje/TY6JP4/TlTaZfV2o0h7r4=</hashedAddress></personAddresses></hashedAddresses>");
+            Assert.Contains("<userID>bob</userID>", details);
+            Assert.Contains("<index>3</index>", details);
+        }
+
+        [Fact]
         public void WrongPasswordIsRefused()
         {
             SoapException e = Assert.Throws<SoapException>(() => Session().Logon("alice", "nope"));

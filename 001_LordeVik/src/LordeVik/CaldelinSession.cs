@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml.Serialization;
+using OSCSchema;
 using OutlookSocialProvider;
 using LordeVik.CaldelinSOAP;
 using LordeVik.TIPServerSetup;
@@ -131,9 +136,30 @@ namespace LordeVik
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// personsAddresses is a hashedAddresses document. Answers a friends document with the
+        /// details of each person, the logged-on user too, whose e-mail address hashes to one of an
+        /// entry's addresses, carrying that entry's index.
+        /// </summary>
         public string GetPeopleDetails(string personsAddresses)
         {
-            throw new NotImplementedException();
+            hashedAddresses addresses = (hashedAddresses)new XmlSerializer(typeof(hashedAddresses)).Deserialize(new StringReader(personsAddresses));
+            XmlSerializer personReader = new XmlSerializer(typeof(personType));
+            List<CaldelinPerson> people = new List<CaldelinPerson>(Friends.Values);
+            people.Add(loggedOnUser);
+            List<personType> found = new List<personType>();
+            foreach (personAddressType address in addresses.personAddresses)
+                foreach (CaldelinPerson person in people)
+                    if (person.emailAddress != null && Array.IndexOf(address.hashedAddress, HashAddress(person.emailAddress)) >= 0)
+                    {
+                        personType details = (personType)personReader.Deserialize(new StringReader(person.Details));
+                        details.index = address.index;
+                        details.indexSpecified = true;
+                        found.Add(details);
+                    }
+            friends result = new friends();
+            result.person = found.ToArray();
+            return CaldelinHelper.SerializeObjectToString(result);
         }
 
         #endregion
@@ -156,6 +182,15 @@ namespace LordeVik
                 me._session = this;
                 loggedOnUser = me;
             }
+        }
+
+        /// <summary>
+        /// The capabilities' hashFunction SHA1: the lower-cased address, hashed, in base64.
+        /// </summary>
+        private static string HashAddress(string emailAddress)
+        {
+            using (SHA1 sha1 = SHA1.Create())
+                return Convert.ToBase64String(sha1.ComputeHash(Encoding.UTF8.GetBytes(emailAddress.ToLowerInvariant())));
         }
 
         private CaldelinServices CreateServices()

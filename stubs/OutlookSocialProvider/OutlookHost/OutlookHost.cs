@@ -1,11 +1,14 @@
 // Stands in for Outlook and its Social Connector, which cannot be had here: loads the provider
 // CaldelinProvider from LordeVik.dll beside it, reads its capabilities, gets a session for the
 // site URL given, logs on, and asks for the logged-on user, the friends with their details and
-// pictures, and activities where the capabilities offer them, printing what comes back.
+// pictures, activities where the capabilities offer them, and the people behind hashed e-mail
+// addresses where they offer dynamicContactsLookup, printing what comes back.
 // Run as: mono OutlookHost.exe SERVERURL USER PASSWORD
 using System;
 using System.IO;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml;
 using OutlookSocialProvider;
 
@@ -62,7 +65,26 @@ namespace OutlookHost
                         Console.WriteLine("  activities: not asked, the capabilities say getActivities=false");
                 }
             }
+            if (Capability(caps, "dynamicContactsLookup"))
+            {
+                // Outlook asks for the people behind a mail's addresses, hashed as hashFunction says
+                // (SHA1: the lower-cased address, in base64); here the friends' addresses and one nobody has.
+                XmlDocument friends = new XmlDocument();
+                friends.LoadXml(me.GetFriendsAndColleagues());
+                StringBuilder request = new StringBuilder("<hashedAddresses xmlns=\"" + friends.DocumentElement.NamespaceURI + "\">");
+                int index = 0;
+                foreach (XmlNode address in friends.GetElementsByTagName("emailAddress"))
+                    request.Append(PersonAddresses(index++, address.InnerText));
+                request.Append(PersonAddresses(index, "nobody@example.com")).Append("</hashedAddresses>");
+                Console.WriteLine("People details (" + caps.DocumentElement["hashFunction"].InnerText + "): " + ((ISocialSession2)session).GetPeopleDetails(request.ToString()));
+            }
             return 0;
+        }
+
+        static string PersonAddresses(int index, string address)
+        {
+            using (SHA1 sha1 = SHA1.Create())
+                return "<personAddresses><index>" + index + "</index><hashedAddress>" + Convert.ToBase64String(sha1.ComputeHash(Encoding.UTF8.GetBytes(address.ToLowerInvariant()))) + "</hashedAddress></personAddresses>";
         }
 
         static bool Capability(XmlDocument caps, string name)
