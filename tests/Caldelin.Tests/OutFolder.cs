@@ -33,5 +33,19 @@ namespace Caldelin.Tests
                     File.Copy(file, System.IO.Path.Combine(target, System.IO.Path.GetFileName(file)), true);
             }
         }
+
+        /// <summary>
+        /// Puts the browser stand-in, which RuntimeContext.LaunchInBrowser runs, first on PATH
+        /// and gives it a fresh log, where it writes each URL it is handed.
+        /// </summary>
+        public static string LogBrowser()
+        {
+            string browser = System.IO.Path.GetFullPath(System.IO.Path.Combine(Path(""), "..", "stubs", "browser"));
+            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(browser))
+                Environment.SetEnvironmentVariable("PATH", browser + ":" + Environment.GetEnvironmentVariable("PATH"));
+            string log = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".log");
+            Environment.SetEnvironmentVariable("CALDELIN_BROWSER_LOG", log);
+            return log;
+        }
     }
 }

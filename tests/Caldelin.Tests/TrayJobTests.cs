@@ -20,17 +20,12 @@ namespace Caldelin.Tests
     public class TrayJobTests : IClassFixture<ServerFixture>
     {
         ServerFixture fixture;
-        string browserLog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".log");
+        string browserLog = OutFolder.LogBrowser();
 
         public TrayJobTests(ServerFixture fixture)
         {
             this.fixture = fixture;
             OutFolder.BesideProgram("SpellCheck");
-            // RuntimeContext.LaunchInBrowser runs the browser stand-in, which logs each URL.
-            string browser = Path.GetFullPath(Path.Combine(OutFolder.Path(""), "..", "stubs", "browser"));
-            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(browser))
-                Environment.SetEnvironmentVariable("PATH", browser + ":" + Environment.GetEnvironmentVariable("PATH"));
-            Environment.SetEnvironmentVariable("CALDELIN_BROWSER_LOG", browserLog);
         }
 
         static string TempFile(string name, string text)

@@ -21,17 +21,12 @@ namespace Caldelin.Tests
     {
         ServerFixture fixture;
         Server server;
-        string browserLog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".log");
+        string browserLog = OutFolder.LogBrowser();
 
         public UrlJobTests(ServerFixture fixture)
         {
             this.fixture = fixture;
             OutFolder.BesideProgram("SpellCheck");
-            // RuntimeContext.LaunchInBrowser runs the browser stand-in, which logs each URL.
-            string browser = Path.GetFullPath(Path.Combine(OutFolder.Path(""), "..", "stubs", "browser"));
-            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(browser))
-                Environment.SetEnvironmentVariable("PATH", browser + ":" + Environment.GetEnvironmentVariable("PATH"));
-            Environment.SetEnvironmentVariable("CALDELIN_BROWSER_LOG", browserLog);
             server = fixture.AddServer("alice", "wonderland");
             ConfigurationManager.DefaultServer = server;
         }

@@ -111,22 +111,9 @@ namespace TIP.UI
 		#endregion
 
 		#region Table menu
-		/// <summary>
-		/// Inserts the table the dialog describes at the caret. Its number is the first one no id
-		/// in the document uses yet.
-		/// </summary>
 		private void insertTableToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			frmTable props = new frmTable();
-			props.ShowDialog();
-			if (props.m_Result == DialogResult.OK)
-			{
-				int id = 1;
-				while ((this.editor.Doc.body.innerHTML ?? "").Contains("CaldelinHTMLTable" + id))
-					id++;
-				this.editor.currentTable.AppendTable(props.m_Cols, props.m_Rows, props.m_BorderSize, props.m_Alignment, props.m_CellPadding,
-					props.m_CellSpacing, props.m_WidthPercent, props.m_WidthPixels, props.m_BackColor, props.m_BorderColor, id);
-			}
+			compose.InsertTable();
 		}
 
 		private void tablePropertiesToolStripMenuItem_Click(object sender, EventArgs e)

@@ -492,7 +492,11 @@ namespace TIP.UI
 			}
 		}
 
-		private void InsertTable()
+		/// <summary>
+		/// Inserts the table the dialog describes at the caret. Its number is the first one no id
+		/// in the document uses yet.
+		/// </summary>
+		public void InsertTable()
 		{
 			frmTable props = new frmTable();
 			props.ShowDialog(this);
