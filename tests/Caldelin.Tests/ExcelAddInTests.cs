@@ -42,6 +42,17 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void SheetIsTableOfTheCellsInUseWhereverTheyStart()
+        {
+            ExcelHost.Application excel = ExcelHost.Application.Open(Csv("\n,Item,Cost\n,Paper,3\n,,,Total\n"));
+
+            string html = new ThisAddIn(new Microsoft.Office.Tools.Factory(), excel).GetSheet();
+
+            Assert.Equal("<table border=\"1\"><tr><td>Item</td><td>Cost</td><td></td></tr><tr><td>Paper</td><td>3</td><td></td></tr>"
+                + "<tr><td></td><td></td><td>Total</td></tr></table>", html);
+        }
+
+        [Fact]
         public void SelectionIsTableOfTheSelectedBlock()
         {
             ExcelHost.Application excel = ExcelHost.Application.Open(Csv("a,b,c\nd,e,f\ng,h,i\n"));

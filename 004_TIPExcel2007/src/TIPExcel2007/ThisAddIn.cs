@@ -79,14 +79,13 @@ namespace TIPExcel2007
         }
 
         /// <summary>
-        /// The cells from A1 to the last row used in column A and the last column used in row 1,
-        /// then the sheet's charts.
+        /// The cells in use on the sheet, then the sheet's charts.
         /// </summary>
         private string SheetHtml(Excel.Worksheet sheet)
         {
-            int rows = sheet.get_Range("A1048576", Type.Missing).get_End(Excel.XlDirection.xlUp).Row;
-            int columns = sheet.get_Range("XFD1", Type.Missing).get_End(Excel.XlDirection.xlToLeft).Column;
-            StringBuilder html = new StringBuilder(TableHtml(sheet.get_Range("A1", Type.Missing), rows, columns));
+            Excel.Range used = sheet.UsedRange;
+            Excel.Range last = (Excel.Range)used[used.Count, Type.Missing];
+            StringBuilder html = new StringBuilder(TableHtml(used, last.Row - used.Row + 1, last.Column - used.Column + 1));
             string folder = Paths.InstantPubPath + "ExcelImages";
             foreach (Excel.ChartObject chartObject in (IEnumerable)sheet.ChartObjects(Type.Missing))
             {

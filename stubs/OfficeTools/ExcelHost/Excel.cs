@@ -141,6 +141,20 @@ namespace ExcelHost
             return new Range(this, from.Row, from.Column, to.Row - from.Row + 1, to.Column - from.Column + 1);
         }
 
+        /// <summary>
+        /// From the first row and column holding a value to the last; A1 when the sheet is empty.
+        /// </summary>
+        public Excel.Range UsedRange
+        {
+            get
+            {
+                var filled = cells.Keys.Where(cell => cells[cell] != null).ToList();
+                if (filled.Count == 0) return new Range(this, 1, 1, 1, 1);
+                int row = filled.Min(cell => cell.Item1), column = filled.Min(cell => cell.Item2);
+                return new Range(this, row, column, filled.Max(cell => cell.Item1) - row + 1, filled.Max(cell => cell.Item2) - column + 1);
+            }
+        }
+
         public object ChartObjects(object Index)
         {
             return new Items(charts);

@@ -123,6 +123,7 @@ namespace Microsoft.Office.Interop.Excel
         [DispId(1060)]
         [return: MarshalAs(UnmanagedType.IDispatch)]
         object ChartObjects([In, MarshalAs(UnmanagedType.Struct), Optional] object Index);
+        Range UsedRange { [DispId(412)][return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
     [Guid("000208D0-0000-0000-C000-000000000046")]
