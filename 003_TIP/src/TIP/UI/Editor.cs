@@ -941,11 +941,12 @@ namespace TIP.UI
                     if (compose.pubData.Source == PublishSource.PowerPoint)
                     {
                         Doc.body.innerHTML = compose.pubData.Content;
-                        // With SlideNum 0 every file in the folder is inserted. Otherwise the
+                        // With SlideNum 0 every file in the folder is inserted, by name. Otherwise the
                         // first five characters of each file name are dropped and the rest is
                         // parsed as the slide number; for example, a five-letter prefix followed
                         // by 12 matches SlideNum 12.
                         string[] slideFiles = Directory.GetFiles(compose.pubData.FolderPath);
+                        Array.Sort(slideFiles, StringComparer.OrdinalIgnoreCase);
                         try
                         {
                             if (compose.pubData.SlideNum == 0)
