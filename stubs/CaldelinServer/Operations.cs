@@ -68,8 +68,9 @@ namespace CaldelinServer {
 		/// <summary>
 		/// Stores a new entry, or replaces the one named by editTarget (keeping its comments); a new
 		/// comment is listed on its target. An uploaded attachment moves to the entry under its
-		/// number, a reference keeps what the edited entry holds under that number, and whatever
-		/// the edited entry held that is not named again is dropped.
+		/// number, and its localFilename in the body becomes the URL it is served at; a reference
+		/// keeps what the edited entry holds under that number, and whatever the edited entry held
+		/// that is not named again is dropped.
 		/// </summary>
 		void Store(XmlElement[] a, XmlWriter w) {
 			XmlElement user = Login(a[0]);
@@ -98,6 +99,7 @@ namespace CaldelinServer {
 						if (!File.Exists(upload)) throw new Fault("attachment " + F(n, "filename") + " was not uploaded");
 						File.Copy(upload, AttachmentFile(id, number), true);
 						File.Delete(upload);
+						e["body"].InnerText = e["body"].InnerText.Replace(F(n, "localFilename"), DisplayUrl(id) + "@" + number);
 						at = data.CreateElement("attachment");
 						at.SetAttribute("number", number);
 					}

@@ -1,5 +1,12 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using System.Xml;
 using Caldelin.Types;
 using TIP;
 using TIP.UI;
@@ -35,6 +42,31 @@ namespace Caldelin.Tests
             Assert.Equal("<p>Quarterly <b>figures</b></p>", c.Content, ignoreCase: true);
             Assert.Equal("news", c.Project.Name);
             c.Close();
+        }
+
+        [Fact]
+        public void PublishedPictureIsServedAsTheEntrysAttachment()
+        {
+            Server server = fixture.AddServer("alice", "wonderland");
+            string file = Path.Combine(Path.GetTempPath(), "picture-" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap b = new Bitmap(4, 3))
+                b.Save(file, ImageFormat.Png);
+            Compose c = new Compose(server, null, null);
+            c.Show();
+            Application.DoEvents();
+            c.Title = "Pictured";
+
+            // what the picture button does once its file dialog gives the file
+            Editor editor = (Editor)typeof(Compose).GetField("editor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+            typeof(Compose).GetMethod("InsertImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { editor.FileCopyAndAttach(file) });
+            ((Button)c.Controls.Find("PublishButton", true)[0]).PerformClick();
+
+            XmlDocument data = new XmlDocument();
+            data.Load(Path.Combine(fixture.DataDir, "caldelin.xml"));
+            XmlElement entry = (XmlElement)data.SelectSingleNode("//entry[title='Pictured']");
+            string src = Regex.Match(entry["body"].InnerText, "src=\"([^\"]*)\"").Groups[1].Value;
+            Assert.Equal("http://127.0.0.1:" + fixture.Port + "/rs/" + entry.GetAttribute("id") + "@1", src);
+            Assert.Equal(File.ReadAllBytes(file), new WebClient().DownloadData(src));
         }
     }
 }

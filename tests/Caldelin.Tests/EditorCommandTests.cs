@@ -236,7 +236,7 @@ namespace Caldelin.Tests
             typeof(Compose).GetMethod("InsertImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { copy });
             Assert.Contains(c.AttachmentsControl.Attachments.Cast<Attachment>(), a => a.Path == copy);
             IHTMLImgElement img = (IHTMLImgElement)All(c, "IMG").Single();
-            Assert.Equal("file:///" + copy, img.src);
+            Assert.Equal("file:///" + copy.Replace("\\", "/").Replace(" ", "%20"), img.src);
 
             // A click on the picture selects it; the button then offers its size.
             editor.selectedItem = SelectedItem.Image;

@@ -167,6 +167,7 @@ namespace Caldelin.Net {
                             // add to array list.
                             if (newattach != null) {
                                 newattach.description = a.Description;
+                                entry.Body = ChangeSrc(a, newattach, entry.Body);
                                 clist.Add(newattach);
                             }
                         } // end of for each loop

@@ -88,7 +88,7 @@ namespace TIP.Cleaning
                                 {
                                     File.Copy(origpath, browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), true);
                                     browser.AttachmentControl.Attachments.Add(new Caldelin.Types.Attachment(browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), Caldelin.Types.AttachmentSource.LocalDisk));
-                                    tempelement.setAttribute("src", browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), 0);
+                                    tempelement.setAttribute("src", "file:///" + (browser.AutoSave.AutoSavePath + Path.GetFileName(origpath)).Replace("\\", "/").Replace(" ", "%20"), 0);
                                 }
                             }
                             else

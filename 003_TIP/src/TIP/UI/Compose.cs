@@ -442,7 +442,7 @@ namespace TIP.UI
 		private void InsertImage(string path)
 		{
 			IHTMLElement img = this.editor.Doc.createElement("IMG");
-			((IHTMLImgElement)img).src = "file:///" + path;
+			((IHTMLImgElement)img).src = "file:///" + path.Replace("\\", "/").Replace(" ", "%20");
 			img.setAttribute("caldelin_tokentype", "image", 0);
 			img.id = path;
 			this.editor.PasteIntoSelection(img.outerHTML, img);

@@ -1621,7 +1621,7 @@ namespace TIP.UI
             IHTMLElement img = Doc.createElement("IMG");
             IHTMLImgElement myimg = img as IHTMLImgElement;
 
-            myimg.src = "file:///" + path;
+            myimg.src = "file:///" + path.Replace("\\", "/").Replace(" ", "%20");
             myimg.name = path;
 
             img.setAttribute("caldelin_tokentype", "image", 0);
