@@ -1,7 +1,8 @@
-// Part of the stand-in for csExWB (the Internet Explorer browser control): the document, its
-// nodes and elements, collections and styles, as MSHTML objects over an AngleSharp DOM held in
-// memory. Each node has one wrapper object, so identity holds. Strings that IE handed over as
-// empty BSTRs (innerHTML, innerText, id, className of nothing) come back as null.
+// Part of the stand-in for csExWB (the Internet Explorer browser control): the document (with its
+// selection and the states Undo and Redo go back to), its nodes and elements, collections and
+// styles, as MSHTML objects over an AngleSharp DOM held in memory. Each node has one wrapper
+// object, so identity holds. Strings that IE handed over as empty BSTRs (innerHTML, innerText, id,
+// className of nothing) come back as null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +18,15 @@ namespace csExWB
     {
         internal readonly IHtmlDocument Dom;
         internal readonly List<HTMLElementEvents> Sinks = new List<HTMLElementEvents>();
-        internal int SelStart, SelEnd;
+        /// <summary>
+        /// The selection's ends as DOM points, so that they stay in their nodes while the document
+        /// changes around them (an end whose node has left the document keeps its place in the
+        /// text); Backward when Shift moved its start.
+        /// </summary>
+        internal DomPoint SelStart, SelEnd;
+        internal bool Backward;
+        // The states Undo and Redo go back to, the last one last; Undo keeps the last 100.
+        internal readonly List<Snapshot> Undo = new List<Snapshot>(), Redo = new List<Snapshot>();
         readonly Dictionary<INode, DomNode> nodes = new Dictionary<INode, DomNode>();
 
         public HtmlDoc(string html, string url)
@@ -62,6 +71,60 @@ namespace csExWB
             return Wrap(n) as DomElement;
         }
 
+        internal TxtRange Selected()
+        {
+            List<Unit> u = Stream.Units(Dom.Body);
+            return new TxtRange(this, Position(u, SelStart), Position(u, SelEnd));
+        }
+
+        int Position(List<Unit> u, DomPoint p)
+        {
+            return p.Node != null && Dom.Body.Contains(p.Node) ? Stream.PositionOf(u, p.Node, p.Offset) : p.At;
+        }
+
+        /// <summary>The body and the selection at one moment, for Undo and Redo.</summary>
+        internal class Snapshot
+        {
+            public IElement Body;
+            public string Markup;
+            public int Start, End;
+        }
+
+        internal Snapshot Snap()
+        {
+            TxtRange r = Selected();
+            r.Units();
+            return new Snapshot { Body = (IElement)Dom.Body.Clone(true), Markup = Html.Inner(Dom.Body), Start = r.Start, End = r.End };
+        }
+
+        /// <summary>Keeps the state before an edit for Undo, when the edit changed the body.</summary>
+        internal void Keep(Snapshot before)
+        {
+            if (before.Markup == Html.Inner(Dom.Body))
+                return;
+            if (Undo.Count == 0 || Undo[Undo.Count - 1].Markup != before.Markup)
+                Undo.Add(before);
+            if (Undo.Count > 100)
+                Undo.RemoveAt(0);
+            Redo.Clear();
+        }
+
+        /// <summary>Undo (or Redo): puts back the last state of one list, keeping this one in the other.</summary>
+        internal bool Restore(List<Snapshot> from, List<Snapshot> to)
+        {
+            if (from.Count == 0)
+                return false;
+            to.Add(Snap());
+            Snapshot s = from[from.Count - 1];
+            from.RemoveAt(from.Count - 1);
+            while (Dom.Body.HasChildNodes)
+                Dom.Body.RemoveChild(Dom.Body.FirstChild);
+            while (s.Body.HasChildNodes)
+                Dom.Body.AppendChild(s.Body.FirstChild);
+            new TxtRange(this, s.Start, s.End).select();
+            return true;
+        }
+
         public string charset { get; set; }
         public string defaultCharset { get; set; }
         public string url { get; set; }
@@ -91,7 +154,9 @@ namespace csExWB
         /// </summary>
         public IfacesEnumsStructsClasses.IHTMLElement elementFromPoint(int x, int y)
         {
-            return new TxtRange(this, SelStart, SelStart).parentElement();
+            TxtRange r = Selected();
+            r.collapse(true);
+            return r.parentElement();
         }
 
         public IHTMLStyleSheet createStyleSheet(string bstrHref, int lIndex)
@@ -171,10 +236,18 @@ namespace csExWB
 
         public object createRange()
         {
-            return new TxtRange(doc, doc.SelStart, doc.SelEnd);
+            return doc.Selected();
         }
 
-        public string EventType { get { return doc.SelStart == doc.SelEnd ? "None" : "Text"; } }
+        public string EventType
+        {
+            get
+            {
+                TxtRange r = doc.Selected();
+                r.Units();
+                return r.Start == r.End ? "None" : "Text";
+            }
+        }
 
         public string type { get { return EventType; } }
     }

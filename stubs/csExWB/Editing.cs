@@ -147,16 +147,17 @@ namespace csExWB
         }
     }
 
-    /// <summary>A DOM point: a node and an offset in it.</summary>
+    /// <summary>A DOM point: a node and an offset in it; At is its position when taken for the selection.</summary>
     struct DomPoint
     {
         public INode Node;
-        public int Offset;
+        public int Offset, At;
 
         public DomPoint(INode node, int offset)
         {
             Node = node;
             Offset = offset;
+            At = 0;
         }
     }
 
@@ -227,7 +228,7 @@ namespace csExWB
                 List<Unit> u = Units();
                 if (Start == End)
                     return null;
-                return string.Concat(Editing.Clone(StartPoint(u), EndPoint(u)).Select(Html.Outer));
+                return Html.Outer(Editing.Clone(StartPoint(u), EndPoint(u)));
             }
         }
 
@@ -242,11 +243,17 @@ namespace csExWB
             return Doc.Elem(n as IElement ?? n.ParentElement);
         }
 
-        /// <summary>Replaces the range with the HTML and leaves the range after it.</summary>
+        /// <summary>
+        /// Replaces the range with the HTML and leaves the range after it. A range over the whole
+        /// body takes all of it, leaving no empty paragraph behind.
+        /// </summary>
         public void pasteHTML(string html)
         {
+            HtmlDoc.Snapshot before = Doc.Snap();
             List<Unit> u = Units();
-            DomPoint at = Editing.Delete(StartPoint(u), EndPoint(u));
+            IElement body = Doc.Dom.Body;
+            DomPoint at = Start == 0 && End == u.Count && End > 0 ? Editing.Delete(new DomPoint(body, 0), new DomPoint(body, body.ChildNodes.Length))
+                : Editing.Delete(StartPoint(u), EndPoint(u));
             INode[] nodes = Editing.Insert(Doc, at, html);
             u = Units();
             // The caret goes after the new content: inside the last of it when that is a block.
@@ -255,6 +262,7 @@ namespace csExWB
                 Start = End = Stream.PositionOf(u, last, last.ChildNodes.Length);
             else if (last != null)
                 Start = End = Stream.PositionOf(u, last.Parent, Stream.Index(last) + 1);
+            Doc.Keep(before);
         }
 
         public void collapse(bool Start)
@@ -267,9 +275,12 @@ namespace csExWB
 
         public void select()
         {
-            Units();
-            Doc.SelStart = Start;
-            Doc.SelEnd = End;
+            List<Unit> u = Units();
+            Doc.SelStart = StartPoint(u);
+            Doc.SelStart.At = Start;
+            Doc.SelEnd = EndPoint(u);
+            Doc.SelEnd.At = End;
+            Doc.Backward = false;
         }
 
         /// <summary>"character" moves by units, "textedit" to the start or end of the body.</summary>
@@ -325,7 +336,7 @@ namespace csExWB
         /// <summary>Without layout every point is taken to be where the caret is.</summary>
         public void moveToPoint(int x, int y)
         {
-            Start = End = Doc.SelStart;
+            Start = End = Doc.Selected().Start;
         }
 
         public bool inRange(IfacesEnumsStructsClasses.IHTMLTxtRange Range)
@@ -788,19 +799,23 @@ namespace csExWB
 
         static TxtRange Selected(HtmlDoc doc)
         {
-            TxtRange r = new TxtRange(doc, doc.SelStart, doc.SelEnd);
+            TxtRange r = doc.Selected();
             r.Units();
             return r;
         }
 
         /// <summary>
         /// The project's commands on the selection. A collapsed selection changes nothing for the
-        /// inline ones, since no typing is pending here.
+        /// inline ones, since no typing is pending here. Each command that changes the body can be
+        /// undone.
         /// </summary>
         public static bool Exec(HtmlDoc doc, string cmdID, object value)
         {
-            TxtRange r = Selected(doc);
             string cmd = cmdID.ToLowerInvariant();
+            if (cmd == "undo" || cmd == "redo")
+                return cmd == "undo" ? doc.Restore(doc.Undo, doc.Redo) : doc.Restore(doc.Redo, doc.Undo);
+            HtmlDoc.Snapshot before = doc.Snap();
+            TxtRange r = Selected(doc);
             switch (cmd)
             {
                 case "bold":
@@ -867,6 +882,7 @@ namespace csExWB
                     return false;
             }
             r.select();
+            doc.Keep(before);
             return true;
         }
 
@@ -915,18 +931,22 @@ namespace csExWB
 
         public static bool Enabled(HtmlDoc doc, string cmdID)
         {
+            TxtRange r = Selected(doc);
             switch (cmdID.ToLowerInvariant())
             {
                 case "cut":
-                case "copy": return doc.SelStart != doc.SelEnd;
+                case "copy": return r.Start != r.End;
                 case "paste": return Clipboard.ContainsText() || Clipboard.ContainsData(DataFormats.Html);
-                case "undo":
-                case "redo": return false;
+                case "undo": return doc.Undo.Count > 0;
+                case "redo": return doc.Redo.Count > 0;
                 default: return true;
             }
         }
 
-        /// <summary>FontName, FontSize, ForeColor and BackColor as set by the nearest FONT at the caret, else null.</summary>
+        /// <summary>
+        /// FontName, FontSize, ForeColor and BackColor as set by the nearest FONT at the caret, else
+        /// null; the size is then the default, 3.
+        /// </summary>
         public static object Value(HtmlDoc doc, string cmdID)
         {
             TxtRange r = Selected(doc);
@@ -939,7 +959,7 @@ namespace csExWB
                 if (v != null)
                     return cmd == "fontsize" && int.TryParse(v, out size) ? (object)size : v;
             }
-            return null;
+            return cmd == "fontsize" ? (object)3 : null;
         }
 
         /// <summary>The positions of each match of the words in the body's text.</summary>

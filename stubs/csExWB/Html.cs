@@ -50,8 +50,14 @@ namespace csExWB
 
         public static string Inner(INode n)
         {
+            return Outer(n.ChildNodes);
+        }
+
+        /// <summary>Nodes written as one piece of HTML, so a line break comes before each block but the first.</summary>
+        public static string Outer(IEnumerable<INode> nodes)
+        {
             StringBuilder sb = new StringBuilder();
-            foreach (INode c in n.ChildNodes)
+            foreach (INode c in nodes)
                 Write(sb, c);
             return sb.ToString();
         }

@@ -2,8 +2,10 @@
 // HTMLElementEvents (the element event sink) and HTMLEditHelper. It holds one HTML document in
 // memory (see Dom.cs) and edits it; there is no layout, and it shows only the body's text.
 // Keys and mouse buttons pressed on the control reach the document's connected event sinks as
-// IE's element events, and typing edits the document at the caret.
+// IE's element events, and typing edits the document at the caret; the keys move the caret and
+// the selection as in IE's design mode.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -148,6 +150,9 @@ namespace csExWB
     {
         internal HtmlDoc Doc;
         bool designMode;
+        // Shift and Ctrl as the last key-down had them: its key-press and key-up carry them, so a
+        // quick Shift+Tab or Ctrl+S whose Shift or Ctrl comes up first keeps them.
+        Keys held;
 
         public event DocumentCompleteEventHandler DocumentComplete;
         public event AuthenticateEventHandler WBAuthenticate;
@@ -228,16 +233,17 @@ namespace csExWB
         /// <summary>The selection's text; null when nothing is selected.</summary>
         public string GetSelectedText(bool asHtml, bool unused)
         {
-            TxtRange r = new TxtRange(Doc, Doc.SelStart, Doc.SelEnd);
+            TxtRange r = Doc.Selected();
             return asHtml ? r.htmlText : r.text;
         }
 
         /// <summary>Selects the next match after the selection, or with downward false the one before it.</summary>
         public bool FindInPage(string sFind, bool downward, bool matchWholeWord, bool matchCase, bool scrollIntoView)
         {
-            TxtRange found = null;
+            TxtRange found = null, sel = Doc.Selected();
+            sel.Units();
             foreach (TxtRange r in Editing.Find(Doc, sFind, matchWholeWord, matchCase))
-                if (downward ? r.Start >= Doc.SelEnd && found == null : r.End <= Doc.SelStart)
+                if (downward ? r.Start >= sel.End && found == null : r.End <= sel.Start)
                     found = r;
             if (found != null)
                 found.select();
@@ -257,19 +263,25 @@ namespace csExWB
             return count;
         }
 
-        /// <summary>The user's paste: onpaste first, then the clipboard, unless a handler cancelled it.</summary>
+        /// <summary>
+        /// The user's paste: onpaste first, then the clipboard, unless a handler cancelled it; what
+        /// either put in can be undone.
+        /// </summary>
         public void Paste()
         {
-            if (Fire("paste", new EventObj()))
-                Editing.Paste(new TxtRange(Doc, Doc.SelStart, Doc.SelEnd));
+            HtmlDoc.Snapshot before = Doc.Snap();
+            if (Fire("paste", new EventObj(), ModifierKeys))
+                Editing.Paste(Doc.Selected());
+            Doc.Keep(before);
             Invalidate();
         }
 
-        bool Fire(string type, EventObj obj)
+        /// <summary>Shift and Ctrl as the key went down, or for the mouse as the keyboard has them now.</summary>
+        bool Fire(string type, EventObj obj, Keys modifiers)
         {
             obj.SrcElement = Doc.elementFromPoint(obj.ClientX, obj.ClientY);
-            obj.CtrlKey = (ModifierKeys & Keys.Control) != 0;
-            obj.ShiftKey = (ModifierKeys & Keys.Shift) != 0;
+            obj.CtrlKey = (modifiers & Keys.Control) != 0;
+            obj.ShiftKey = (modifiers & Keys.Shift) != 0;
             obj.ScreenX = MousePosition.X;
             obj.ScreenY = MousePosition.Y;
             bool allow = true;
@@ -289,19 +301,40 @@ namespace csExWB
             return true;
         }
 
+        /// <summary>
+        /// Left/Right move by a character, Home/End to the ends of the caret's paragraph (or line),
+        /// Ctrl+Home/Ctrl+End to the ends of the body; with Shift the selection's moving end goes
+        /// and the other stays.
+        /// </summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            TxtRange r = new TxtRange(Doc, Doc.SelStart, Doc.SelEnd);
-            r.Units();
+            held = e.Modifiers;
+            TxtRange r = Doc.Selected();
+            List<Unit> u = r.Units();
             if (e.Control && e.KeyCode == Keys.V)
                 Paste();
-            else if (e.Control && (e.KeyCode == Keys.C || e.KeyCode == Keys.X))
-                Doc.execCommand(e.KeyCode == Keys.C ? "Copy" : "Cut", false, null);
-            else if (e.KeyCode == Keys.Left || e.KeyCode == Keys.Right)
+            else if (e.Control && (e.KeyCode == Keys.C || e.KeyCode == Keys.X || e.KeyCode == Keys.A))
+                Doc.execCommand(e.KeyCode == Keys.C ? "Copy" : e.KeyCode == Keys.X ? "Cut" : "SelectAll", false, null);
+            else if (e.KeyCode == Keys.Left || e.KeyCode == Keys.Right || e.KeyCode == Keys.Home || e.KeyCode == Keys.End)
             {
-                r.move("character", e.KeyCode == Keys.Left ? -1 : 1);
-                r.select();
+                int anchor = Doc.Backward ? r.End : r.Start, to = Doc.Backward ? r.Start : r.End;
+                if (e.Control && (e.KeyCode == Keys.Home || e.KeyCode == Keys.End))
+                    to = e.KeyCode == Keys.Home ? 0 : u.Count;
+                else if (e.KeyCode == Keys.Home)
+                    while (to > 0 && u[to - 1].Ch != '\n')
+                        to--;
+                else if (e.KeyCode == Keys.End)
+                    while (to < u.Count && u[to].Ch != '\n')
+                        to++;
+                else if (e.Shift || r.Start == r.End)
+                    to = Math.Max(0, Math.Min(u.Count, to + (e.KeyCode == Keys.Left ? -1 : 1)));
+                else
+                    to = e.KeyCode == Keys.Left ? r.Start : r.End;
+                if (!e.Shift)
+                    anchor = to;
+                new TxtRange(Doc, Math.Min(anchor, to), Math.Max(anchor, to)).select();
+                Doc.Backward = to < anchor;
             }
             else if (e.KeyCode == Keys.Delete && designMode)
             {
@@ -316,14 +349,15 @@ namespace csExWB
         /// <summary>
         /// Keys that give a character reach onkeypress (Tab does not, as in IE); then, in design
         /// mode, the character is typed at the caret, Enter starts a paragraph and Backspace
-        /// deletes.
+        /// deletes, each a change that can be undone.
         /// </summary>
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);
-            if (e.KeyChar == '\t' || !Fire("keypress", new EventObj { keyCode = e.KeyChar }) || !designMode)
+            if (e.KeyChar == '\t' || !Fire("keypress", new EventObj { keyCode = e.KeyChar }, held) || !designMode)
                 return;
-            TxtRange r = new TxtRange(Doc, Doc.SelStart, Doc.SelEnd);
+            HtmlDoc.Snapshot was = Doc.Snap();
+            TxtRange r = Doc.Selected();
             r.Units();
             if (e.KeyChar == '\b')
             {
@@ -343,13 +377,14 @@ namespace csExWB
             // Typed text joins the text beside it, as IE kept one text node per run of text.
             Doc.Dom.Body.Normalize();
             r.select();
+            Doc.Keep(was);
             Invalidate();
         }
 
         protected override void OnKeyUp(KeyEventArgs e)
         {
             base.OnKeyUp(e);
-            Fire("keyup", new EventObj { keyCode = (int)e.KeyCode });
+            Fire("keyup", new EventObj { keyCode = (int)e.KeyCode }, held);
         }
 
         static int ButtonOf(MouseButtons b)
@@ -361,21 +396,21 @@ namespace csExWB
         {
             base.OnMouseDown(e);
             Focus();
-            Fire("mousedown", new EventObj { Button = ButtonOf(e.Button), ClientX = e.X, ClientY = e.Y });
+            Fire("mousedown", new EventObj { Button = ButtonOf(e.Button), ClientX = e.X, ClientY = e.Y }, ModifierKeys);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
             EventObj obj = new EventObj { Button = ButtonOf(e.Button), ClientX = e.X, ClientY = e.Y };
-            Fire(e.Button == MouseButtons.Right ? "contextmenu" : "click", obj);
+            Fire(e.Button == MouseButtons.Right ? "contextmenu" : "click", obj, ModifierKeys);
             Invalidate();
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            Fire("mousemove", new EventObj { ClientX = e.X, ClientY = e.Y });
+            Fire("mousemove", new EventObj { ClientX = e.X, ClientY = e.Y }, ModifierKeys);
         }
 
         protected override void OnDragEnter(DragEventArgs drgevent)

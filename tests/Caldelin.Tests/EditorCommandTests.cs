@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Caldelin.Types;
-using csExWB;
 using IfacesEnumsStructsClasses;
 using TIP;
 using TIP.Enums;
@@ -18,8 +17,9 @@ using Xunit;
 namespace Caldelin.Tests
 {
     /// <summary>
-    /// The editor's formatting, table, picture and find commands, run from their buttons, menus
-    /// and keys in a Compose window on a document typed into through the browser stand-in.
+    /// The editor's formatting, undo, table, picture, find and synonym commands, run from their
+    /// buttons, menus and keys in a Compose window on a document typed into through the browser
+    /// stand-in.
     /// </summary>
     public class EditorCommandTests : IClassFixture<ServerFixture>
     {
@@ -84,31 +84,6 @@ namespace Caldelin.Tests
         {
             Raise(EditorOf(c).cEXWB1, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
             Raise(EditorOf(c).cEXWB1, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-        }
-
-        /// <summary>An element event with Ctrl or Shift held, handed to the editor's handler.</summary>
-        class Held : IHTMLEventObj
-        {
-            public IHTMLElement SrcElement { get; set; }
-            public IHTMLElement ToElement { get { return null; } }
-            public int keyCode { get; set; }
-            public bool CtrlKey { get; set; }
-            public bool ShiftKey { get; set; }
-            public int Button { get { return 1; } }
-            public int X { get { return 0; } }
-            public int Y { get { return 0; } }
-            public int ClientX { get { return 0; } }
-            public int ClientY { get { return 0; } }
-            public int ScreenX { get { return 0; } }
-            public int ScreenY { get { return 0; } }
-        }
-
-        static void Fire(Compose c, string handler, int keyCode, bool ctrl, bool shift)
-        {
-            Editor e = EditorOf(c);
-            Held obj = new Held { SrcElement = e.Doc.elementFromPoint(0, 0), keyCode = keyCode, CtrlKey = ctrl, ShiftKey = shift };
-            typeof(Editor).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, new object[] { null, new HTMLElementEventArgs { EventObj = obj } });
-            Application.DoEvents();
         }
 
         /// <summary>Selects the first occurrence of the text, through a text range as the editor's own code does.</summary>
@@ -176,6 +151,12 @@ namespace Caldelin.Tests
             Assert.StartsWith("<P><FONT face=Verdana size=5><STRONG>Hello</STRONG></FONT>", c.Content);
             ClickDocument(c);
             Assert.Equal("Big", c.advancedToolbar.FontStyleComboBox.Text);
+
+            // A family alone keeps the size in effect, 3 where none is set.
+            Select(c, "Second");
+            c.advancedToolbar.FontFamilyComboBox.SelectedIndex = 0;
+            typeof(AdvancedToolbar).GetMethod("FontFamilyComboBox_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.advancedToolbar, new object[] { null, null });
+            Assert.Contains(" size=3>Second</FONT>", c.Content);
             c.Close();
         }
 
@@ -187,9 +168,43 @@ namespace Caldelin.Tests
             Key(c, Keys.Tab, '\t');
             Key(c, Keys.Tab, '\t');
             Assert.Equal(2, All(c, "BLOCKQUOTE").Length);
-            // Shift+Tab reaches the editor only as key-up, as Tab does.
-            Fire(c, "m_docelemevents_elemonkeyup", 9, false, true);
+            Key(c, Keys.Tab | Keys.Shift, '\t');
             Assert.Single(All(c, "BLOCKQUOTE"));
+            c.Close();
+        }
+
+        [Fact]
+        public void KeysMoveAndSelectAndUndoRedoTakeBackAndGiveAgain()
+        {
+            Compose c = Open("<P>Agenda</P>");
+            Key(c, Keys.End | Keys.Control, '\0');
+            Type(c, " one two");
+            for (int i = 0; i < 3; i++)
+                Key(c, Keys.Left | Keys.Shift, '\0');
+            c.simpleToolbar.simpleBold.PerformClick();
+            Assert.Equal("<P>Agenda one <STRONG>two</STRONG></P>", c.Content);
+
+            c.advancedToolbar.UndoButtonEdit.PerformClick();
+            Assert.Equal("<P>Agenda one two</P>", c.Content);
+            ClickDocument(c);
+            Assert.True(c.advancedToolbar.RedoButtonEdit.Enabled);
+            c.advancedToolbar.RedoButtonEdit.PerformClick();
+            Assert.Equal("<P>Agenda one <STRONG>two</STRONG></P>", c.Content);
+
+            Key(c, Keys.A | Keys.Control, '\0');
+            Key(c, Keys.Delete, '\0');
+            Assert.Null(c.Content);
+            c.Close();
+        }
+
+        [Fact]
+        public void SynonymsAreOfferedForAParagraphsFirstWord()
+        {
+            Compose c = Open("<P>Agenda</P><P>happy days</P>");
+            Select(c, "appy");
+            Raise(EditorOf(c).cEXWB1, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+            c.ctxmBrowser.Close();
+            Assert.Contains("glad", c.ctxmItemArray[33].DropDown.Items.Cast<ToolStripItem>().Select(i => i.Text));
             c.Close();
         }
 
@@ -218,6 +233,26 @@ namespace Caldelin.Tests
             ClickCell(c, "Row2 Col1");
             Key(c, Keys.Tab, '\t');
             Assert.Equal(8, All(c, "TD").Length);
+            c.Close();
+        }
+
+        [Fact]
+        public void ShiftTabGoesBackAndTheCaretStaysInItsCellOverARowAbove()
+        {
+            Compose c = Open(null);
+            WhenShown<frmTable>(f => ((Button)Field(f, "okButton")).PerformClick());
+            Click(c.advancedToolbar, "insertTableToolStripMenuItem");
+            ClickCell(c, "Row0 Col1");
+            Type(c, "second");
+            Key(c, Keys.Tab | Keys.Shift, '\t');
+            Type(c, "first");
+            Key(c, Keys.Home, '\0');
+            Key(c, Keys.Right, '\0');
+
+            Click(c.advancedToolbar, "insertRowAboveToolStripMenuItem");
+            ClickDocument(c);
+            Click(c.advancedToolbar, "insertColumnRightToolStripMenuItem");
+            Assert.Equal(new[] { "first", null, "second" }, ((IHTMLTableRow)All(c, "TR")[1]).cells.Cast<IHTMLElement>().Select(td => td.innerHTML));
             c.Close();
         }
 
@@ -258,7 +293,7 @@ namespace Caldelin.Tests
         {
             Compose c = Open(null);
             Type(c, "The cat sat\rA cat ran");
-            Fire(c, "m_docelemevents_elemonkeypress", 6, true, false);
+            Key(c, Keys.F | Keys.Control, '\u0006');
             Assert.True(c.FindPanel.Visible);
 
             c.FindTextBox.Text = "cat";
