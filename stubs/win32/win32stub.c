@@ -1,11 +1,23 @@
 /* Stands in for the Windows user32.dll, kernel32.dll and gdi32.dll entries the project imports
- * (GlobalHotKeys, WindowInfo, WindowUtil, Editor, ScreenCapture), for Mono on Linux. Each answers
- * as Windows does when there is nothing to report: no windows and no foreground window, an empty
- * clipboard, no global memory, a display with nothing on it. Mapped by the <dllmap>s that
- * win32stub.targets writes next to each assembly. Built with: gcc -shared -fPIC ... -lgdiplus */
+ * (GlobalHotKeys, WindowInfo, WindowUtil, Editor, ScreenCapture), for Mono on Linux. The clipboard
+ * is this display's X11 clipboard, read through Debian's xclip; the rest answers as Windows does
+ * when there is nothing to report: no windows and no foreground window, a display with nothing on
+ * it. Mapped by the <dllmap>s that win32stub.targets writes next to each assembly. Built with:
+ * gcc -shared -fPIC ... -lgdiplus */
+#define _GNU_SOURCE
+#include <errno.h>
+#include <fcntl.h>
+#include <iconv.h>
+#include <poll.h>
+#include <signal.h>
+#include <spawn.h>
 #include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
 #include <string.h>
 #include <strings.h>
+#include <sys/wait.h>
+#include <unistd.h>
 
 typedef void *HANDLE;
 
@@ -83,12 +95,17 @@ int GetClassName(HANDLE hwnd, char *text, int count)
 	return 0;
 }
 
-/* ---- user32: the clipboard, always empty. Registered formats get ids from 0xC000 on, the
- * same id for the same name in any case. ---- */
+/* ---- user32: the clipboard, this display's X11 CLIPBOARD selection, read through Debian's xclip.
+ * Registered formats get ids from 0xC000 on, the same id for the same name in any case. "HTML
+ * Format" is the selection's text/html in Windows' HTML clipboard layout, CF_TEXT its UTF8_STRING
+ * (UTF-8, Mono's ANSI) and CF_UNICODETEXT the same in UTF-16. ---- */
 
 #define MAX_FORMATS 64
 static char formats[MAX_FORMATS][256];
 static int format_count;
+
+#define CF_TEXT 1
+#define CF_UNICODETEXT 13
 
 unsigned RegisterClipboardFormatA(const char *name)
 {
@@ -103,10 +120,98 @@ unsigned RegisterClipboardFormatA(const char *name)
 	return 0xC000 + format_count++;
 }
 
+/* What xclip printed for one target of the selection, NUL-terminated, or NULL when the owner gave
+ * nothing or no answer for a second. The owner may be this program, whose UI thread waits here and
+ * cannot answer (Mono's own Clipboard): then xclip is killed and the clipboard seems empty. */
+static char *xclip(const char *target, size_t *size)
+{
+	char *argv[] = { "xclip", "-o", "-selection", "clipboard", "-t", (char *)target, NULL };
+	posix_spawn_file_actions_t actions;
+	struct pollfd out;
+	char *data = NULL;
+	size_t n = 0;
+	ssize_t got = -1;
+	pid_t pid;
+	int fds[2];
+
+	if (pipe2(fds, O_CLOEXEC) != 0)
+		return NULL;
+	posix_spawn_file_actions_init(&actions);
+	posix_spawn_file_actions_adddup2(&actions, fds[1], 1);
+	posix_spawn_file_actions_addopen(&actions, 2, "/dev/null", O_WRONLY, 0);
+	if (posix_spawnp(&pid, "xclip", &actions, NULL, argv, environ) != 0)
+		pid = 0;
+	posix_spawn_file_actions_destroy(&actions);
+	close(fds[1]);
+	out.fd = fds[0];
+	out.events = POLLIN;
+	while (pid != 0) {
+		int ready = poll(&out, 1, 1000);
+		if (ready < 0 && errno == EINTR)
+			continue;
+		if (ready <= 0)
+			break;
+		data = realloc(data, n + 4096 + 1);
+		got = read(fds[0], data + n, 4096);
+		if (got < 0 && errno == EINTR)
+			continue;
+		if (got <= 0)
+			break;
+		n += got;
+	}
+	close(fds[0]);
+	if (pid != 0) {
+		if (got != 0)
+			kill(pid, SIGKILL);
+		while (waitpid(pid, NULL, 0) < 0 && errno == EINTR)
+			;
+	}
+	if (got != 0 || n == 0) {
+		free(data);
+		return NULL;
+	}
+	data[n] = 0;
+	*size = n;
+	return data;
+}
+
+static const char *target_of(unsigned format)
+{
+	if (format == CF_TEXT || format == CF_UNICODETEXT)
+		return "UTF8_STRING";
+	if (format >= 0xC000 && format < 0xC000 + format_count && strcasecmp(formats[format - 0xC000], "HTML Format") == 0)
+		return "text/html";
+	return NULL;
+}
+
+/* Whether the selection offers the target, by the list the owner gives for TARGETS. */
+static int offered(const char *target)
+{
+	size_t size, len = target ? strlen(target) : 0;
+	char *targets = target ? xclip("TARGETS", &size) : NULL, *line = targets;
+	int found = 0;
+	while (line != NULL && !found) {
+		found = strncmp(line, target, len) == 0 && (line[len] == '\n' || line[len] == 0);
+		line = strchr(line, '\n');
+		if (line != NULL)
+			line++;
+	}
+	free(targets);
+	return found;
+}
+
 int IsClipboardFormatAvailable(unsigned format)
 {
-	return 0;
+	return offered(target_of(format));
 }
+
+/* Data handed out stays the clipboard's, as on Windows, until the clipboard is closed. */
+struct block {
+	struct block *next;
+	size_t size;
+	char data[];
+};
+static struct block *blocks;
 
 int OpenClipboard(HANDLE owner)
 {
@@ -115,24 +220,107 @@ int OpenClipboard(HANDLE owner)
 
 int CloseClipboard(void)
 {
+	while (blocks != NULL) {
+		struct block *next = blocks->next;
+		free(blocks);
+		blocks = next;
+	}
 	return 1;
+}
+
+static struct block *new_block(size_t size)
+{
+	struct block *b = calloc(1, sizeof *b + size);
+	b->next = blocks;
+	b->size = size;
+	blocks = b;
+	return b;
+}
+
+/* Text in one encoding as a block in another, ending in a NUL of the new encoding. */
+static struct block *converted(const char *from, const char *to, char *in, size_t size)
+{
+	size_t room = size * 4 + 4, left = room;
+	struct block *b = new_block(room);
+	char *out = b->data;
+	iconv_t cd = iconv_open(to, from);
+	iconv(cd, &in, &size, &out, &left);
+	iconv_close(cd);
+	b->size = room - left + (strcmp(to, "UTF-16LE") == 0 ? 2 : 1);
+	return b;
+}
+
+/* Text as its HTML, in the layout of Windows' "HTML Format": a header of byte offsets into the
+ * block, where the HTML starts and ends and where the copied part (the fragment) does, then the
+ * HTML with the fragment between <!--StartFragment--> and <!--EndFragment-->. Where the owner
+ * marks no fragment, what is within <body>, or else all of it, was copied. SourceURL is the page
+ * Firefox copied from. */
+static struct block *html_format(char *html, size_t size)
+{
+	static const char header[] = "Version:0.9\r\nStartHTML:%010zu\r\nEndHTML:%010zu\r\n"
+		"StartFragment:%010zu\r\nEndFragment:%010zu\r\n%s%s%s";
+	static const char start_mark[] = "<!--StartFragment-->", end_mark[] = "<!--EndFragment-->";
+	char *start = strstr(html, start_mark), *end = start ? strstr(start, end_mark) : NULL;
+	char *url = NULL, *marked = NULL, *p;
+	size_t url_size, head = 0;
+	struct block *b;
+
+	if (start == NULL || end == NULL) {
+		start = html;
+		if ((p = strcasestr(html, "<body")) != NULL && strchr(p, '>') != NULL)
+			start = strchr(p, '>') + 1;
+		end = html + size;
+		for (p = start; (p = strcasestr(p, "</body")) != NULL; p++)
+			end = p;
+		marked = malloc(size + strlen(start_mark) + strlen(end_mark) + 1);
+		size = sprintf(marked, "%.*s%s%.*s%s%s", (int)(start - html), html, start_mark, (int)(end - start), start, end_mark, end);
+		end = marked + (end - html) + strlen(start_mark);
+		start = marked + (start - html);
+		html = marked;
+	}
+	if (offered("text/x-moz-url-priv") && (p = xclip("text/x-moz-url-priv", &url_size)) != NULL) {
+		url = converted("UTF-16LE", "UTF-8", p, url_size)->data;
+		url[strcspn(url, "\r\n")] = 0;
+		free(p);
+	}
+	head = snprintf(NULL, 0, header, head, head, head, head, url ? "SourceURL:" : "", url ? url : "", url ? "\r\n" : "");
+	b = new_block(head + size + 1);
+	sprintf(b->data, header, head, head + size, head + (start - html) + strlen(start_mark), head + (end - html),
+		url ? "SourceURL:" : "", url ? url : "", url ? "\r\n" : "");
+	memcpy(b->data + head, html, size + 1);
+	free(marked);
+	return b;
 }
 
 HANDLE GetClipboardData(unsigned format)
 {
-	return NULL;
+	const char *target = target_of(format);
+	size_t size;
+	char *data = target ? xclip(target, &size) : NULL;
+	struct block *b = NULL;
+	if (data == NULL)
+		return NULL;
+	if (format == CF_UNICODETEXT)
+		b = converted("UTF-8", "UTF-16LE", data, size);
+	else if (format == CF_TEXT)
+		memcpy((b = new_block(size + 1))->data, data, size + 1);
+	else
+		b = html_format(data, size);
+	free(data);
+	return b;
 }
 
-/* ---- kernel32: global memory. Nothing here hands out global memory, so no handle is valid. ---- */
+/* ---- kernel32: global memory, the blocks the clipboard hands out. Their data does not move, so
+ * locking is taking its address. ---- */
 
 HANDLE GlobalLock(HANDLE mem)
 {
-	return NULL;
+	return mem ? ((struct block *)mem)->data : NULL;
 }
 
 uintptr_t GlobalSize(HANDLE mem)
 {
-	return 0;
+	return mem ? ((struct block *)mem)->size : 0;
 }
 
 int GlobalUnlock(HANDLE mem)

@@ -257,18 +257,20 @@ namespace Caldelin.Tests
         }
 
         [Fact]
-        public void WordHtmlIsCleanedForPasting()
+        public void WordHtmlPastedFromTheClipboardIsCleaned()
         {
             Compose c = Open(null);
-            TIP.Cleaning.CleanWordClass clean = EditorOf(c).cleanWord;
-            string clip = "Version:0.9\r\nSourceURL:file:///C:/Report.docx\r\n<html xmlns:o=\"urn:schemas-microsoft-com:office:office\" xmlns:w=\"urn:schemas-microsoft-com:office:word\">" +
-                "<head><title>Report</title><style><!-- p.MsoNormal {margin:0in;} --></style></head><body lang=EN-US style='tab-interval:.5in'><!--StartFragment-->" +
+            string word = Path.GetTempFileName();
+            File.WriteAllText(word, "<html xmlns:o=\"urn:schemas-microsoft-com:office:office\" xmlns:w=\"urn:schemas-microsoft-com:office:word\">" +
+                "<head><title>Report</title><style><!-- p.MsoNormal {margin:0in;} --></style></head><body lang=EN-US style='tab-interval:.5in'>" +
                 "<p class=MsoNormal><b><span style='font-size:14.0pt'>Quarterly “results”<o:p></o:p></span></b></p>\r\n" +
-                "<p class=MsoNormal>Sales rose – again.</p>\r\n<p class=MsoNormal><o:p>&nbsp;</o:p></p><!--EndFragment--></body></html>";
-            // as the paste handler does with Word's clipboard HTML
-            string html = clean.FixEntities(clean.CleanWordHtml(clip));
-            html = html.Remove(0, html.IndexOf("<"));
-            Assert.Equal("<p><b>Quarterly &ldquo;results&rdquo;</b></p>\r\n<p>Sales rose &mdash; again.</p>\r\n", html);
+                "<p class=MsoNormal>Sales rose – again.</p>\r\n<p class=MsoNormal><o:p>&nbsp;</o:p></p></body></html>");
+            // as Word's HTML reaches the X clipboard; xclip answers for it until the clipboard is cleared
+            System.Diagnostics.Process.Start("xclip", "-selection clipboard -t text/html " + word).WaitForExit();
+            EditorOf(c).cEXWB1.Paste();
+            Clipboard.Clear();
+            File.Delete(word);
+            Assert.Equal("<P><B>Quarterly “results”</B></P>\r\n<P>Sales rose — again.</P>\r\n<P></P>", c.Content);
             c.Close();
         }
 
