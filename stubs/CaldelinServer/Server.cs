@@ -38,6 +38,8 @@ namespace CaldelinServer {
 					service.BaseUrl = ctx.Request.Url.GetLeftPart(UriPartial.Authority);
 					if (ctx.Request.Url.AbsolutePath == "/rpc" && ctx.Request.HttpMethod == "POST")
 						Rpc(service, ctx);
+					else if (ctx.Request.Url.AbsolutePath.StartsWith("/pictures/"))
+						service.Picture(ctx);
 					else
 						service.Page(ctx);
 				}

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Web.Services.Protocols;
 using System.Windows.Forms;
+using Caldelin.Config;
+using Caldelin.Types;
 using LordeVik;
 using OutlookSocialProvider;
 using Xunit;
@@ -8,20 +12,24 @@ using Xunit;
 namespace Caldelin.Tests
 {
     /// <summary>
-    /// The Outlook provider against the replacement server (users alice and bob).
+    /// The Outlook provider against the replacement server (users alice and bob, bob with a picture).
     /// </summary>
     public class LordeVikTests : IClassFixture<ServerFixture>
     {
+        readonly ServerFixture server;
         readonly string url;
 
         public LordeVikTests(ServerFixture server)
         {
+            this.server = server;
             url = "http://127.0.0.1:" + server.Port;
         }
 
-        ISocialSession Session()
+        ISocialSession Session(bool initLogin = false)
         {
-            ISocialSession session = new CaldelinProvider().GetSession();
+            CaldelinProvider provider = new CaldelinProvider();
+            provider.initLogin = initLogin;
+            ISocialSession session = provider.GetSession();
             session.SiteUrl = url;
             return session;
         }
@@ -51,6 +59,43 @@ namespace Caldelin.Tests
                 + "<personAddresses><index>3</index><hashedAddress>pGDje/TY6JP4/TlTaZfV2o0h7r4=</hashedAddress></personAddresses></hashedAddresses>");
             Assert.Contains("<userID>bob</userID>", details);
             Assert.Contains("<index>3</index>", details);
+        }
+
+        [Fact]
+        public void FirstLogonJoinsTheServersOfAddMoreServersAndThoseEnabledForOsc()
+        {
+            Server osc = server.AddServer("bob", "builder");
+            ServerConfig config = osc.Configuration.GetCopy();
+            config.OSCEnabled = true;
+            osc.NewConfiguration = config;
+            // Not enabled for OSC; asked, it would refuse the logon.
+            server.AddServer("alice", "wrong");
+            // The dialog is accepted once it shows, with its second server filled in.
+            AddMoreServers shown = null;
+            EventHandler accept = null;
+            accept = delegate
+            {
+                shown = (AddMoreServers)Application.OpenForms["AddMoreServers"];
+                if (shown == null)
+                    return;
+                Application.Idle -= accept;
+                List<PanelEx> panels = new List<PanelEx>();
+                Button ok = null;
+                Collect(shown, panels, ref ok);
+                panels[1].URL = panels[0].URL;
+                panels[1].Username = "bob";
+                panels[1].Password = "builder";
+                ok.PerformClick();
+            };
+            Application.Idle += accept;
+
+            ISocialSession session = Session(true);
+            session.Logon("alice", "wonderland");
+
+            Assert.Equal(new[] { url + "/rpc", url + "/rpc" }, shown.URLS);
+            CaldelinPerson bob = (CaldelinPerson)session.GetPerson("bob");
+            Assert.Equal(osc.Name, bob._server.Name);
+            Assert.Equal(File.ReadAllBytes(OutFolder.Path("bob.png")), bob.GetPicture());
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Windows.Forms;
 using System.Xml.Serialization;
 using OSCSchema;
 using OutlookSocialProvider;
@@ -12,14 +13,16 @@ using LordeVik.TIPServerSetup;
 namespace LordeVik
 {
     /// <summary>
-    /// A logon to one Caldelin server, the site URL Outlook's account holds. Its people are the
-    /// server's users; the logged-on user is kept apart from the friends.
+    /// A logon to the Caldelin server at the site URL Outlook's account holds. Its people are the
+    /// users of that server, of the servers added in AddMoreServers on the first logon and of the
+    /// stored servers enabled for OSC; the logged-on user is kept apart from the friends.
     /// </summary>
     public class CaldelinSession : ISocialSession, ISocialSession2
     {
         private CaldelinProvider provider;
         private string siteUrl;
         private Server server;
+        private List<Server> servers;
         private CaldelinPerson loggedOnUser;
 
         /// <summary>
@@ -40,20 +43,28 @@ namespace LordeVik
         public void Logon(string userName, string password)
         {
             DebugLog.Write("CaldelinSession.Logon() was reached");
-            // The site is a server of this session only; nothing is written to the registry.
-            Uri site = new Uri(siteUrl);
-            server = new Server(Guid.NewGuid().ToString());
+            server = SessionServer(siteUrl, userName, password);
             ServerConfig config = (ServerConfig)server.Configuration;
-            config.Name = site.Host;
-            config.Protocol = site.Scheme;
-            config.Address = site.Host;
-            config.Port = site.Port;
-            config.Username = userName;
-            config.Password = password;
 
-            CaldelinServices services = CreateServices();
+            CaldelinServices services = CreateServices(server);
             services.VerifyLogin(config.userpw);
             services.Dispose();
+            servers = new List<Server> { server };
+            if (provider.initLogin)
+            {
+                provider.initLogin = false;
+                // The dialog calls each URL as the service itself, so the site's is given with /rpc.
+                AddMoreServers more = new AddMoreServers(config.Url + "/rpc", userName, password);
+                if (more.ShowDialog() == DialogResult.OK)
+                    for (int i = 0; i < more.URLS.Count; i++)
+                    {
+                        string[] login = more.userpw[i].Split(new char[] { ':' }, 2);
+                        servers.Add(SessionServer(more.URLS[i], login[0], login[1]));
+                    }
+            }
+            foreach (Server stored in provider.Servers)
+                if (((ServerConfig)stored.Configuration).OSCEnabled)
+                    servers.Add(stored);
             LoadFriends();
         }
 
@@ -165,15 +176,18 @@ namespace LordeVik
         #endregion
 
         /// <summary>
-        /// Reads the server's people again. The server lists the logged-on user among them, who
-        /// is taken out of the friends.
+        /// Reads the servers' people again, each with its own server. The servers list the
+        /// logged-on user among them, who is taken out of the friends.
         /// </summary>
         internal void LoadFriends()
         {
-            CaldelinServices services = CreateServices();
-            string people = services.GetPeople(((ServerConfig)server.Configuration).userpw);
-            services.Dispose();
-            CaldelinHelper.ParseXML(this, people, server);
+            foreach (Server s in servers)
+            {
+                CaldelinServices services = CreateServices(s);
+                string people = services.GetPeople(((ServerConfig)s.Configuration).userpw);
+                services.Dispose();
+                CaldelinHelper.ParseXML(this, people, s);
+            }
 
             CaldelinPerson me;
             if (Friends.TryGetValue(LoggedOnUserID, out me))
@@ -193,7 +207,24 @@ namespace LordeVik
                 return Convert.ToBase64String(sha1.ComputeHash(Encoding.UTF8.GetBytes(emailAddress.ToLowerInvariant())));
         }
 
-        private CaldelinServices CreateServices()
+        /// <summary>
+        /// A server of this session only, from a URL of its site; nothing is written to the registry.
+        /// </summary>
+        private static Server SessionServer(string url, string userName, string password)
+        {
+            Uri site = new Uri(url);
+            Server server = new Server(Guid.NewGuid().ToString());
+            ServerConfig config = (ServerConfig)server.Configuration;
+            config.Name = site.Host;
+            config.Protocol = site.Scheme;
+            config.Address = site.Host;
+            config.Port = site.Port;
+            config.Username = userName;
+            config.Password = password;
+            return server;
+        }
+
+        private static CaldelinServices CreateServices(Server server)
         {
             CaldelinServices services = new CaldelinServices();
             services.Url = ((ServerConfig)server.Configuration).Url + "/rpc";

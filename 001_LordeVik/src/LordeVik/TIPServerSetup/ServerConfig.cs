@@ -200,7 +200,7 @@ namespace LordeVik.TIPServerSetup
                         try
                         {
                             //If encrypted, decrypt it.
-                            Password = encdec.Decrypting((string)key.GetValue("password_encrypted"), "KEY_HERE");
+                            Password = encdec.Decrypting((string)key.GetValue("password_encrypted"), "YOUR_KEY");
                         }
                         catch
                         {
@@ -225,7 +225,7 @@ namespace LordeVik.TIPServerSetup
                         try
                         {
                             Password = (string)key.GetValue("password");
-                            Password = encdec.Decrypting((string)key.GetValue("password"), "KEY_HERE");
+                            Password = encdec.Decrypting((string)key.GetValue("password"), "YOUR_KEY");
                         }
                         catch (Exception)
                         {
@@ -302,7 +302,7 @@ namespace LordeVik.TIPServerSetup
                     key = hkcu.CreateSubKey(serverKey);
 
                 EncDec encrypt = new EncDec(EncDec.SymmProvEnum.DES3);
-                string encryptedPass = encrypt.Encrypting(Password, "KEY_HERE");
+                string encryptedPass = encrypt.Encrypting(Password, "YOUR_KEY");
 
                 if (key != null)
                 {
