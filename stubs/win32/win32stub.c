@@ -9,7 +9,6 @@
 #include <fcntl.h>
 #include <iconv.h>
 #include <poll.h>
-#include <signal.h>
 #include <spawn.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -122,7 +121,11 @@ unsigned RegisterClipboardFormatA(const char *name)
 
 /* What xclip printed for one target of the selection, NUL-terminated, or NULL when the owner gave
  * nothing or no answer for a second. The owner may be this program, whose UI thread waits here and
- * cannot answer (Mono's own Clipboard): then xclip is killed and the clipboard seems empty. */
+ * cannot answer (Mono's own Clipboard): then the clipboard seems empty, and xclip is left to take
+ * the answer the owner gives later (had it gone, that answer would be an X error), and reaped then. */
+#define MAX_STRAYS 16
+static pid_t strays[MAX_STRAYS];
+
 static char *xclip(const char *target, size_t *size)
 {
 	char *argv[] = { "xclip", "-o", "-selection", "clipboard", "-t", (char *)target, NULL };
@@ -132,8 +135,11 @@ static char *xclip(const char *target, size_t *size)
 	size_t n = 0;
 	ssize_t got = -1;
 	pid_t pid;
-	int fds[2];
+	int fds[2], i;
 
+	for (i = 0; i < MAX_STRAYS; i++)
+		if (strays[i] != 0 && waitpid(strays[i], NULL, WNOHANG) != 0)
+			strays[i] = 0;
 	if (pipe2(fds, O_CLOEXEC) != 0)
 		return NULL;
 	posix_spawn_file_actions_init(&actions);
@@ -160,9 +166,12 @@ static char *xclip(const char *target, size_t *size)
 		n += got;
 	}
 	close(fds[0]);
-	if (pid != 0) {
-		if (got != 0)
-			kill(pid, SIGKILL);
+	if (pid != 0 && got != 0) {
+		for (i = 0; i < MAX_STRAYS && strays[i] != 0; i++)
+			;
+		if (i < MAX_STRAYS)
+			strays[i] = pid;
+	} else if (pid != 0) {
 		while (waitpid(pid, NULL, 0) < 0 && errno == EINTR)
 			;
 	}
