@@ -1294,7 +1294,7 @@ namespace InstantPublisher3
             	c.SCLoad();
 				System.Windows.Forms.Application.DoEvents();
                 c.PublishContext.AttachOriginal = attachOriginal;
-                c.PublishContext.BeginPublish(wi, PublishType.ExistingAnchor);
+                c.PublishContext.BeginPublish(wi, PublishType.SelectionPublish);
                 c.Show();
                 c.Activate();
             }

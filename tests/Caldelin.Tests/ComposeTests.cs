@@ -36,5 +36,20 @@ namespace Caldelin.Tests
             Assert.Equal("news", c.Project.Name);
             c.Close();
         }
+
+        [Fact]
+        public void ContentPutInAfterSCLoadStaysWhenTheWindowIsShown()
+        {
+            // as Publish Selection cleans the selection in the editor before the window shows
+            Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
+            c.SCLoad();
+            Application.DoEvents();
+            c.Content = "<p>Selected <b>text</b></p>";
+            c.Show();
+            Application.DoEvents();
+
+            Assert.Equal("<p>Selected <b>text</b></p>", c.Content, ignoreCase: true);
+            c.Close();
+        }
     }
 }

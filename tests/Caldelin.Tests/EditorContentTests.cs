@@ -221,26 +221,35 @@ namespace Caldelin.Tests
         }
 
         [Fact]
-        public void FullCheckAsksForEachMisspeltWordAndKeepsTheText()
+        public void SpellingMenuAsksForEachMisspeltWordAndTheChosenCorrectionsLand()
         {
             Compose c = Open(null);
-            Type(c, "A blorfq and a sentance here.");
-            string[] answers = { "Ignore Once", "Change" };
+            Type(c, "A blorfq, a wrod and a sentance here.");
+            string[] answers = { "IgnoreOnce", "word", "sentence" };
             int shown = 0;
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
             t.Tick += delegate
             {
                 Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x != c);
                 if (f is SpellCheckForm)
-                    ((Button)f.Controls.Find(shown < answers.Length ? answers[shown++].Replace(" ", "") + "Button" : "CancelButton", false)[0]).PerformClick();
+                {
+                    string answer = shown < answers.Length ? answers[shown++] : "Cancel";
+                    ListBox suggestions = (ListBox)f.Controls.Find("SuggestionListBox", false)[0];
+                    if (suggestions.Items.Contains(answer))
+                    {
+                        suggestions.SelectedItem = answer;
+                        answer = "Change";
+                    }
+                    ((Button)f.Controls.Find(answer + "Button", false)[0]).PerformClick();
+                }
                 else if (f != null)
                     f.Close();   // the message that the check is complete
             };
             t.Start();
-            EditorOf(c).autoSpell.CheckSpelling(EditorOf(c));
+            ((ToolStripMenuItem)c.MainMenuStrip.Items["FileMenu"]).DropDownItems["SpellingMenu"].PerformClick();
             t.Stop();
-            Assert.Equal(2, shown);
-            Assert.Equal("A <SPAN class=ignore-misspelled>blorfq</SPAN> and a sentence here.", c.Content);
+            Assert.Equal(3, shown);
+            Assert.Equal("A <SPAN class=ignore-misspelled>blorfq</SPAN>, a word and a sentence here.", c.Content);
             c.Close();
         }
 

@@ -1,12 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using Caldelin.Config;
 using Caldelin.Types;
+using Caldelin.UI;
+using Caldelin.Util;
+using InstantPublisher3;
 using TIP.MenuItem;
 using TIP.Save;
 using TIP.UI;
@@ -116,6 +122,117 @@ namespace Caldelin.Tests
             Assert.Equal(tip, ((OpenRecentMenuItem)open.DropDownItems[0]).Path);
             b.Close();
             ForgetRecent();
+        }
+
+        /// <summary>
+        /// Compose's File, Save As..., with the file dialog answered with path and the question
+        /// whether to replace a file answered OK.
+        /// </summary>
+        static void SaveAs(Compose c, string path)
+        {
+            List<Form> answered = new List<Form>();
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
+            t.Tick += delegate
+            {
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x != c && !answered.Contains(x));
+                if (f == null)
+                    return;
+                answered.Add(f);
+                foreach (ComboBox name in f.Controls.OfType<ComboBox>().Where(x => x.DropDownStyle == ComboBoxStyle.DropDown))
+                    name.Text = path;
+                // clicked from the message loop, so that the timer ticks on in the question's loop
+                Button button = f.Controls.OfType<Button>().First(x => x.Text == "Save" || x.Text == "OK");
+                f.BeginInvoke((MethodInvoker)button.PerformClick);
+            };
+            t.Start();
+            try
+            {
+                ((ToolStripMenuItem)c.MainMenuStrip.Items["FileMenu"]).DropDownItems["SaveAsMenu"].PerformClick();
+            }
+            finally
+            {
+                t.Stop();
+            }
+        }
+
+        [Fact]
+        public void SaveAsOfAnOpenedFileKeepsItsFolderAndSavesOntoTheOpenFile()
+        {
+            Server server = fixture.AddServer("alice", "wonderland");
+            string dir = Path.GetDirectoryName(TempFile("x", ""));
+            Compose a = Shown(server);
+            a.Title = "Minutes";
+            a.Content = "<p>Agreed.</p>";
+            a.Project = new Project(server, "notes");
+            a.AttachmentsControl.Attachments.Add(TempFile("agenda.txt", "1. tides"), AttachmentSource.UserAdded);
+            SaveAs(a, dir + "/Minutes.tip");
+            a.Close();
+            string tip = dir + "/Minutes/Minutes.tip";
+            File.WriteAllText(dir + "/Minutes/other.txt", "kept");
+
+            // as the tray's Open opens a .tip
+            Compose b = new Compose(null, null);
+            b.SCLoad();
+            Application.DoEvents();
+            b.OpenFromFileClicked(tip);
+            b.Show();
+            Application.DoEvents();
+            b.Content = "<p>Agreed twice.</p>";
+            SaveAs(b, tip);
+            Assert.Equal("<p>Agreed twice.</p>", new TIPSavedFile(tip, false).Content, ignoreCase: true);
+            SaveAs(b, dir + "/Minutes/Copy.tip");
+
+            Assert.True(File.Exists(dir + "/Minutes/Copy/Copy.tip"));
+            Assert.Equal("kept", File.ReadAllText(dir + "/Minutes/other.txt"));
+            Assert.Equal("1. tides", File.ReadAllText(dir + "/Minutes/agenda.txt"));
+            b.Close();
+            ForgetRecent();
+        }
+
+        [Fact]
+        public void PublishSelectionOpensComposeThroughTheSelectionBranch()
+        {
+            ConfigurationManager.DefaultServer = fixture.AddServer("alice", "wonderland");
+            SplashScreen tray = new SplashScreen(new SplashScreenArgs(new string[] { "-nosplash" }));
+            Form source = new Form();
+            source.Show();
+            Compose[] before = Application.OpenForms.OfType<Compose>().ToArray();
+
+            // as the hot keys' handler takes the window in the foreground
+            typeof(SplashScreen).GetMethod("PublishWindow", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(tray, new object[] { new WindowInfo(source.Handle), false });
+            Application.DoEvents();
+
+            Compose c = Application.OpenForms.OfType<Compose>().Except(before).Single();
+            Assert.Equal(PublishType.SelectionPublish, c.PublishContext.PublishType);
+            c.Close();
+            source.Close();
+        }
+
+        [Fact]
+        public void LanguageChosenInSettingsIsChosenAgainAfterANewStart()
+        {
+            CultureInfo system = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Settings settings = new Settings();
+                ComboBox locale = (ComboBox)settings.Controls.Find("LocaleSelect", true)[0];
+                locale.SelectedIndex = locale.FindStringExact("Deutsch (Deutschland)");
+                settings.Close();
+
+                // a new start: the process begins in the system's language, the tray program
+                // then reads the stored one
+                Thread.CurrentThread.CurrentUICulture = system;
+                new SplashScreen(new SplashScreenArgs(new string[] { "-nosplash" }));
+                settings = new Settings();
+                Assert.Equal("Deutsch (Deutschland)", ((ComboBox)settings.Controls.Find("LocaleSelect", true)[0]).Text);
+                settings.Close();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = system;
+                ConfigurationManager.AppConfig.PutProperty("Locale", system.Name);
+            }
         }
 
         [Fact]

@@ -5,9 +5,10 @@ using Caldelin.Props;
 namespace Caldelin.Config
 {
 	/// <summary>
-	/// The application's own settings, read through IGetProperty.
+	/// The application's own settings, read through IGetProperty and stored through
+	/// IPutProperty.
 	/// </summary>
-	public interface IAppConfig : IGetProperty
+	public interface IAppConfig : IGetProperty, IPutProperty
 	{
 		int RemotePort { get; }
 		string tip3EXE { get; }
@@ -35,6 +36,11 @@ namespace Caldelin.Config
 		public string GetProperty(string name)
 		{
 			return store_.GetProperty(name);
+		}
+
+		public void PutProperty(string name, string val)
+		{
+			store_.PutProperty(name, val);
 		}
 
 		public int RemotePort

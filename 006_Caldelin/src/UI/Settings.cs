@@ -140,8 +140,8 @@ namespace Caldelin.UI
         }
 
         /// <summary>
-        /// Switches the thread's UI culture only when it differs. Controls already built by
-        /// InitializeComponent keep the text they were given.
+        /// Switches the thread's UI culture only when it differs, and stores it for the next
+        /// start. Controls already built by InitializeComponent keep the text they were given.
         /// </summary>
         private void savePreferences()
         {
@@ -152,6 +152,7 @@ namespace Caldelin.UI
                 {
                     Thread.CurrentThread.CurrentUICulture = entry.Culture;
                     IAppConfig appconfig = ConfigurationManager.AppConfig;
+                    appconfig.PutProperty("Locale", entry.Culture.Name);
                 }
             }
         }

@@ -185,9 +185,11 @@ namespace TIP.Save
                     if (!att.Path.StartsWith("http"))
                     {
                         fileNameChild = att.Name;
-                        // File.Copy does not overwrite, so an attachment name that already exists
-                        // in the target folder throws and ends the Save As.
-                        File.Copy(att.Path, AutoSavePath_ + fileNameChild);
+                        // A file already in place (Save As onto the open file) is not copied onto
+                        // itself. File.Copy does not overwrite, so another file of that name in
+                        // the target folder throws and ends the Save As.
+                        if (Path.GetFullPath(att.Path) != Path.GetFullPath(AutoSavePath_ + fileNameChild))
+                            File.Copy(att.Path, AutoSavePath_ + fileNameChild);
 
                         if (doc.body != null)
                         {
@@ -209,9 +211,10 @@ namespace TIP.Save
                 TIPSavedFile tipFile = new TIPSavedFile(AutosaveTIPfilepath_, true);
                 tipFile.SaveProperites(compose.Content, compose.Title, compose.Project.Name, attachList, compose.Server.Name, AutosaveTIPfilepath_);
 
-                // The old folder is removed only when a new folder was created. A failed delete is
-                // ignored so the save still completes.
-                if (!isSavedPath)
+                // The old folder is removed only when a new folder was created, and only when it is
+                // the program's own autosave folder, not the folder of a file opened from disk. A
+                // failed delete is ignored so the save still completes.
+                if (!isSavedPath && Path.GetFullPath(fileNameBeforeLastUpdate).StartsWith(Path.GetFullPath(Paths.AutosavePath)))
                 {
                     try
                     {

@@ -35,6 +35,7 @@ namespace TIP.UI
 			this.OpenMenu = new System.Windows.Forms.ToolStripMenuItem();
 			this.SaveMenu = new System.Windows.Forms.ToolStripMenuItem();
 			this.SaveAsMenu = new System.Windows.Forms.ToolStripMenuItem();
+			this.SpellingMenu = new System.Windows.Forms.ToolStripMenuItem();
 			this.fileSeparator = new System.Windows.Forms.ToolStripSeparator();
 			this.CloseMenu = new System.Windows.Forms.ToolStripMenuItem();
 			this.ServerMenu = new System.Windows.Forms.ToolStripMenuItem();
@@ -106,6 +107,7 @@ namespace TIP.UI
             this.OpenMenu,
             this.SaveMenu,
             this.SaveAsMenu,
+            this.SpellingMenu,
             this.fileSeparator,
             this.CloseMenu});
 			this.FileMenu.Name = "FileMenu";
@@ -122,6 +124,9 @@ namespace TIP.UI
 			this.SaveAsMenu.Name = "SaveAsMenu";
 			this.SaveAsMenu.Text = "Save &As...";
 			this.SaveAsMenu.Click += new System.EventHandler(this.SaveAsMenu_Click);
+			this.SpellingMenu.Name = "SpellingMenu";
+			this.SpellingMenu.Text = "Check S&pelling...";
+			this.SpellingMenu.Click += new System.EventHandler(this.SpellingMenu_Click);
 			this.CloseMenu.Name = "CloseMenu";
 			this.CloseMenu.Text = "&Close";
 			this.CloseMenu.Click += new System.EventHandler(this.CloseMenu_Click);
@@ -478,6 +483,7 @@ namespace TIP.UI
 		private System.Windows.Forms.ToolStripMenuItem OpenMenu;
 		private System.Windows.Forms.ToolStripMenuItem SaveMenu;
 		private System.Windows.Forms.ToolStripMenuItem SaveAsMenu;
+		private System.Windows.Forms.ToolStripMenuItem SpellingMenu;
 		private System.Windows.Forms.ToolStripSeparator fileSeparator;
 		private System.Windows.Forms.ToolStripMenuItem CloseMenu;
 		private System.Windows.Forms.ToolStripMenuItem ServerMenu;

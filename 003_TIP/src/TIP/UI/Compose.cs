@@ -138,7 +138,9 @@ namespace TIP.UI
 		/// <summary>
 		/// Joins the editor, the toolbars and autosave to this window. It must run before the
 		/// browser loads its first document, since DocumentComplete reads what it sets up; it runs
-		/// at most once, and Show runs it when the caller did not.
+		/// at most once, and Show runs it when the caller did not. The editor then has the
+		/// browser's document, as the control has one once created, so content can go in before
+		/// the window is shown.
 		/// </summary>
 		public void SCLoad()
 		{
@@ -146,6 +148,7 @@ namespace TIP.UI
 				return;
 			this.loaded_ = true;
 			this.editor.initEditor(this, this.spell_, this.autoSaveClass);
+			this.editor.Doc = (IHTMLDocument2)this.editor.cEXWB1.WebbrowserObject.Document;
 			this.simpleToolbar.init(this.editor, this);
 			this.advancedToolbar.init(this.editor, this);
 			this.autoSaveClass.InitLocals(this.editor.Doc, this.StatusStripText, this.AttachmentsControl, this);
@@ -153,11 +156,14 @@ namespace TIP.UI
 
 		/// <summary>
 		/// The window's handle is made before its controls load, so the editor is joined in time
-		/// also when Show comes without SCLoad.
+		/// also when Show comes without SCLoad. When the editor loads its page, what went into
+		/// its document before (a selection published from the tray) is loaded with it.
 		/// </summary>
 		protected override void OnHandleCreated(EventArgs e)
 		{
 			SCLoad();
+			if (!this.editor.Created && this.pubData == null && !String.IsNullOrEmpty(this.Content))
+				this.pubData = new PublishData(this.Content, PublishSource.Comment);
 			base.OnHandleCreated(e);
 		}
 
@@ -343,6 +349,14 @@ namespace TIP.UI
 		}
 
 		/// <summary>
+		/// The full spelling check, which asks about each misspelt word in its dialog.
+		/// </summary>
+		private void SpellingMenu_Click(object sender, EventArgs e)
+		{
+			this.editor.autoSpell.CheckSpelling(this.editor);
+		}
+
+		/// <summary>
 		/// Loads a .tip file: its title, server, project, attachments and body. Saving then goes
 		/// on into the file and its folder.
 		/// </summary>
@@ -366,8 +380,9 @@ namespace TIP.UI
 				this.AttachmentsControl.Attachments.Add(attachment, AttachmentSource.LocalDisk);
 
 			// LoadHTMLFix loads a new document and waits for it, so from inside the first
-			// DocumentComplete it would run again; before that load the body goes in as it stands.
-			if (this.editor.Doc != null)
+			// DocumentComplete it would run again; before the editor has loaded its page (the
+			// window not shown yet) the body goes in with that page as it stands.
+			if (this.editor.Created)
 				this.editor.LoadHTMLFix(file.Content);
 			else
 				this.pubData = new PublishData(file.Content, PublishSource.Comment);
