@@ -68,5 +68,20 @@ namespace Caldelin.Tests
             Assert.Equal("http://127.0.0.1:" + fixture.Port + "/rs/" + entry.GetAttribute("id") + "@1", src);
             Assert.Equal(File.ReadAllBytes(file), new WebClient().DownloadData(src));
         }
+
+        [Fact]
+        public void ContentPutInAfterSCLoadStaysWhenTheWindowIsShown()
+        {
+            // as Publish Selection cleans the selection in the editor before the window shows
+            Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
+            c.SCLoad();
+            Application.DoEvents();
+            c.Content = "<p>Selected <b>text</b></p>";
+            c.Show();
+            Application.DoEvents();
+
+            Assert.Equal("<p>Selected <b>text</b></p>", c.Content, ignoreCase: true);
+            c.Close();
+        }
     }
 }
