@@ -156,6 +156,28 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void PictureOfAnEntrySavedAsElsewhereIsPublishedAsItsAttachment()
+        {
+            Server server = fixture.AddServer("alice", "wonderland");
+            string dir = Path.GetDirectoryName(TempFile("x", ""));
+            string file = Path.Combine(dir, "mypic.png");
+            using (Bitmap b = new Bitmap(4, 3))
+                b.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            Compose c = Shown(server);
+            c.Title = "SavedPic";
+            Editor editor = (Editor)typeof(Compose).GetField("editor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+            typeof(Compose).GetMethod("InsertImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { editor.FileCopyAndAttach(file) });
+            SaveAs(c, dir + "/Saved Pic.tip");
+            ((Button)c.Controls.Find("PublishButton", true)[0]).PerformClick();
+            XmlDocument data = new XmlDocument();
+            data.Load(Path.Combine(fixture.DataDir, "caldelin.xml"));
+            XmlElement entry = (XmlElement)data.SelectSingleNode("//entry[title='SavedPic']");
+            // Save As moved the picture into the new folder, and its src with it
+            Assert.Contains("src=\"http://127.0.0.1:" + fixture.Port + "/rs/" + entry.GetAttribute("id") + "@1\"", entry["body"].InnerText);
+            ForgetRecent();
+        }
+
+        [Fact]
         public void SaveAsOfAnOpenedFileKeepsItsFolderAndSavesOntoTheOpenFile()
         {
             Server server = fixture.AddServer("alice", "wonderland");

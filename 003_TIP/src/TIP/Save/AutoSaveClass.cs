@@ -247,7 +247,7 @@ namespace TIP.Save
                 // Setting name and id afterwards keeps the image matchable after its src changes.
                 if ((imgelem.name != null && imgelem.name.Contains(fileName)) || imgelem.nameProp.Contains(fileName))
                 {
-                    imgelem.src = "file:///" + path + fileName;
+                    imgelem.src = "file:///" + (path + fileName).Replace("\\", "/").Replace(" ", "%20");
                     imgelem.name = fileName;
                     elem.id = fileName;
                     return;
