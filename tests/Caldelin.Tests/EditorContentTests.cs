@@ -230,7 +230,7 @@ namespace Caldelin.Tests
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
             t.Tick += delegate
             {
-                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x != c);
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal);
                 if (f is SpellCheckForm)
                 {
                     string answer = shown < answers.Length ? answers[shown++] : "Cancel";

@@ -134,7 +134,7 @@ namespace Caldelin.Tests
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
             t.Tick += delegate
             {
-                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x != c && !answered.Contains(x));
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal && !answered.Contains(x));
                 if (f == null)
                     return;
                 answered.Add(f);
