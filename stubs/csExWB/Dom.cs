@@ -92,8 +92,7 @@ namespace csExWB
 
         internal Snapshot Snap()
         {
-            TxtRange r = Selected();
-            r.Units();
+            TxtRange r = Editing.Selected(this);
             return new Snapshot { Body = (IElement)Dom.Body.Clone(true), Markup = Html.Inner(Dom.Body), Start = r.Start, End = r.End };
         }
 
@@ -243,8 +242,7 @@ namespace csExWB
         {
             get
             {
-                TxtRange r = doc.Selected();
-                r.Units();
+                TxtRange r = Editing.Selected(doc);
                 return r.Start == r.End ? "None" : "Text";
             }
         }

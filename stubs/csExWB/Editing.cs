@@ -797,7 +797,8 @@ namespace csExWB
             }
         }
 
-        static TxtRange Selected(HtmlDoc doc)
+        /// <summary>The selection, kept inside the body's units.</summary>
+        internal static TxtRange Selected(HtmlDoc doc)
         {
             TxtRange r = doc.Selected();
             r.Units();

@@ -240,8 +240,7 @@ namespace csExWB
         /// <summary>Selects the next match after the selection, or with downward false the one before it.</summary>
         public bool FindInPage(string sFind, bool downward, bool matchWholeWord, bool matchCase, bool scrollIntoView)
         {
-            TxtRange found = null, sel = Doc.Selected();
-            sel.Units();
+            TxtRange found = null, sel = Editing.Selected(Doc);
             foreach (TxtRange r in Editing.Find(Doc, sFind, matchWholeWord, matchCase))
                 if (downward ? r.Start >= sel.End && found == null : r.End <= sel.Start)
                     found = r;
@@ -357,8 +356,7 @@ namespace csExWB
             if (e.KeyChar == '\t' || !Fire("keypress", new EventObj { keyCode = e.KeyChar }, held) || !designMode)
                 return;
             HtmlDoc.Snapshot was = Doc.Snap();
-            TxtRange r = Doc.Selected();
-            r.Units();
+            TxtRange r = Editing.Selected(Doc);
             if (e.KeyChar == '\b')
             {
                 if (r.Start == r.End)
