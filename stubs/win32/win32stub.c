@@ -96,15 +96,12 @@ int GetClassName(HANDLE hwnd, char *text, int count)
 
 /* ---- user32: the clipboard, this display's X11 CLIPBOARD selection, read through Debian's xclip.
  * Registered formats get ids from 0xC000 on, the same id for the same name in any case. "HTML
- * Format" is the selection's text/html in Windows' HTML clipboard layout, CF_TEXT its UTF8_STRING
- * (UTF-8, Mono's ANSI) and CF_UNICODETEXT the same in UTF-16. ---- */
+ * Format", the one format the code asks for, is the selection's text/html in Windows' HTML
+ * clipboard layout. ---- */
 
 #define MAX_FORMATS 64
 static char formats[MAX_FORMATS][256];
 static int format_count;
-
-#define CF_TEXT 1
-#define CF_UNICODETEXT 13
 
 unsigned RegisterClipboardFormatA(const char *name)
 {
@@ -186,8 +183,6 @@ static char *xclip(const char *target, size_t *size)
 
 static const char *target_of(unsigned format)
 {
-	if (format == CF_TEXT || format == CF_UNICODETEXT)
-		return "UTF8_STRING";
 	if (format >= 0xC000 && format < 0xC000 + format_count && strcasecmp(formats[format - 0xC000], "HTML Format") == 0)
 		return "text/html";
 	return NULL;
@@ -255,7 +250,7 @@ static struct block *converted(const char *from, const char *to, char *in, size_
 	iconv_t cd = iconv_open(to, from);
 	iconv(cd, &in, &size, &out, &left);
 	iconv_close(cd);
-	b->size = room - left + (strcmp(to, "UTF-16LE") == 0 ? 2 : 1);
+	b->size = room - left + 1;
 	return b;
 }
 
@@ -306,15 +301,10 @@ HANDLE GetClipboardData(unsigned format)
 	const char *target = target_of(format);
 	size_t size;
 	char *data = target ? xclip(target, &size) : NULL;
-	struct block *b = NULL;
+	struct block *b;
 	if (data == NULL)
 		return NULL;
-	if (format == CF_UNICODETEXT)
-		b = converted("UTF-8", "UTF-16LE", data, size);
-	else if (format == CF_TEXT)
-		memcpy((b = new_block(size + 1))->data, data, size + 1);
-	else
-		b = html_format(data, size);
+	b = html_format(data, size);
 	free(data);
 	return b;
 }
