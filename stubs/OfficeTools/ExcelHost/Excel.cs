@@ -119,7 +119,6 @@ namespace ExcelHost
 
     public class Worksheet : Excel.Worksheet
     {
-        public const int Rows = 1048576, Columns = 16384;
         readonly SortedDictionary<Tuple<int, int>, object> cells = new SortedDictionary<Tuple<int, int>, object>();
         readonly List<ChartObject> charts = new List<ChartObject>();
 
@@ -174,11 +173,6 @@ namespace ExcelHost
             Match match = Regex.Match(address.Replace("$", ""), "^([A-Za-z]+)([0-9]+)$");
             int column = match.Groups[1].Value.ToUpper().Aggregate(0, (sum, letter) => sum * 26 + letter - 'A' + 1);
             return new Range(this, int.Parse(match.Groups[2].Value), column, 1, 1);
-        }
-
-        internal bool Filled(int row, int column)
-        {
-            return this[row, column] != null;
         }
 
         internal string RowsXml()
@@ -245,25 +239,8 @@ namespace ExcelHost
             }
         }
 
-        /// <summary>
-        /// As Ctrl+arrow: from a filled cell next to a filled one, the last filled cell of that
-        /// run; otherwise the next filled cell, or the sheet's edge.
-        /// </summary>
-        public Excel.Range get_End(Excel.XlDirection Direction)
-        {
-            int dr = Direction == Excel.XlDirection.xlDown ? 1 : Direction == Excel.XlDirection.xlUp ? -1 : 0;
-            int dc = Direction == Excel.XlDirection.xlToRight ? 1 : Direction == Excel.XlDirection.xlToLeft ? -1 : 0;
-            int row = Row, column = Column;
-            bool run = sheet.Filled(row, column) && sheet.Filled(row + dr, column + dc);
-            while (row + dr >= 1 && row + dr <= Worksheet.Rows && column + dc >= 1 && column + dc <= Worksheet.Columns)
-            {
-                if (run && !sheet.Filled(row + dr, column + dc)) break;
-                row += dr;
-                column += dc;
-                if (!run && sheet.Filled(row, column)) break;
-            }
-            return new Range(sheet, row, column, 1, 1);
-        }
+        // The add-in takes a sheet's extent from its UsedRange.
+        public Excel.Range get_End(Excel.XlDirection Direction) { throw new NotSupportedException(); }
     }
 
     public class ChartObject : Excel.ChartObject
