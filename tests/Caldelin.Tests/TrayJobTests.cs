@@ -61,6 +61,17 @@ namespace Caldelin.Tests
             return c;
         }
 
+        static Compose Opened(string tip)
+        {
+            Compose c = new Compose(null, null);
+            c.SCLoad();
+            Application.DoEvents();
+            c.OpenFromFileClicked(tip);
+            c.Show();
+            Application.DoEvents();
+            return c;
+        }
+
         [Fact]
         public void NewEntryPublishedAsDraftArrivesWithAttachmentAndLabels()
         {
@@ -104,12 +115,7 @@ namespace Caldelin.Tests
             a.Close();
 
             // as the tray's Open and its recent files open a .tip
-            Compose b = new Compose(null, null);
-            b.SCLoad();
-            Application.DoEvents();
-            b.OpenFromFileClicked(tip);
-            b.Show();
-            Application.DoEvents();
+            Compose b = Opened(tip);
 
             Assert.Equal("Minutes", b.Title);
             Assert.Equal("<p>Agreed.</p>", b.Content, ignoreCase: true);
@@ -193,12 +199,7 @@ namespace Caldelin.Tests
             File.WriteAllText(dir + "/Minutes/other.txt", "kept");
 
             // as the tray's Open opens a .tip
-            Compose b = new Compose(null, null);
-            b.SCLoad();
-            Application.DoEvents();
-            b.OpenFromFileClicked(tip);
-            b.Show();
-            Application.DoEvents();
+            Compose b = Opened(tip);
             b.Content = "<p>Agreed twice.</p>";
             SaveAs(b, tip);
             Assert.Equal("<p>Agreed twice.</p>", new TIPSavedFile(tip, false).Content, ignoreCase: true);
