@@ -144,6 +144,22 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void FileFromTheTrayIsPublishedWithNoBodyAndArrivesAttached()
+        {
+            string file = TempFile("minutes.txt", "all agreed");
+
+            Compose c = Opened(() => Tray.FromFile(file));
+            c.Title = "Minutes";
+            Publish(c);
+
+            XmlDocument data = new XmlDocument();
+            data.Load(Path.Combine(fixture.DataDir, "caldelin.xml"));
+            XmlElement entry = (XmlElement)data.SelectSingleNode("//entry[title='Minutes']");
+            Assert.Equal("minutes.txt", ((XmlElement)entry.SelectSingleNode("attachment")).GetAttribute("filename"));
+            Assert.Equal("all agreed", File.ReadAllText(Path.Combine(fixture.DataDir, "files", entry.GetAttribute("id") + "@1")));
+        }
+
+        [Fact]
         public void FromIEOpensComposeWithThePageBodyAndItsSource()
         {
             string page = "http://127.0.0.1:" + fixture.Port + "/rs/1";

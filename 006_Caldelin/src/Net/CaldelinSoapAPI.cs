@@ -167,7 +167,9 @@ namespace Caldelin.Net {
                             // add to array list.
                             if (newattach != null) {
                                 newattach.description = a.Description;
-                                entry.Body = ChangeSrc(a, newattach, entry.Body);
+                                if (entry.Body != null) {
+                                    entry.Body = ChangeSrc(a, newattach, entry.Body);
+                                }
                                 clist.Add(newattach);
                             }
                         } // end of for each loop
