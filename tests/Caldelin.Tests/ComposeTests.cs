@@ -61,9 +61,7 @@ namespace Caldelin.Tests
             typeof(Compose).GetMethod("InsertImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { editor.FileCopyAndAttach(file) });
             ((Button)c.Controls.Find("PublishButton", true)[0]).PerformClick();
 
-            XmlDocument data = new XmlDocument();
-            data.Load(Path.Combine(fixture.DataDir, "caldelin.xml"));
-            XmlElement entry = (XmlElement)data.SelectSingleNode("//entry[title='Pictured']");
+            XmlElement entry = fixture.Entry("Pictured");
             string src = Regex.Match(entry["body"].InnerText, "src=\"([^\"]*)\"").Groups[1].Value;
             Assert.Equal("http://127.0.0.1:" + fixture.Port + "/rs/" + entry.GetAttribute("id") + "@1", src);
             Assert.Equal(File.ReadAllBytes(file), new WebClient().DownloadData(src));

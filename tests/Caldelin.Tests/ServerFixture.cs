@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using System.Xml;
 using Caldelin.Config;
 using Caldelin.Types;
 using Xunit;
@@ -61,6 +62,16 @@ namespace Caldelin.Tests
             server.Register();
             added.Add(server);
             return server;
+        }
+
+        /// <summary>
+        /// The entry with this title as the server has stored it.
+        /// </summary>
+        public XmlElement Entry(string title)
+        {
+            XmlDocument data = new XmlDocument();
+            data.Load(Path.Combine(DataDir, "caldelin.xml"));
+            return (XmlElement)data.SelectSingleNode("//entry[title='" + title + "']");
         }
 
         public void Dispose()

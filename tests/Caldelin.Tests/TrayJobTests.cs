@@ -86,9 +86,7 @@ namespace Caldelin.Tests
             ((Button)c.Controls.Find("PublishButton", true)[0]).PerformClick();
 
             Assert.True(c.IsDisposed);
-            XmlDocument data = new XmlDocument();
-            data.Load(Path.Combine(fixture.DataDir, "caldelin.xml"));
-            XmlElement entry = (XmlElement)data.SelectSingleNode("//entry[title='Harbour report']");
+            XmlElement entry = fixture.Entry("Harbour report");
             Assert.Equal("news", entry.GetAttribute("project"));
             Assert.Equal("1", entry.GetAttribute("status"));
             Assert.Equal("Topic:Sales", entry["labels"].InnerText);
@@ -175,9 +173,7 @@ namespace Caldelin.Tests
             typeof(Compose).GetMethod("InsertImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { editor.FileCopyAndAttach(file) });
             SaveAs(c, dir + "/Saved Pic.tip");
             ((Button)c.Controls.Find("PublishButton", true)[0]).PerformClick();
-            XmlDocument data = new XmlDocument();
-            data.Load(Path.Combine(fixture.DataDir, "caldelin.xml"));
-            XmlElement entry = (XmlElement)data.SelectSingleNode("//entry[title='SavedPic']");
+            XmlElement entry = fixture.Entry("SavedPic");
             // Save As moved the picture into the new folder, and its src with it
             Assert.Contains("src=\"http://127.0.0.1:" + fixture.Port + "/rs/" + entry.GetAttribute("id") + "@1\"", entry["body"].InnerText);
             ForgetRecent();

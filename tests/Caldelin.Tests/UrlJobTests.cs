@@ -122,7 +122,7 @@ namespace Caldelin.Tests
             Assert.Contains("And at noon?", c.Content);
             Publish(c);
 
-            XmlElement comment = (XmlElement)OnServer(id).OwnerDocument.SelectSingleNode("//entry[title='re: Ferry times']");
+            XmlElement comment = fixture.Entry("re: Ferry times");
             Assert.Equal(id, comment.GetAttribute("commentTarget"));
             Assert.NotNull(OnServer(id).SelectSingleNode("comment[@id='" + comment.GetAttribute("id") + "']"));
         }
@@ -152,9 +152,7 @@ namespace Caldelin.Tests
             c.Title = "Minutes";
             Publish(c);
 
-            XmlDocument data = new XmlDocument();
-            data.Load(Path.Combine(fixture.DataDir, "caldelin.xml"));
-            XmlElement entry = (XmlElement)data.SelectSingleNode("//entry[title='Minutes']");
+            XmlElement entry = fixture.Entry("Minutes");
             Assert.Equal("minutes.txt", ((XmlElement)entry.SelectSingleNode("attachment")).GetAttribute("filename"));
             Assert.Equal("all agreed", File.ReadAllText(Path.Combine(fixture.DataDir, "files", entry.GetAttribute("id") + "@1")));
         }
