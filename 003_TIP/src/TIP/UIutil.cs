@@ -98,9 +98,9 @@ namespace TIP
 			ListAction ret = ListAction.NONE;
 			if (select != null)
 			{
-				// FindString matches by prefix, ignoring case, so "Hea" finds "Heading 1"; a new
-				// entry is only inserted when no item starts with that text.
-				int i = list.FindString(select.ToString());
+				// FindStringExact matches the whole text, ignoring case, so "Hea" does not find
+				// "Heading 1"; a new entry is only inserted when no item has that text.
+				int i = list.FindStringExact(select.ToString());
 				if (i != -1)
 				{
 					if (list.Items.Count > i)
@@ -133,7 +133,7 @@ namespace TIP
 			ListAction ret = ListAction.NONE;
 			if (select != null)
 			{
-				int i = list.FindString(select.ToString());
+				int i = list.FindStringExact(select.ToString());
 				if (i != -1)
 				{
 					if (list.Items.Count > i)

@@ -147,7 +147,7 @@ namespace Caldelin.UI {
                 ListAction result = ListAction.NONE;
                 if (select != null)
                 {
-                    int i = list.FindString(select.ToString());
+                    int i = list.FindStringExact(select.ToString());
                     if (i != -1)
                     {
                         if (list.Items.Count > i)
@@ -188,7 +188,7 @@ namespace Caldelin.UI {
                 ListAction result = ListAction.NONE;
                 if (select != null)
                 {
-                    int i = list.FindString(select.ToString());
+                    int i = list.FindStringExact(select.ToString());
                     if (i != -1)
                     {
                         if (list.Items.Count > i)
