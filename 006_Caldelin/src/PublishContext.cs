@@ -438,11 +438,13 @@ namespace Caldelin {
             if(this.windowInfo_.Type==WindowType.IE) {
 
               SHDocVw.InternetExplorer ie = null;
-                // A window found earlier by url is preferred over a lookup by handle.
+                // A window just found by url is preferred over a lookup by handle; it is used
+                // for this window only.
                 if (this.ieFromURL == null)
                      ie = FindIE(this.windowInfo_.HWnd);
                 else
                     ie = this.ieFromURL;
+                this.ieFromURL = null;
               
 
               if(ie!=null) {
