@@ -459,7 +459,9 @@ namespace Caldelin {
                 String windowUrl = frame.url;
                 String selectedHTML = null;
 
-                String docSelection = ((IHTMLTxtRange)doc.selection.createRange()).htmlText;
+                // A selected element such as an image gives a control range, which has no text.
+                IHTMLTxtRange docRange = doc.selection.createRange() as IHTMLTxtRange;
+                String docSelection = (docRange != null) ? docRange.htmlText : null;
 
                 /// Find the deepest frame within the main doc
                 /// which contains the currently selected text
@@ -473,7 +475,8 @@ namespace Caldelin {
                 /// might be faster, but you'd then have to use
                 /// selection.createRange().duplicate().htmlText to 
                 /// get the html.
-                    selectedHTML = ((IHTMLTxtRange)frame.selection.createRange()).htmlText;
+                    IHTMLTxtRange frameRange = frame.selection.createRange() as IHTMLTxtRange;
+                    selectedHTML = (frameRange != null) ? frameRange.htmlText : null;
                     windowUrl = frame.url;
                 }
 
