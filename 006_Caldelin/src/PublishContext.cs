@@ -523,8 +523,8 @@ namespace Caldelin {
             Microsoft.Office.Interop.Word.Application o = (Microsoft.Office.Interop.Word.Application)Marshal.GetActiveObject("Word.Application");
             foreach (Microsoft.Office.Interop.Word.Window win in o.Windows)
             {
-                IntPtr p = Marshal.GetIUnknownForObjectInContext(win);
-                if (hwnd != p)
+                IntPtr p = new IntPtr(Convert.ToInt32(win.GetType().InvokeMember("Hwnd", System.Reflection.BindingFlags.GetProperty, null, win, null)));
+                if (hwnd == p)
                 {
                     if (win.Selection != null)
                     {
