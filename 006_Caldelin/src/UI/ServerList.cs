@@ -63,6 +63,8 @@ namespace Caldelin.UI
 		protected override void Dispose( bool disposing )
 		{
 			if (disposing) {
+				ConfigurationManager.ServersChanged -= new ServersChangedHandler (RefreshList);
+				ConfigurationManager.DefaultServerChanged -= new DefaultServerChangedHandler (DefaultServerChanged);
 				if (components != null) {
 					components.Dispose();
 				}

@@ -27,6 +27,7 @@ namespace Caldelin.UI
         {
             if (disposing)
             {
+                Caldelin.Config.ConfigurationManager.ServersChanged -= new Caldelin.Config.ServersChangedHandler(ServersChanged);
                 if (components != null)
                 {
                     components.Dispose();
