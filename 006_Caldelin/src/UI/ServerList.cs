@@ -324,9 +324,8 @@ namespace Caldelin.UI
 			}
 			// CurrentServer reads the selection back through this Tag, so it must hold the Server.
 			row.Tag = config.Server;
-			// Must be false for the row font to apply per sub-item, since the item style no longer
-			// carries over to the sub-items.
-			row.UseItemStyleForSubItems = false;
+			// True, so the row font set below applies to the sub-items as well.
+			row.UseItemStyleForSubItems = true;
 
 			// Only the default server's row is drawn bold, so the default is visible in the list.
 			if (config.Server.Equals (defaultServer)) {
