@@ -12,8 +12,8 @@ namespace TIP
 
 		public static void TreeViewUpdateKeepSelection(TreeView list, object[] options)
 		{
-			// The old selection is matched by reference, so only an options entry that is the same
-			// object as the previous node's Tag gets reselected.
+			// The old selection is matched by Equals, so an options entry equal to the previous
+			// node's Tag gets reselected even if it is a new object.
 			object oldSelect = (list.SelectedNode != null ? list.SelectedNode.Tag : null);
 			TreeNode selectedNode = null;
 			// BeginUpdate defers redrawing until EndUpdate while the nodes are cleared and
@@ -25,7 +25,7 @@ namespace TIP
 			{
 				n = new TreeNode(s.ToString());
 				n.Tag = s;
-				if (s == oldSelect)
+				if (s.Equals(oldSelect))
 				{
 					selectedNode = n;
 				}

@@ -38,7 +38,7 @@ namespace Caldelin.UI {
                 {
                     TreeNode foo = new TreeNode(e.ToString());
                     foo.Tag = e;
-                    if (e == selection)
+                    if (e.Equals(selection))
                     {
                         newSelection = foo;
                     }
