@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using Caldelin.Config;
 using Caldelin.Types;
 using LordeVik;
+using Microsoft.Win32;
 using OutlookSocialProvider;
 using Xunit;
 
@@ -59,6 +61,34 @@ namespace Caldelin.Tests
                 + "<personAddresses><index>3</index><hashedAddress>pGDje/TY6JP4/TlTaZfV2o0h7r4=</hashedAddress></personAddresses></hashedAddresses>");
             Assert.Contains("<userID>bob</userID>", details);
             Assert.Contains("<index>3</index>", details);
+        }
+
+        [Fact]
+        public void PeopleAfterOneWithAnEmptyPictureAreRead()
+        {
+            CaldelinSession session = new CaldelinSession(new CaldelinProvider());
+            typeof(CaldelinSession).Assembly.GetType("LordeVik.CaldelinHelper").GetMethod("ParseXML").Invoke(null, new object[] { session,
+                "<person><userID>carol</userID><ProfilePic/></person><person><userID>dave</userID></person>", null });
+            Assert.Equal(new[] { "carol", "dave" }, session.Friends.Keys);
+            Assert.DoesNotContain("ProfilePic", session.Friends["carol"].Details);
+        }
+
+        [Fact]
+        public void StoredServerWhoseUrlEndsInRpcIsAskedItsVersion()
+        {
+            Server stored = server.AddServer("bob", "builder");
+            ServerConfig config = stored.Configuration.GetCopy();
+            config.Address = "127.0.0.1:" + server.Port + "/rpc";
+            config.Port = 80;
+            stored.NewConfiguration = config;
+            string key = ConfigurationManager.GetServerKey(stored);
+            using (RegistryKey values = Registry.CurrentUser.OpenSubKey(key, true))
+                values.DeleteValue("soapver");
+
+            // Loaded as the provider loads a stored server.
+            Assert.Equal(url + "/rpc", ((LordeVik.TIPServerSetup.ServerConfig)new LordeVik.TIPServerSetup.Server(stored.GUID).Configuration).Url);
+            using (RegistryKey values = Registry.CurrentUser.OpenSubKey(key))
+                Assert.Equal(3, values.GetValue("soapver"));
         }
 
         [Fact]
@@ -124,6 +154,34 @@ namespace Caldelin.Tests
                 Assert.True(panels[1].Error);
                 Assert.Equal(new[] { url + "/rpc" }, form.URLS);
                 Assert.NotEqual(DialogResult.OK, form.DialogResult);
+
+                // Put right and accepted: each server once.
+                panels[1].Password = "builder";
+                ok.PerformClick();
+                Assert.Equal(new[] { url + "/rpc", url + "/rpc" }, form.URLS);
+                Assert.Equal(new[] { "alice:wonderland", "bob:builder" }, form.userpw);
+            }
+        }
+
+        [Fact]
+        public void AddMoreServersAddsAfterTheLastPanelWhenOneBetweenIsDeleted()
+        {
+            using (AddMoreServers form = new AddMoreServers(url + "/rpc", "alice", "wonderland"))
+            {
+                Button add = (Button)form.Controls.Find("AddButton", true)[0], ok = null;
+                form.Show();
+                add.PerformClick();
+                List<PanelEx> panels = new List<PanelEx>();
+                Collect(form, panels, ref ok);
+                // The Delete link of the second of three.
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panels[1].Delete, new object[] { EventArgs.Empty });
+                add.PerformClick();
+
+                panels.Clear();
+                Collect(form, panels, ref ok);
+                Assert.Equal(3, panels.Count);
+                Assert.False(panels[1].Bounds.IntersectsWith(panels[2].Bounds));
+                Assert.NotEqual(panels[1].PanelNum, panels[2].PanelNum);
             }
         }
 

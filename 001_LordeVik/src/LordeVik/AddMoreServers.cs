@@ -51,6 +51,9 @@ namespace LordeVik
         private void OkButton_Click(object sender, EventArgs e)
         {
             bool error = false;
+            // Each click verifies every panel again, so the lists start over.
+            URLS.Clear();
+            userpw.Clear();
             foreach (PanelEx p in Panels)
             {
                 try
@@ -84,11 +87,13 @@ namespace LordeVik
 
         private void AddButton_Click(object sender, EventArgs e)
         {
-            PanelEx newpanel = new PanelEx(splitContainer1.Width,Panels.Count);
+            // Numbered and placed after the last panel, as a deleted one leaves a gap.
+            PanelEx last = Panels[Panels.Count - 1];
+            PanelEx newpanel = new PanelEx(splitContainer1.Width,last.PanelNum + 1);
             newpanel.Delete.Click += new EventHandler(Delete_Click);
             Panels.Add(newpanel);
             splitContainer1.Panel1.Controls.Add(newpanel);
-            newpanel.Location = new System.Drawing.Point(0, (Panels.Count - 1) *110);
+            newpanel.Location = new System.Drawing.Point(0, last.Location.Y + 110);
         }
 
         void Delete_Click(object sender, EventArgs e)

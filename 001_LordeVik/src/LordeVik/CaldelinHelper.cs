@@ -66,6 +66,9 @@ namespace LordeVik
                         else if (child.Name == "ProfilePic")
                         {
                             person.PicutureURL = child.InnerText;
+                            // An empty <ProfilePic/> is written out with its end tag, which the
+                            // removal below looks for.
+                            child.IsEmpty = false;
                         }
                         else if (child.Name == "fullName")
                         {

@@ -265,6 +265,8 @@ namespace LordeVik.TIPServerSetup
                         LordeVik.CaldelinSOAP.CaldelinServices serv = new LordeVik.CaldelinSOAP.CaldelinServices();
                         if (!this.Url.EndsWith("/rpc"))
                             serv.Url = this.Url + "/rpc";
+                        else
+                            serv.Url = this.Url;
                         SoapVersion = serv.GetVersion(3);
                         key.SetValue("soapver", SoapVersion);
                     }   
