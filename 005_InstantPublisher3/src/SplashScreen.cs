@@ -586,9 +586,9 @@ namespace InstantPublisher3
             String[] subdirectoryEntries = System.IO.Directory.GetDirectories(Folder);
 
             foreach (String file in files) {
-                String path = c.autoSaveClass.AutoSavePath + System.IO.Path.GetFileName(file);
-                System.IO.File.Copy(file, path);
-                c.AttachmentsControl.Attachments.Add(new Caldelin.Types.Attachment(file, AttachmentSource.LocalDisk));
+                // Subfolders may hold files of the same name; each copy gets a free name.
+                String path = c.autoSaveClass.CopyToAutoSaveFolder(file);
+                c.AttachmentsControl.Attachments.Add(new Caldelin.Types.Attachment(path, AttachmentSource.LocalDisk));
             }
             foreach (String s in subdirectoryEntries) {
                 CopyAllSubFiles(c, s);

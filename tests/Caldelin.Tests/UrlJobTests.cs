@@ -158,6 +158,19 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void FolderIsAttachedWithFilesOfTheSameNameInItsSubfolders()
+        {
+            string folder = Path.GetDirectoryName(TempFile("notes.txt", "top"));
+            Directory.CreateDirectory(Path.Combine(folder, "old"));
+            File.WriteAllText(Path.Combine(folder, "old", "notes.txt"), "older");
+
+            Compose c = Opened(() => Tray.FromFolder(folder));
+
+            Assert.Equal(new[] { "older", "top" }, c.AttachmentsControl.Attachments.Cast<Attachment>().Select(a => File.ReadAllText(a.Path)).OrderBy(t => t));
+            c.Close();
+        }
+
+        [Fact]
         public void FromIEOpensComposeWithThePageBodyAndItsSource()
         {
             string page = "http://127.0.0.1:" + fixture.Port + "/rs/1";
