@@ -63,6 +63,28 @@ namespace Caldelin.Tests
             Assert.Equal("<table border=\"1\"><tr><td>e</td><td>f</td></tr><tr><td>h</td><td>i</td></tr></table>", html);
         }
 
+        [Fact]
+        public void WithOriginalLetsTheHostReportAFailedSave()
+        {
+            string excelKey = ConfigurationManager.TIP3Key + "\\Excel";
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(excelKey))
+                key.SetValue("ShowSaveDialog", "True");
+            string csv = Csv("Item,Cost\n");
+            // A folder where the copy is to be saved.
+            string copy = Paths.InstantPubPath + Path.GetFileNameWithoutExtension(csv) + ".xlsx";
+            Directory.CreateDirectory(copy);
+            try
+            {
+                foreach (string button in new[] { "Publish Workbook with Original", "Publish Sheet with Original", "Publish Selection with Original" })
+                    Assert.Throws<UnauthorizedAccessException>(() => ExcelHost.Program.Main(new[] { csv, button }));
+            }
+            finally
+            {
+                Directory.Delete(copy);
+                Registry.CurrentUser.DeleteSubKey(excelKey);
+            }
+        }
+
         /// <summary>
         /// The publisher as the tray program serves it. It lives in an AppDomain of its own, and
         /// Excel's side in another, because RemoteManager keeps one server and one client per

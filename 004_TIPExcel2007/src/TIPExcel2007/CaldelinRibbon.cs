@@ -84,7 +84,8 @@ namespace TIPExcel2007
             }
             catch
             {
-
+                // Left to the host, as the other buttons' errors are.
+                throw;
             }
         }
        
@@ -149,7 +150,8 @@ namespace TIPExcel2007
             }
             catch
             {
- 
+                // Left to the host, as the other buttons' errors are.
+                throw;
             }
         }
        
@@ -199,7 +201,8 @@ namespace TIPExcel2007
             }
             catch
             {
- 
+                // Left to the host, as the other buttons' errors are.
+                throw;
             }
         }
 
