@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -64,8 +65,9 @@ namespace Caldelin.Tests
         }
 
         [Fact]
-        public void WithOriginalLetsTheHostReportAFailedSave()
+        public void WithOriginalReportsAFailedSave()
         {
+            string browserLog = OutFolder.LogBrowser();
             string excelKey = ConfigurationManager.TIP3Key + "\\Excel";
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(excelKey))
                 key.SetValue("ShowSaveDialog", "True");
@@ -76,7 +78,10 @@ namespace Caldelin.Tests
             try
             {
                 foreach (string button in new[] { "Publish Workbook with Original", "Publish Sheet with Original", "Publish Selection with Original" })
-                    Assert.Throws<UnauthorizedAccessException>(() => ExcelHost.Program.Main(new[] { csv, button }));
+                    ExcelHost.Program.Main(new[] { csv, button });
+                for (int i = 0; i < 50 && !(File.Exists(browserLog) && File.ReadAllLines(browserLog).Length == 3); i++)
+                    Thread.Sleep(100);
+                Assert.Equal(3, File.ReadAllLines(browserLog).Count(l => l.EndsWith("error.htm")));
             }
             finally
             {

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Tools.Ribbon;
 using Microsoft.Win32;
 
+using Caldelin;
 using Caldelin.Config;
 using Caldelin.Remote;
 using Caldelin.UI;
@@ -82,10 +83,9 @@ namespace TIPExcel2007
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Left to the host, as the other buttons' errors are.
-                throw;
+                RuntimeContext.ReportException(ex);
             }
         }
        
@@ -148,10 +148,9 @@ namespace TIPExcel2007
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Left to the host, as the other buttons' errors are.
-                throw;
+                RuntimeContext.ReportException(ex);
             }
         }
        
@@ -199,10 +198,9 @@ namespace TIPExcel2007
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Left to the host, as the other buttons' errors are.
-                throw;
+                RuntimeContext.ReportException(ex);
             }
         }
 
