@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -61,6 +62,32 @@ namespace Caldelin.Tests
             string html = new ThisAddIn(new Microsoft.Office.Tools.Factory(), excel).GetSelection();
 
             Assert.Equal("<table border=\"1\"><tr><td>e</td><td>f</td></tr><tr><td>h</td><td>i</td></tr></table>", html);
+        }
+
+        [Fact]
+        public void WithOriginalReportsAFailedSave()
+        {
+            string browserLog = OutFolder.LogBrowser();
+            string excelKey = ConfigurationManager.TIP3Key + "\\Excel";
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(excelKey))
+                key.SetValue("ShowSaveDialog", "True");
+            string csv = Csv("Item,Cost\n");
+            // A folder where the copy is to be saved.
+            string copy = Paths.InstantPubPath + Path.GetFileNameWithoutExtension(csv) + ".xlsx";
+            Directory.CreateDirectory(copy);
+            try
+            {
+                foreach (string button in new[] { "Publish Workbook with Original", "Publish Sheet with Original", "Publish Selection with Original" })
+                    ExcelHost.Program.Main(new[] { csv, button });
+                for (int i = 0; i < 50 && !(File.Exists(browserLog) && File.ReadAllLines(browserLog).Length == 3); i++)
+                    Thread.Sleep(100);
+                Assert.Equal(3, File.ReadAllLines(browserLog).Count(l => l.EndsWith("error.htm")));
+            }
+            finally
+            {
+                Directory.Delete(copy);
+                Registry.CurrentUser.DeleteSubKey(excelKey);
+            }
         }
 
         /// <summary>

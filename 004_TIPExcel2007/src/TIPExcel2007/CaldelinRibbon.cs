@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Tools.Ribbon;
 using Microsoft.Win32;
 
+using Caldelin;
 using Caldelin.Config;
 using Caldelin.Remote;
 using Caldelin.UI;
@@ -82,9 +83,9 @@ namespace TIPExcel2007
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                RuntimeContext.ReportException(ex);
             }
         }
        
@@ -147,9 +148,9 @@ namespace TIPExcel2007
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
- 
+                RuntimeContext.ReportException(ex);
             }
         }
        
@@ -197,9 +198,9 @@ namespace TIPExcel2007
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
- 
+                RuntimeContext.ReportException(ex);
             }
         }
 
