@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
 using Caldelin.Config;
 using Caldelin.Net;
 using Caldelin.Types;
+using Caldelin.Util;
 using Microsoft.Win32;
 using Xunit;
 
@@ -79,6 +81,19 @@ namespace Caldelin.Tests
             Server server = fixture.AddServer("alice", "not-her-password");
             Exception e = Assert.ThrowsAny<Exception>(() => server.Configuration.ServerAPI.VerifyLogin());
             Assert.Equal("username or password invalid", e.Message);
+        }
+
+        [Fact]
+        public async Task CipherReadsStoredPasswordsAndCbcTextInAnotherInstance()
+        {
+            // "wonderland" as the settings have always stored it
+            Assert.Equal("wonderland", new EncDec(EncDec.SymmProvEnum.DES3).Decrypting("FwmClxsRuwxAHSH5jZDY5A==", "YOUR_KEY"));
+            string text = new EncDec(EncDec.SymmProvEnum.Rijndael).Encrypting("wonderland", "YOUR_KEY");
+            Assert.Equal("wonderland", new EncDec(EncDec.SymmProvEnum.Rijndael).Decrypting(text, "YOUR_KEY"));
+            // DES has one key size: a longer key is refused, not looped on
+            Task des = Task.Run(() => new EncDec(EncDec.SymmProvEnum.DES).Encrypting("wonderland", "YOUR_LONG_KEY"));
+            Assert.Same(des, await Task.WhenAny(des, Task.Delay(10000)));
+            Assert.True(des.IsFaulted);
         }
     }
 }

@@ -41,7 +41,9 @@ namespace Caldelin.Util {
             string paddedKey;
             if (mobjCryptoService.LegalKeySizes.Length > 0) {
                 int size = mobjCryptoService.LegalKeySizes[0].MinSize;
-                while (Key.Length * 8 > size) {
+                // The size stops at the largest legal one, where a single size (DES) has a step of 0;
+                // a longer key is then refused when it is set.
+                while (Key.Length * 8 > size && size < mobjCryptoService.LegalKeySizes[0].MaxSize) {
                     size += mobjCryptoService.LegalKeySizes[0].SkipSize;
                 }
                 paddedKey = Key.PadRight(size / 8, ' ');
@@ -55,6 +57,10 @@ namespace Caldelin.Util {
             byte[] input = Encoding.UTF8.GetBytes(Source);
             MemoryStream memStream = new MemoryStream();
             mobjCryptoService.Key = GetLegalKey(Key);
+            // Every mode but ECB needs the IV to decrypt, so it is written ahead of the data.
+            if (mobjCryptoService.Mode != CipherMode.ECB) {
+                memStream.Write(mobjCryptoService.IV, 0, mobjCryptoService.IV.Length);
+            }
             ICryptoTransform encryptor = mobjCryptoService.CreateEncryptor();
             CryptoStream cryptoStream = new CryptoStream(memStream, encryptor, CryptoStreamMode.Write);
             cryptoStream.Write(input, 0, input.Length);
@@ -66,6 +72,11 @@ namespace Caldelin.Util {
             byte[] input = Convert.FromBase64String(Source);
             MemoryStream memStream = new MemoryStream(input, 0, input.Length);
             mobjCryptoService.Key = GetLegalKey(Key);
+            if (mobjCryptoService.Mode != CipherMode.ECB) {
+                byte[] iv = new byte[mobjCryptoService.BlockSize / 8];
+                memStream.Read(iv, 0, iv.Length);
+                mobjCryptoService.IV = iv;
+            }
             ICryptoTransform decryptor = mobjCryptoService.CreateDecryptor();
             CryptoStream cryptoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read);
             StreamReader reader = new StreamReader(cryptoStream);
