@@ -143,12 +143,13 @@ namespace Caldelin.Config {
 
         public static void RemoveServer (Server server) {
             if (server != null) {
+                LoadServers ();
                 server2config.Remove (server);
 
                 try {
                     RegistryKey registry = Registry.CurrentUser;
                     RegistryKey key = registry.OpenSubKey (KEY_SOFTWARE_CALDELIN + SUBKEY_SERVERS, true);
-                    key.DeleteSubKeyTree (server.GUID);
+                    key.DeleteSubKeyTree (server.GUID, false);
                     key.Close ();
                 }
                 catch (Exception) {}
@@ -158,6 +159,7 @@ namespace Caldelin.Config {
         }
 
         public static bool IsRegistered (Server server) {
+            LoadServers ();
             return server2config [server] != null;
         }
 
@@ -189,6 +191,7 @@ namespace Caldelin.Config {
         }
 
         public static void SetServerConfig (Server server, ServerConfig config) {
+            LoadServers ();
             ServerConfig oldConfig = (ServerConfig) server2config [server];
             if (oldConfig != null) {
                 oldConfig.UpdateFrom (config);
