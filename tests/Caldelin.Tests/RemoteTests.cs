@@ -56,6 +56,18 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void ColonInPathIsNoPortAndUrlWithoutPathNamesTheServer()
+        {
+            Server server = RegisterServer("paths.example", 80, "Cy");
+
+            RemoteUrl url = new RemoteUrl("caldelinpublish://paths.example/tag:news?user=Cy");
+
+            Assert.Equal("tag:news", url.Path);
+            Assert.Equal(server, url.Server);
+            Assert.Equal(server, new RemoteUrl("caldelinpublish://paths.example").Server);
+        }
+
+        [Fact]
         public void ActionTargetPrefersCurentryThenFirstRec()
         {
             Assert.Equal("12", new RemoteUrl("caldelinpublish://s/comment?rec=12&rec=34").ActionTarget);

@@ -56,8 +56,8 @@ namespace Caldelin.Remote {
             }
             else {
                 int questionStart = url.IndexOf('?', pathStart);
-                // A ':' after the '?' belongs to a query value, not to the host.
-                if (port > questionStart && questionStart > 0) { //ignore port if in params
+                // A ':' after the '/' belongs to the path or a query value, not to the host.
+                if (port > pathStart) { //ignore port if in path or params
                     port = -1;
                 }
                 if (port == -1) {
@@ -95,6 +95,9 @@ namespace Caldelin.Remote {
             servername_ = url.Substring(start, port - start);
             int domainStart = url.IndexOf("//", 0);
             int domainEnd = url.IndexOf("/", domainStart + 2);
+            if (domainEnd == -1) { //no path: the domain runs to the end
+                domainEnd = url.Length - 1;
+            }
             domain = url.Substring(domainStart + 2, domainEnd - domainStart - 1);
             try {
                 if (port == pathStart) { //not specified
