@@ -25,8 +25,10 @@ namespace Caldelin.Types
                 // forms finds it. A later Add with the same key replaces the earlier entry.
                 originalImages_[img.OriginalSrc] = img;
                 originalImages_[img.OriginalSrcFQ] = img;
-                localImages_[img.LocalSrc] = img;
-                localImages_[img.LocalPath] = img;
+                if (img.IsStoredLocally) { // one from a url has no local path yet
+                    localImages_[img.LocalSrc] = img;
+                    localImages_[img.LocalPath] = img;
+                }
             }
         }
 
