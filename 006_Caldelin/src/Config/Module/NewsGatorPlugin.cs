@@ -104,8 +104,8 @@ namespace Caldelin.Config.Module
         }
 
         /// <summary>
-        /// The plug-in folder is read from the default value of a LocalMachine registry key. It is
-        /// null when the key is absent or unreadable.
+        /// The plug-in folder is read from the default value of a LocalMachine registry key, or of
+        /// the same key under the current user. It is null when both are absent or unreadable.
         /// </summary>
         private string DestDirectory
         {
@@ -115,7 +115,7 @@ namespace Caldelin.Config.Module
                     string subkey = @"Software\RAI\NewsGator\PluginLocation";
                     dir = DefaultValue(Registry.LocalMachine, subkey);
                     if (dir == null) {
-                        dir = DefaultValue(Registry.LocalMachine, subkey);
+                        dir = DefaultValue(Registry.CurrentUser, subkey);
                     }
                 } catch(Exception) {
                 }
