@@ -174,7 +174,11 @@ public class UrlWrapper
 		{
 			relativeurl = relativeurl.Substring(3);
 			int i = baseurl.LastIndexOf('/');
-			baseurl = baseurl.Substring(0, i);
+			// Steps above the server's root are dropped, as a browser does.
+			if (i > baseurl.IndexOf("://") + 2)
+			{
+				baseurl = baseurl.Substring(0, i);
+			}
 		}
 
 		return baseurl + "/" + relativeurl;
