@@ -89,9 +89,9 @@ namespace Caldelin.Types
                 Server oth = (Server) other;
                 return CaseInsensitiveComparer.Default.Compare(Name, oth.Name);
             } catch(Exception) {
-                // A non-Server argument, or a missing name on either side, sorts this server first
-                // instead of throwing.
-                return -1;
+                // A non-Server argument, or a name that cannot be read on either side, compares
+                // as equal instead of throwing, so both directions agree.
+                return 0;
             }
         }
 
