@@ -338,14 +338,16 @@ namespace Caldelin.Net {
 		// the server expects.
 		private byte[] ConvertFileToByte(string filename) {
 			FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
-			
-			// Create a byte array of file stream length
-			byte[] ImageData = new byte [fs.Length];
-			
-			//Read block of bytes from stream into the byte array
-			fs.Read(ImageData,0,System.Convert.ToInt32(fs.Length));
-			fs.Close();
-			return ImageData;
+			try {
+				// Create a byte array of file stream length
+				byte[] ImageData = new byte [fs.Length];
+				
+				//Read block of bytes from stream into the byte array
+				fs.Read(ImageData,0,System.Convert.ToInt32(fs.Length));
+				return ImageData;
+			} finally {
+				fs.Close();
+			}
 		}
 
 
