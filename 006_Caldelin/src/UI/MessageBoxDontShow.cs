@@ -27,7 +27,7 @@ namespace Caldelin.UI {
                 // OpenSubKey returns null when the path does not exist yet; CreateSubKey makes it,
                 // and the key is then opened again for writing.
                 if (RegistrySubKey == null)
-                    rk.CreateSubKey(regPath);
+                    rk.CreateSubKey(regPath).Close();
                 RegistrySubKey = rk.OpenSubKey(regPath, true);
                 RegistrySubKey.SetValue("ShowSaveDialog", true);
                 RegistrySubKey.Close();
@@ -35,7 +35,7 @@ namespace Caldelin.UI {
                 RegistryKey rk = Registry.CurrentUser;
                 RegistryKey RegistrySubKey = rk.OpenSubKey(regPath, true);
                 if (RegistrySubKey == null)
-                    rk.CreateSubKey(regPath);
+                    rk.CreateSubKey(regPath).Close();
                 RegistrySubKey = rk.OpenSubKey(regPath, true);
                 RegistrySubKey.SetValue("ShowSaveDialog", false);
                 RegistrySubKey.Close();
