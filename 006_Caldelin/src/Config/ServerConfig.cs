@@ -570,6 +570,8 @@ namespace Caldelin.Config
                         CaldelinServices caldelin = new CaldelinServices();
                         if (!Url.EndsWith("/rpc"))
                             caldelin.Url = Url + "/rpc";
+                        else
+                            caldelin.Url = Url;
 
                         SoapVersion = caldelin.GetVersion(3);
                         subKey.SetValue("soapver", SoapVersion);

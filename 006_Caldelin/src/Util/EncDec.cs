@@ -57,8 +57,9 @@ namespace Caldelin.Util {
             byte[] input = Encoding.UTF8.GetBytes(Source);
             MemoryStream memStream = new MemoryStream();
             mobjCryptoService.Key = GetLegalKey(Key);
-            // Every mode but ECB needs the IV to decrypt, so it is written ahead of the data.
+            // Every mode but ECB needs the IV to decrypt, so a new one is written ahead of the data.
             if (mobjCryptoService.Mode != CipherMode.ECB) {
+                mobjCryptoService.GenerateIV();
                 memStream.Write(mobjCryptoService.IV, 0, mobjCryptoService.IV.Length);
             }
             ICryptoTransform encryptor = mobjCryptoService.CreateEncryptor();
