@@ -81,8 +81,9 @@ namespace LordeVik.TIPServerSetup
             {
                 //Key needs to match one of the legal sizes for the algorithm.
                 int moreSize = mobjCryptoService.LegalKeySizes[0].MinSize;
-                // Padding the key with space chars
-                while (Key.Length * 8 > moreSize)
+                // Padding the key with space chars, up to the largest legal size, where a single
+                // size (DES) has a step of 0; a longer key is then refused when it is set.
+                while (Key.Length * 8 > moreSize && moreSize < mobjCryptoService.LegalKeySizes[0].MaxSize)
                 {
                     moreSize += mobjCryptoService.LegalKeySizes[0].SkipSize;
                 }
@@ -113,6 +114,12 @@ namespace LordeVik.TIPServerSetup
             byte[] ArrKey = GetLegalKey(Key);
             //Set the secret key.
             mobjCryptoService.Key = ArrKey;
+            //Every mode but ECB needs the IV to decrypt, so a new one is written ahead of the data.
+            if (mobjCryptoService.Mode != CipherMode.ECB)
+            {
+                mobjCryptoService.GenerateIV();
+                ms.Write(mobjCryptoService.IV, 0, mobjCryptoService.IV.Length);
+            }
 
             //Create a CryptoStream using the MemoryStream and the passed key.
             ICryptoTransform ct = mobjCryptoService.CreateEncryptor();
@@ -147,6 +154,12 @@ namespace LordeVik.TIPServerSetup
             byte[] ArrKey = GetLegalKey(Key);
             //Set the secret key.
             mobjCryptoService.Key = ArrKey;
+            if (mobjCryptoService.Mode != CipherMode.ECB)
+            {
+                byte[] iv = new byte[mobjCryptoService.BlockSize / 8];
+                ms.Read(iv, 0, iv.Length);
+                mobjCryptoService.IV = iv;
+            }
 
             //Create a CryptoStream using the MemoryStream and the passed key.
             ICryptoTransform ct = mobjCryptoService.CreateDecryptor();
