@@ -29,6 +29,8 @@ namespace csExWB
 
     public class AuthenticateEventArgs : EventArgs
     {
+        /// <summary>The address whose server asks for credentials.</summary>
+        public string url;
         public bool handled;
         public string username;
         public string password;

@@ -45,6 +45,24 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void OnlyTheServersHostIsGivenItsCredentials()
+        {
+            Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
+            c.Show();
+            Application.DoEvents();
+            Editor editor = (Editor)typeof(Compose).GetField("editor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+            csExWB.AuthenticateEventArgs e = new csExWB.AuthenticateEventArgs { url = "http://pictures.example.com/a.png" };
+            editor.browser_WBAuthenticate(editor.cEXWB1, e);
+            Assert.False(e.handled);
+            Assert.Null(e.password);
+
+            e.url = "http://127.0.0.1:" + fixture.Port + "/rs/1@1";
+            editor.browser_WBAuthenticate(editor.cEXWB1, e);
+            Assert.Equal("alice:wonderland", e.username + ":" + e.password);
+            c.Close();
+        }
+
+        [Fact]
         public void PublishedPictureIsServedAsTheEntrysAttachment()
         {
             Server server = fixture.AddServer("alice", "wonderland");

@@ -2138,8 +2138,12 @@ namespace TIP.UI
         /// </summary>
         public void browser_WBAuthenticate(object sender, AuthenticateEventArgs e)
         {
-            // Every authentication challenge during navigation is answered with the configured
-            // server credentials, without prompting.
+            // A challenge from the configured server's host is answered with its credentials,
+            // without prompting; any other host gets none.
+            Uri challenger;
+            if (!Uri.TryCreate(e.url, UriKind.Absolute, out challenger) ||
+                !string.Equals(challenger.Host, this.compose.Server.Configuration.Address, StringComparison.OrdinalIgnoreCase))
+                return;
             e.handled = true;
             e.username = this.compose.Server.Configuration.Username;
             e.password = this.compose.Server.Configuration.Password;
