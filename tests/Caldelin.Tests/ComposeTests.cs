@@ -42,6 +42,14 @@ namespace Caldelin.Tests
             Assert.Equal("<p>Quarterly <b>figures</b></p>", c.Content, ignoreCase: true);
             Assert.Equal("news", c.Project.Name);
             c.Close();
+
+            // a file's content is loaded through a reload of its own, once
+            c = new Compose(server, null, null);
+            c.pubData = new PublishData("<P>From a file</P>", PublishSource.File);
+            c.Show();
+            Application.DoEvents();
+            Assert.Equal("<P>From a file</P>", c.Content);
+            c.Close();
         }
 
         [Fact]

@@ -997,7 +997,11 @@ namespace TIP.UI
                     }
                     else if (compose.pubData.Source == PublishSource.File)
                     {
-                        LoadHTMLFix(compose.pubData.Content);
+                        // LoadHTMLFix reloads and pumps messages, so pubData is consumed first, or
+                        // the nested DocumentComplete would load the same file again.
+                        string content = compose.pubData.Content;
+                        compose.pubData = null;
+                        LoadHTMLFix(content);
                     }
                     else if (compose.pubData.Source == PublishSource.ScreenCapture)
                     {
