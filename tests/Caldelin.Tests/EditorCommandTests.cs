@@ -198,6 +198,22 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void CtrlVWithTextOnTheClipboardPastesItWithoutAFailure()
+        {
+            Compose c = Open("<P>Agenda</P>");
+            Key(c, Keys.End | Keys.Control, '\0');
+            Clipboard.SetText("items");
+            TextWriter was = Console.Error;
+            StringWriter errors = new StringWriter();
+            Console.SetError(errors);
+            Key(c, Keys.V | Keys.Control, '\u0016');
+            Console.SetError(was);
+            Assert.Equal("", errors.ToString());
+            Assert.Equal("<P>Agendaitems</P>", c.Content);
+            c.Close();
+        }
+
+        [Fact]
         public void SynonymsAreOfferedForAParagraphsFirstWord()
         {
             Compose c = Open("<P>Agenda</P><P>happy days</P>");

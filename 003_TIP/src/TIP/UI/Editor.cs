@@ -1074,9 +1074,9 @@ namespace TIP.UI
 
 
         /// <summary>
-        /// Has two paths. A null event (Ctrl+V from keypress) saves a clipboard bitmap as an
-        /// attached PNG and inserts it. A real paste event cleans the clipboard HTML, inserts it,
-        /// and cancels the browser's own paste.
+        /// Has two paths. A null event (Ctrl+V from keypress) saves a clipboard bitmap, if there is
+        /// one, as an attached PNG and inserts it. A real paste event cleans the clipboard HTML,
+        /// inserts it, and cancels the browser's own paste.
         /// </summary>
         public void m_docelemevents_elemonpaste(object sender, HTMLElementEventArgs e)
         {
@@ -1085,6 +1085,9 @@ namespace TIP.UI
             {
                 Clipboard.GetDataObject();
                 Bitmap b = (Bitmap)Clipboard.GetDataObject().GetData(DataFormats.Bitmap);
+                // Text or HTML goes through the browser's paste event instead.
+                if (b == null)
+                    return;
 
 
                 int num = 0;
