@@ -213,6 +213,28 @@ namespace Caldelin.Tests
             c.Close();
         }
 
+        /// <summary>A right-click on the element, as the browser reports it to the editor.</summary>
+        static void RightClick(Compose c, IHTMLElement on)
+        {
+            object o = Activator.CreateInstance(typeof(csExWB.cEXWB).Assembly.GetType("csExWB.EventObj"), true);
+            o.GetType().GetProperty("SrcElement").SetValue(o, on);
+            typeof(Editor).GetMethod("m_docelemevents_elemoncontextmenu", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(EditorOf(c), new object[] { null, new csExWB.HTMLElementEventArgs { EventObj = (IHTMLEventObj)o } });
+            c.ctxmBrowser.Close();
+        }
+
+        [Fact]
+        public void RightClickOnAPictureOrATableTakesItAsSelected()
+        {
+            Compose c = Open("<P><IMG src=\"a.png\"></P><TABLE id=CaldelinHTMLTable1><TBODY><TR><TD id=\"Row0 Col0\">a</TD></TR></TBODY></TABLE>");
+            // a picture from elsewhere has no token type: it is a plain picture
+            RightClick(c, All(c, "IMG")[0]);
+            Assert.Equal(SelectedItem.Image, EditorOf(c).selectedItem);
+            RightClick(c, All(c, "TABLE")[0]);
+            Assert.Equal("CaldelinHTMLTable1", EditorOf(c).currentTable.TableName);
+            c.Close();
+        }
+
         [Fact]
         public void SynonymsAreOfferedForAParagraphsFirstWord()
         {

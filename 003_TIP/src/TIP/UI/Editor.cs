@@ -228,7 +228,7 @@ namespace TIP.UI
 
                     else if (elemEvent.SrcElement.tagName == "TABLE")
                     {
-                        if (elemEvent.SrcElement.parentElement.offsetParent.id != currentTable.TableName)
+                        if (elemEvent.SrcElement.id != currentTable.TableName)
                             currentTable = new Table.CurrentTable(elemEvent.SrcElement.id, elemEvent.SrcElement as IHTMLTable, null, null, this);
 
                         compose.ctxmItemArray[5].Visible = true;
@@ -275,9 +275,9 @@ namespace TIP.UI
                         IHTMLElement Imag = elemEvent.SrcElement;
 
                         // caldelin_tokentype separates plain images ("image" or empty) from
-                        // widgets (any other value). Item 34 is hidden for widgets and item 35 for
-                        // images.
-                        var caldelinType = Imag.getAttribute("caldelin_tokentype", 0);
+                        // widgets (any other value); without the attribute it is an image. Item 34
+                        // is hidden for widgets and item 35 for images.
+                        var caldelinType = Imag.getAttribute("caldelin_tokentype", 0) ?? "";
 
                         if (caldelinType.ToString() != "image" && caldelinType.ToString() != "")
                         {

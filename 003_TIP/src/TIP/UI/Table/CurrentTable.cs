@@ -77,7 +77,8 @@ namespace TIP.UI.Table
 		}
 
 		/// <summary>
-		/// Takes its indexes from the given row and cell, so neither argument may be null.
+		/// Takes its indexes from the given row and cell; for a table clicked outside its cells
+		/// both are null and the indexes stay -1.
 		/// </summary>
 		public CurrentTable(string Name, IfacesEnumsStructsClasses.IHTMLTable table, IHTMLTableCell cell, IfacesEnumsStructsClasses.IHTMLTableRow row, Editor browser)
 		{
@@ -85,8 +86,8 @@ namespace TIP.UI.Table
 			this.curTable = table;
 			this.Curcell = cell;
 			this.CurrentRow = row;
-			this.rowIndex = row.rowIndex;
-			this.colIndex = cell.cellIndex;
+			this.rowIndex = row == null ? -1 : row.rowIndex;
+			this.colIndex = cell == null ? -1 : cell.cellIndex;
 			this.browser = browser;
 			this.SelectedCellList = new List<IHTMLTableCell>();
 			this.SelctedCellRowIndexArray = new List<int>();
