@@ -382,7 +382,7 @@ namespace TIP.UI
             if (indElem != null && indElem.id != null && indElem.id.Contains("Row"))
             {
                 selectedItem = SelectedItem.Table;
-                if (elemEvent.SrcElement.parentElement.offsetParent.id != currentTable.TableName)
+                if (indElem.parentElement.offsetParent.id != currentTable.TableName)
                     currentTable = new Table.CurrentTable(indElem.parentElement.parentElement.parentElement.id, indElem.parentElement.parentElement.parentElement as IHTMLTable, (mshtml.IHTMLTableCell)indElem, (IHTMLTableRow)indElem.parentElement, this);
                 else
                     currentTable.AssignRowAndCell((mshtml.IHTMLTableCell)indElem, ((IHTMLTableRow)indElem.parentElement));
