@@ -380,6 +380,18 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void InsertedRowWidensOnlyTheSpansItCrosses()
+        {
+            Compose c = Open(null);
+            CurrentTable t = Table(c, "0,0 rowSpan=2;0,1|1,1|2,0;2,1", "Row1 Col1");
+            // Below the span's last row the span stays; within it, it grows.
+            t.insertRowAfter();
+            t.insertRowBefore();
+            Assert.Equal("Row0 Col0^3 Row0 Col1|Row1 Col0|Row2 Col1|Row3 Col0|Row4 Col0 Row4 Col1", Cells(c));
+            c.Close();
+        }
+
+        [Fact]
         public void MergeJoinsOnlyNeighbouringCells()
         {
             Compose c = Open(null);

@@ -711,8 +711,8 @@ namespace TIP.UI.Table
 
 		/// <summary>
 		/// Inserts a row of numberofcells new cells at index. AddRowSpan widens the rowSpan of
-		/// cells above this point. The rows below have shifted down by one, so their id row numbers
-		/// are raised by one.
+		/// cells above this point that span across it. The rows below have shifted down by one, so
+		/// their id row numbers are raised by one.
 		/// </summary>
 		public void InsertRow(IfacesEnumsStructsClasses.IHTMLTable table, int index, int numberofcells)
 		{
@@ -1114,8 +1114,8 @@ namespace TIP.UI.Table
 		}
 
 		/// <summary>
-		/// Adds one to the rowSpan of every spanning cell in the rows above rowNum, so that spans
-		/// stay continuous across the row that was inserted.
+		/// Adds one to the rowSpan of every spanning cell in the rows above rowNum that reaches
+		/// rowNum, so that spans stay continuous across the row that was inserted there.
 		/// </summary>
 		public void AddRowSpan(int rowNum)
 		{
@@ -1127,7 +1127,7 @@ namespace TIP.UI.Table
                 else
                 {
                     foreach (IfacesEnumsStructsClasses.IHTMLTableCell celitem in rw.cells)
-                        if (celitem.rowSpan > 1)
+                        if (celitem.rowSpan > 1 && row + celitem.rowSpan > rowNum)
                             celitem.rowSpan = celitem.rowSpan + 1;
                     row++;
                 }
