@@ -1554,7 +1554,7 @@ namespace TIP.UI
 
         /// <summary>
         /// Replaces the current selection with s_Html and leaves the caret after it. Returns false
-        /// only when there is no document, selection or text range.
+        /// only when there is no document, selection or range.
         /// </summary>
         public bool PasteIntoSelection(string s_Html, IHTMLElement inputElement)
         {
@@ -1572,7 +1572,7 @@ namespace TIP.UI
                 var dispatch = selectObj.createRange();
            
                 htxt = dispatch as IHTMLTxtRange;
-                if (htxt == null) return false;
+                if (htxt == null && selectObj.EventType != "Control") return false;
 
             }
             catch (Exception)
@@ -1581,14 +1581,14 @@ namespace TIP.UI
 
             // After a drop the range is collapsed to its end, so the insert follows the dropped
             // content instead of replacing it.
-            if(this.AfterDrop == true)
+            if(this.AfterDrop == true && htxt != null)
                 htxt.collapse(false);
 
             // For a control selection the selected elements are removed first and a fresh range is
             // taken, so the paste takes their place.
-            if (!string.IsNullOrEmpty(selectObj.EventType) && (selectObj.EventType == "control"))
+            if (!string.IsNullOrEmpty(selectObj.EventType) && (selectObj.EventType == "Control"))
             {
-                IHTMLControlRange d = htxt as IHTMLControlRange;
+                IHTMLControlRange d = selectObj.createRange() as IHTMLControlRange;
 
                 if (d != null)
                 {

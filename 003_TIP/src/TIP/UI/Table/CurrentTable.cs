@@ -205,7 +205,7 @@ namespace TIP.UI.Table
 
 
 		/// <summary>
-		/// Returns false when there is no document, selection or text range. In a control selection
+		/// Returns false when there is no document, selection or range. In a control selection
 		/// (for example a selected image), the selected elements are removed first, and a new range
 		/// is then taken at the place they left.
 		/// </summary>
@@ -221,13 +221,13 @@ namespace TIP.UI.Table
 				return false;
 			}
 			IfacesEnumsStructsClasses.IHTMLTxtRange range = selection.createRange() as IfacesEnumsStructsClasses.IHTMLTxtRange;
-			if (range == null)
+			if (range == null && selection.EventType != "Control")
 			{
 				return false;
 			}
-			if (!string.IsNullOrEmpty(selection.EventType) && selection.EventType == "control")
+			if (!string.IsNullOrEmpty(selection.EventType) && selection.EventType == "Control")
 			{
-				IfacesEnumsStructsClasses.IHTMLControlRange cRange = range as IfacesEnumsStructsClasses.IHTMLControlRange;
+				IfacesEnumsStructsClasses.IHTMLControlRange cRange = selection.createRange() as IfacesEnumsStructsClasses.IHTMLControlRange;
 				if (cRange != null)
 				{
 					IfacesEnumsStructsClasses.IHTMLElement element = null;
