@@ -42,6 +42,32 @@ namespace Caldelin.Tests
             Assert.Equal("<p>Quarterly <b>figures</b></p>", c.Content, ignoreCase: true);
             Assert.Equal("news", c.Project.Name);
             c.Close();
+
+            // a file's content is loaded through a reload of its own, once
+            c = new Compose(server, null, null);
+            c.pubData = new PublishData("<P>From a file</P>", PublishSource.File);
+            c.Show();
+            Application.DoEvents();
+            Assert.Equal("<P>From a file</P>", c.Content);
+            c.Close();
+        }
+
+        [Fact]
+        public void OnlyTheServersHostIsGivenItsCredentials()
+        {
+            Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
+            c.Show();
+            Application.DoEvents();
+            Editor editor = (Editor)typeof(Compose).GetField("editor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+            csExWB.AuthenticateEventArgs e = new csExWB.AuthenticateEventArgs { url = "http://pictures.example.com/a.png" };
+            editor.browser_WBAuthenticate(editor.cEXWB1, e);
+            Assert.False(e.handled);
+            Assert.Null(e.password);
+
+            e.url = "http://127.0.0.1:" + fixture.Port + "/rs/1@1";
+            editor.browser_WBAuthenticate(editor.cEXWB1, e);
+            Assert.Equal("alice:wonderland", e.username + ":" + e.password);
+            c.Close();
         }
 
         [Fact]

@@ -198,6 +198,44 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void CtrlVWithTextOnTheClipboardPastesItWithoutAFailure()
+        {
+            Compose c = Open("<P>Agenda</P>");
+            Key(c, Keys.End | Keys.Control, '\0');
+            Clipboard.SetText("items");
+            TextWriter was = Console.Error;
+            StringWriter errors = new StringWriter();
+            Console.SetError(errors);
+            Key(c, Keys.V | Keys.Control, '\u0016');
+            Console.SetError(was);
+            Assert.Equal("", errors.ToString());
+            Assert.Equal("<P>Agendaitems</P>", c.Content);
+            c.Close();
+        }
+
+        /// <summary>A right-click on the element, as the browser reports it to the editor.</summary>
+        static void RightClick(Compose c, IHTMLElement on)
+        {
+            object o = Activator.CreateInstance(typeof(csExWB.cEXWB).Assembly.GetType("csExWB.EventObj"), true);
+            o.GetType().GetProperty("SrcElement").SetValue(o, on);
+            typeof(Editor).GetMethod("m_docelemevents_elemoncontextmenu", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(EditorOf(c), new object[] { null, new csExWB.HTMLElementEventArgs { EventObj = (IHTMLEventObj)o } });
+            c.ctxmBrowser.Close();
+        }
+
+        [Fact]
+        public void RightClickOnAPictureOrATableTakesItAsSelected()
+        {
+            Compose c = Open("<P><IMG src=\"a.png\"></P><TABLE id=CaldelinHTMLTable1><TBODY><TR><TD id=\"Row0 Col0\">a</TD></TR></TBODY></TABLE>");
+            // a picture from elsewhere has no token type: it is a plain picture
+            RightClick(c, All(c, "IMG")[0]);
+            Assert.Equal(SelectedItem.Image, EditorOf(c).selectedItem);
+            RightClick(c, All(c, "TABLE")[0]);
+            Assert.Equal("CaldelinHTMLTable1", EditorOf(c).currentTable.TableName);
+            c.Close();
+        }
+
+        [Fact]
         public void SynonymsAreOfferedForAParagraphsFirstWord()
         {
             Compose c = Open("<P>Agenda</P><P>happy days</P>");
@@ -338,6 +376,18 @@ namespace Caldelin.Tests
             t.SplitMergedTableCells(t.curTable);
             Assert.Equal("Row0 Col0 Row0 Col1 Row0 Col2|Row1 Col0 Row1 Col1 Row1 Col2", Cells(c));
             Assert.Equal(new[] { "ab", "&nbsp;", "c" }, All(c, "TD").Take(3).Select(x => x.innerHTML));
+            c.Close();
+        }
+
+        [Fact]
+        public void InsertedRowWidensOnlyTheSpansItCrosses()
+        {
+            Compose c = Open(null);
+            CurrentTable t = Table(c, "0,0 rowSpan=2;0,1|1,1|2,0;2,1", "Row1 Col1");
+            // Below the span's last row the span stays; within it, it grows.
+            t.insertRowAfter();
+            t.insertRowBefore();
+            Assert.Equal("Row0 Col0^3 Row0 Col1|Row1 Col0|Row2 Col1|Row3 Col0|Row4 Col0 Row4 Col1", Cells(c));
             c.Close();
         }
 

@@ -228,7 +228,7 @@ namespace TIP.UI
 
                     else if (elemEvent.SrcElement.tagName == "TABLE")
                     {
-                        if (elemEvent.SrcElement.parentElement.offsetParent.id != currentTable.TableName)
+                        if (elemEvent.SrcElement.id != currentTable.TableName)
                             currentTable = new Table.CurrentTable(elemEvent.SrcElement.id, elemEvent.SrcElement as IHTMLTable, null, null, this);
 
                         compose.ctxmItemArray[5].Visible = true;
@@ -275,9 +275,9 @@ namespace TIP.UI
                         IHTMLElement Imag = elemEvent.SrcElement;
 
                         // caldelin_tokentype separates plain images ("image" or empty) from
-                        // widgets (any other value). Item 34 is hidden for widgets and item 35 for
-                        // images.
-                        var caldelinType = Imag.getAttribute("caldelin_tokentype", 0);
+                        // widgets (any other value); without the attribute it is an image. Item 34
+                        // is hidden for widgets and item 35 for images.
+                        var caldelinType = Imag.getAttribute("caldelin_tokentype", 0) ?? "";
 
                         if (caldelinType.ToString() != "image" && caldelinType.ToString() != "")
                         {
@@ -382,7 +382,7 @@ namespace TIP.UI
             if (indElem != null && indElem.id != null && indElem.id.Contains("Row"))
             {
                 selectedItem = SelectedItem.Table;
-                if (elemEvent.SrcElement.parentElement.offsetParent.id != currentTable.TableName)
+                if (indElem.parentElement.offsetParent.id != currentTable.TableName)
                     currentTable = new Table.CurrentTable(indElem.parentElement.parentElement.parentElement.id, indElem.parentElement.parentElement.parentElement as IHTMLTable, (mshtml.IHTMLTableCell)indElem, (IHTMLTableRow)indElem.parentElement, this);
                 else
                     currentTable.AssignRowAndCell((mshtml.IHTMLTableCell)indElem, ((IHTMLTableRow)indElem.parentElement));
@@ -997,7 +997,11 @@ namespace TIP.UI
                     }
                     else if (compose.pubData.Source == PublishSource.File)
                     {
-                        LoadHTMLFix(compose.pubData.Content);
+                        // LoadHTMLFix reloads and pumps messages, so pubData is consumed first, or
+                        // the nested DocumentComplete would load the same file again.
+                        string content = compose.pubData.Content;
+                        compose.pubData = null;
+                        LoadHTMLFix(content);
                     }
                     else if (compose.pubData.Source == PublishSource.ScreenCapture)
                     {
@@ -1070,9 +1074,9 @@ namespace TIP.UI
 
 
         /// <summary>
-        /// Has two paths. A null event (Ctrl+V from keypress) saves a clipboard bitmap as an
-        /// attached PNG and inserts it. A real paste event cleans the clipboard HTML, inserts it,
-        /// and cancels the browser's own paste.
+        /// Has two paths. A null event (Ctrl+V from keypress) saves a clipboard bitmap, if there is
+        /// one, as an attached PNG and inserts it. A real paste event cleans the clipboard HTML,
+        /// inserts it, and cancels the browser's own paste.
         /// </summary>
         public void m_docelemevents_elemonpaste(object sender, HTMLElementEventArgs e)
         {
@@ -1081,6 +1085,9 @@ namespace TIP.UI
             {
                 Clipboard.GetDataObject();
                 Bitmap b = (Bitmap)Clipboard.GetDataObject().GetData(DataFormats.Bitmap);
+                // Text or HTML goes through the browser's paste event instead.
+                if (b == null)
+                    return;
 
 
                 int num = 0;
@@ -1547,7 +1554,7 @@ namespace TIP.UI
 
         /// <summary>
         /// Replaces the current selection with s_Html and leaves the caret after it. Returns false
-        /// only when there is no document, selection or text range.
+        /// only when there is no document, selection or range.
         /// </summary>
         public bool PasteIntoSelection(string s_Html, IHTMLElement inputElement)
         {
@@ -1565,7 +1572,7 @@ namespace TIP.UI
                 var dispatch = selectObj.createRange();
            
                 htxt = dispatch as IHTMLTxtRange;
-                if (htxt == null) return false;
+                if (htxt == null && selectObj.EventType != "Control") return false;
 
             }
             catch (Exception)
@@ -1574,14 +1581,14 @@ namespace TIP.UI
 
             // After a drop the range is collapsed to its end, so the insert follows the dropped
             // content instead of replacing it.
-            if(this.AfterDrop == true)
+            if(this.AfterDrop == true && htxt != null)
                 htxt.collapse(false);
 
             // For a control selection the selected elements are removed first and a fresh range is
             // taken, so the paste takes their place.
-            if (!string.IsNullOrEmpty(selectObj.EventType) && (selectObj.EventType == "control"))
+            if (!string.IsNullOrEmpty(selectObj.EventType) && (selectObj.EventType == "Control"))
             {
-                IHTMLControlRange d = htxt as IHTMLControlRange;
+                IHTMLControlRange d = selectObj.createRange() as IHTMLControlRange;
 
                 if (d != null)
                 {
@@ -2138,8 +2145,12 @@ namespace TIP.UI
         /// </summary>
         public void browser_WBAuthenticate(object sender, AuthenticateEventArgs e)
         {
-            // Every authentication challenge during navigation is answered with the configured
-            // server credentials, without prompting.
+            // A challenge from the configured server's host is answered with its credentials,
+            // without prompting; any other host gets none.
+            Uri challenger;
+            if (!Uri.TryCreate(e.url, UriKind.Absolute, out challenger) ||
+                !string.Equals(challenger.Host, this.compose.Server.Configuration.Address, StringComparison.OrdinalIgnoreCase))
+                return;
             e.handled = true;
             e.username = this.compose.Server.Configuration.Username;
             e.password = this.compose.Server.Configuration.Password;

@@ -77,7 +77,8 @@ namespace TIP.UI.Table
 		}
 
 		/// <summary>
-		/// Takes its indexes from the given row and cell, so neither argument may be null.
+		/// Takes its indexes from the given row and cell; for a table clicked outside its cells
+		/// both are null and the indexes stay -1.
 		/// </summary>
 		public CurrentTable(string Name, IfacesEnumsStructsClasses.IHTMLTable table, IHTMLTableCell cell, IfacesEnumsStructsClasses.IHTMLTableRow row, Editor browser)
 		{
@@ -85,8 +86,8 @@ namespace TIP.UI.Table
 			this.curTable = table;
 			this.Curcell = cell;
 			this.CurrentRow = row;
-			this.rowIndex = row.rowIndex;
-			this.colIndex = cell.cellIndex;
+			this.rowIndex = row == null ? -1 : row.rowIndex;
+			this.colIndex = cell == null ? -1 : cell.cellIndex;
 			this.browser = browser;
 			this.SelectedCellList = new List<IHTMLTableCell>();
 			this.SelctedCellRowIndexArray = new List<int>();
@@ -204,7 +205,7 @@ namespace TIP.UI.Table
 
 
 		/// <summary>
-		/// Returns false when there is no document, selection or text range. In a control selection
+		/// Returns false when there is no document, selection or range. In a control selection
 		/// (for example a selected image), the selected elements are removed first, and a new range
 		/// is then taken at the place they left.
 		/// </summary>
@@ -220,13 +221,13 @@ namespace TIP.UI.Table
 				return false;
 			}
 			IfacesEnumsStructsClasses.IHTMLTxtRange range = selection.createRange() as IfacesEnumsStructsClasses.IHTMLTxtRange;
-			if (range == null)
+			if (range == null && selection.EventType != "Control")
 			{
 				return false;
 			}
-			if (!string.IsNullOrEmpty(selection.EventType) && selection.EventType == "control")
+			if (!string.IsNullOrEmpty(selection.EventType) && selection.EventType == "Control")
 			{
-				IfacesEnumsStructsClasses.IHTMLControlRange cRange = range as IfacesEnumsStructsClasses.IHTMLControlRange;
+				IfacesEnumsStructsClasses.IHTMLControlRange cRange = selection.createRange() as IfacesEnumsStructsClasses.IHTMLControlRange;
 				if (cRange != null)
 				{
 					IfacesEnumsStructsClasses.IHTMLElement element = null;
@@ -710,8 +711,8 @@ namespace TIP.UI.Table
 
 		/// <summary>
 		/// Inserts a row of numberofcells new cells at index. AddRowSpan widens the rowSpan of
-		/// cells above this point. The rows below have shifted down by one, so their id row numbers
-		/// are raised by one.
+		/// cells above this point that span across it. The rows below have shifted down by one, so
+		/// their id row numbers are raised by one.
 		/// </summary>
 		public void InsertRow(IfacesEnumsStructsClasses.IHTMLTable table, int index, int numberofcells)
 		{
@@ -1113,8 +1114,8 @@ namespace TIP.UI.Table
 		}
 
 		/// <summary>
-		/// Adds one to the rowSpan of every spanning cell in the rows above rowNum, so that spans
-		/// stay continuous across the row that was inserted.
+		/// Adds one to the rowSpan of every spanning cell in the rows above rowNum that reaches
+		/// rowNum, so that spans stay continuous across the row that was inserted there.
 		/// </summary>
 		public void AddRowSpan(int rowNum)
 		{
@@ -1126,7 +1127,7 @@ namespace TIP.UI.Table
                 else
                 {
                     foreach (IfacesEnumsStructsClasses.IHTMLTableCell celitem in rw.cells)
-                        if (celitem.rowSpan > 1)
+                        if (celitem.rowSpan > 1 && row + celitem.rowSpan > rowNum)
                             celitem.rowSpan = celitem.rowSpan + 1;
                     row++;
                 }
