@@ -179,9 +179,9 @@ namespace TIP.UI
 
 				if (defaultProject != null)
 				{
-					// FindString matches by name prefix and returns -1 when nothing matches, so a
+					// FindStringExact matches the whole name and returns -1 when nothing matches, so a
 					// project missing from the list is handled by the branches below.
-					int newIndex = ProjectList.FindString(defaultProject.Name);
+					int newIndex = ProjectList.FindStringExact(defaultProject.Name);
 					if (newIndex != -1)
 					{
 						if (ProjectList.Items.Count > newIndex)
