@@ -45,6 +45,30 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void ProjectIsChosenByItsWholeName()
+        {
+            Server server = fixture.AddServer("alice", "wonderland");
+            Compose c = new Compose(server, null, null);
+            ProjectSelect select = (ProjectSelect)typeof(Compose).GetField("projectSelect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+            // a list as the server hands it, then the project a caldelinpublish: URL names
+            select.Projects = new[] { new Project(server, "newsroom"), new Project(server, "news") };
+            c.Project = new Project(server, "news");
+            Assert.Equal("news", c.Project.Name);
+        }
+
+        [Fact]
+        public void LabelBoxJoinedToAnEditsProjectSelectTakesItsProject()
+        {
+            // as an edit window locks its project before it joins the label box to the selector
+            Project news = new Project(fixture.AddServer("alice", "wonderland"), "news");
+            ProjectSelect select = new ProjectSelect();
+            select.InitializeForEdit(news);
+            TIP.UI.Labels.LabelTargetText labels = new TIP.UI.Labels.LabelTargetText();
+            labels.ProjectSelect = select;
+            Assert.Equal(news, labels.DefaultProject);
+        }
+
+        [Fact]
         public void PublishedPictureIsServedAsTheEntrysAttachment()
         {
             Server server = fixture.AddServer("alice", "wonderland");

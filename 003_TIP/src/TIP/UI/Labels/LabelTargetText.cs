@@ -133,14 +133,17 @@ namespace TIP.UI.Labels
 			set
 			{
 				// Swaps the ProjectChanged subscription so only the current selector feeds
-				// DefaultProject.
+				// DefaultProject, starting from the project it has already selected.
 				if (projectSelect_ == value)
 					return;
 				if (projectSelect_ != null)
 					projectSelect_.ProjectChanged -= new ProjectChangedHandler(HandleProjectChanged);
 				projectSelect_ = value;
 				if (projectSelect_ != null)
+				{
+					project_ = projectSelect_.Project;
 					projectSelect_.ProjectChanged += new ProjectChangedHandler(HandleProjectChanged);
+				}
 			}
 		}
 		
