@@ -179,6 +179,29 @@ namespace Caldelin.Tests
             c.Close();
         }
 
+        [Fact]
+        public void WidgetWithNamedValuesOutOfQuotesIsEditedAgain()
+        {
+            // a sheet whose text and file panels are named, so the form writes both without quotes
+            string sheet = Path.Combine(Application.StartupPath, "Widget", "XMLSheets", "caption.xml");
+            string panels = "";
+            foreach (string p in new[] { "RegularText>text=", "ChooseFile>file=" })
+                panels += "<Panel><Settings><type>" + p.Replace(">", "</type><TracRS>") + "</TracRS><Needed>False</Needed><Quotes>False</Quotes></Settings></Panel>";
+            File.WriteAllText(sheet, "<Widget><CaldelinWidgetInfo><caldelin_rs>caption</caldelin_rs><caldelin_tokentype>caption</caldelin_tokentype>" +
+                "</CaldelinWidgetInfo>" + panels + "</Widget>");
+            Compose c = Open(null);
+            c.AttachmentsControl.Attachments.Add(Path.GetTempFileName(), AttachmentSource.UserAdded);
+            c.Content = "<P><IMG caldelin_tokentype=caption caldelin_rs=\"[[ /caption  text=Hello file=@1 ]]\"></P>";
+            EditorOf(c).selectedItem = SelectedItem.Widget;
+            EditorOf(c).SelectedImage = First(c, "img");
+            string read = null;
+            WhenShown<WidgetForm>(f => read = Panels(f)[0].RegText.Text + " @" + (Panels(f)[1].ComboAttachChoice.SelectedIndex + 1));
+            try { c.WidgetClick(null, null); }
+            finally { File.Delete(sheet); }
+            Assert.Equal("Hello @1", read);
+            c.Close();
+        }
+
         static void ContextMenuClick(Compose c, IHTMLElement on, string item)
         {
             IHTMLTxtRange r = ((IHTMLBodyElement)EditorOf(c).Doc.body).createTextRange();

@@ -1821,10 +1821,15 @@ namespace TIP.Widget
                                 OrderInsideSourcePanel(cont2);
                                 // filePath and FromURL come from GetAttributes. A non-URL
                                 // remainder must be "@n" once its quotes are stripped, and n - 1
-                                // picks the attachment. Setting cbSource raises
+                                // picks the attachment; a named panel takes its "@n" from its
+                                // value instead. Setting cbSource raises
                                 // cb_SelectedIndexChanged, which hides the other inputs. An empty
                                 // or non-numeric remainder, or a number outside the list, throws
                                 // and is caught below.
+                                if (existent)
+                                {
+                                    filePath = ListOfVals[location];
+                                }
                                 if (!FromURL)
                                 {
                                    
@@ -2224,11 +2229,18 @@ namespace TIP.Widget
                 // Each segment has the form " name='value'". Splitting on =' gives the name and
                 // the value plus its closing quote, and the last character is then dropped.
                 // Example: " autoplay='true'" gives "autoplay" and "true". A segment without ='
-                // has no second part and indexing it throws; that exception reaches whoever
-                // constructs the form.
+                // holds a value written without quotes, e.g. " text=abc" or " file=@3", which is
+                // split at its = and kept as it stands.
                 String[] delim = { "='" };
                 String[] leftOvers;
                 leftOvers = s.Split(delim, StringSplitOptions.None);
+                if (leftOvers.Length == 1)
+                {
+                    leftOvers = s.Split(new char[] { '=' }, 2);
+                    ListOfVars.Add(leftOvers[0].Trim());
+                    ListOfVals.Add(leftOvers[1].Trim());
+                    continue;
+                }
                 ListOfVars.Add(leftOvers[0].Trim());
                 String leftOver = leftOvers[1].Trim();
                 ListOfVals.Add(leftOver.Remove(leftOver.Length - 1));
