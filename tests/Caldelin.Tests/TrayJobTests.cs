@@ -302,6 +302,16 @@ namespace Caldelin.Tests
             Assert.True(other.Enabled);
             c.Close();
             other.Close();
+
+            // one left at its own path saves to "c:\screencapture" with ".jpg", which GDI+ here
+            // takes as a file name in the working folder
+            string was = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            drag.Start();
+            Assert.True(new ScreenCapture().CaptureFrom(Screen.PrimaryScreen));
+            string[] saved = Directory.GetFiles(".");
+            Environment.CurrentDirectory = was;
+            Assert.Equal(new[] { "./c:\\screencapture.jpg" }, saved);
         }
 
         static void Mouse(Control control, string method, int x, int y)

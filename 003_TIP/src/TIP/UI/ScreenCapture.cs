@@ -168,7 +168,7 @@ namespace TIP.UI {
         return false;
       }
     }
-    string fpath_ = @"c:\screencapture.jpg";
+    string fpath_ = @"c:\screencapture";
     public string FilePath {
       get {
         return fpath_;
