@@ -73,11 +73,11 @@ namespace TIP.UI
 		#region Editor button clicks
 		/// <summary>
 		/// The buttons whose Tag names a document command (Cut, Bold, Indent, CreateLink...) all
-		/// run it here.
+		/// run it here; the link button's shows the browser's link dialog, which asks for the URL.
 		/// </summary>
 		private void Command_Click(object sender, EventArgs e)
 		{
-			this.editor.Doc.execCommand((string)((ToolStripItem)sender).Tag, false, null);
+			this.editor.Doc.execCommand((string)((ToolStripItem)sender).Tag, sender == this.LinkButton, null);
 		}
 
 		private void ForeColorButton_Click(object sender, EventArgs e)

@@ -2327,7 +2327,8 @@ namespace TIP.UI
 
         public void LinkWord()
         {
-            Doc.execCommand("CreateLink", false, null);
+            // The browser's link dialog asks for the URL the selection links to.
+            Doc.execCommand("CreateLink", true, null);
         }
 
         #endregion Field Publishing

@@ -117,7 +117,8 @@ namespace TIP.UI
 
 		private void SimpleLink_Click(object sender, EventArgs e)
 		{
-			this.editor.Doc.execCommand("CreateLink", false, null);
+			// The browser's link dialog asks for the URL the selection links to.
+			this.editor.Doc.execCommand("CreateLink", true, null);
 		}
 
 		private void SimpleNoLink_Click(object sender, EventArgs e)
