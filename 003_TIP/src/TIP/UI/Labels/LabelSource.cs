@@ -619,7 +619,10 @@ namespace TIP.UI.Labels
                         TIP.UIutil.TreeViewUpdateKeepSelection(LabelsTree, labels);
                         TIP.UIutil.ListBoxUpdateKeepSelection(LabelsList, labels);
                     }
-                    catch (Exception) { }
+                    catch (Exception e)
+                    {
+                        Caldelin.DebugLog.Write( "Exception thrown: " + e.ToString() + " Message is: " + e.Message + " StackTrace is: " + e.StackTrace );
+                    }
                 }
             }
         }
