@@ -38,6 +38,13 @@ namespace TIP.UI.Labels
 				{
 					components.Dispose();
 				}
+				if (labelChooser_ != null)
+				{
+					labelChooser_.Dispose();
+				}
+				// Drops the subscriptions on the selector and the label set.
+				ProjectSelect = null;
+				Labels = null;
 			}
 			base.Dispose( disposing );
 		}
