@@ -1735,11 +1735,12 @@ namespace TIP.Widget
                                 if (existent)
                                 {
                                     // Stored poster values are either "@n" or typed text. Text
-                                    // containing any of these fragments is treated as a URL;
-                                    // everything else is taken as an attachment reference. Setting
-                                    // SelectedIndex raises cb_SelectedIndexChanged, which shows
-                                    // and hides the matching controls.
-                                    if (!(ListOfVals[location].Contains("www") || ListOfVals[location].Contains("http") || ListOfVals[location].Contains("ww2") || ListOfVals[location].Contains(".com") || ListOfVals[location].Contains(".edu") || ListOfVals[location].Contains(".net")))
+                                    // not starting with @, or containing any of these fragments, is
+                                    // treated as a URL; everything else is taken as an attachment
+                                    // reference. Setting SelectedIndex raises
+                                    // cb_SelectedIndexChanged, which shows and hides the matching
+                                    // controls.
+                                    if (ListOfVals[location].StartsWith("@") && !(ListOfVals[location].Contains("www") || ListOfVals[location].Contains("http") || ListOfVals[location].Contains("ww2") || ListOfVals[location].Contains(".com") || ListOfVals[location].Contains(".edu") || ListOfVals[location].Contains(".net")))
                                     {
                                         pan.ComboSrcChoice.SelectedIndex = 1;
                                     }
