@@ -447,6 +447,10 @@ namespace TIP.UI {
               btm_edge, Color.White, Color.Transparent, 270
             );
             dest_g.FillRectangle (btm, btm_edge);
+            left.Dispose ();
+            right.Dispose ();
+            top.Dispose ();
+            btm.Dispose ();
 
             Rectangle tl_corner = new Rectangle (
               0, 0, s, s
@@ -483,6 +487,7 @@ namespace TIP.UI {
             JpegEncoderParameters
           );
           dest_g.Dispose ();
+          dest.Dispose ();
         }
         else {
           lastRect_ = Rectangle.Empty;
@@ -573,6 +578,8 @@ namespace TIP.UI {
       // Inside the arc the brush blends from transparent at the inner corner, the CenterPoint, to
       // white on the arc.
       g.FillRectangle (brush, area);
+      brush.Dispose ();
+      path.Dispose ();
     }
     private EncoderParameters JpegEncoderParameters {
       get {
