@@ -2338,7 +2338,8 @@ namespace TIP.UI
 
         public void LinkWord()
         {
-            Doc.execCommand("CreateLink", false, null);
+            // The browser's link dialog asks for the URL the selection links to.
+            Doc.execCommand("CreateLink", true, null);
         }
 
         #endregion Field Publishing
