@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -220,36 +221,65 @@ namespace Caldelin.Tests
             c.Close();
         }
 
-        [Fact]
-        public void SpellingMenuAsksForEachMisspeltWordAndTheChosenCorrectionsLand()
+        /// <summary>
+        /// Runs the spelling menu's check, answering each dialog in turn with a button, after
+        /// picking the suggestion given after it ("Change word"), and with Cancel once the answers
+        /// run out (then Ignore All, so that a check Cancel does not end still ends). Gives the
+        /// word each dialog asked about, then the title of any closing message.
+        /// </summary>
+        static List<string> CheckSpelling(Compose c, params string[] answers)
         {
-            Compose c = Open(null);
-            Type(c, "A blorfq, a wrod and a sentance here.");
-            string[] answers = { "IgnoreOnce", "word", "sentence" };
-            int shown = 0;
+            List<string> asked = new List<string>();
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
             t.Tick += delegate
             {
                 Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal);
                 if (f is SpellCheckForm)
                 {
-                    string answer = shown < answers.Length ? answers[shown++] : "Cancel";
-                    ListBox suggestions = (ListBox)f.Controls.Find("SuggestionListBox", false)[0];
-                    if (suggestions.Items.Contains(answer))
-                    {
-                        suggestions.SelectedItem = answer;
-                        answer = "Change";
-                    }
-                    ((Button)f.Controls.Find(answer + "Button", false)[0]).PerformClick();
+                    string[] answer = (asked.Count < answers.Length ? answers[asked.Count] : asked.Count < answers.Length + 3 ? "Cancel" : "IgnoreAll").Split(' ');
+                    asked.Add(((SpellCheckForm)f).word.innerText);
+                    if (answer.Length > 1)
+                        ((ListBox)f.Controls.Find("SuggestionListBox", false)[0]).SelectedItem = answer[1];
+                    ((Button)f.Controls.Find(answer[0] + "Button", false)[0]).PerformClick();
                 }
                 else if (f != null)
-                    f.Close();   // the message that the check is complete
+                {
+                    asked.Add(f.Text);
+                    f.Close();
+                }
             };
             t.Start();
             ((ToolStripMenuItem)c.MainMenuStrip.Items["FileMenu"]).DropDownItems["SpellingMenu"].PerformClick();
             t.Stop();
-            Assert.Equal(3, shown);
+            return asked;
+        }
+
+        [Fact]
+        public void SpellingMenuAsksForEachMisspeltWordAndTheChosenCorrectionsLand()
+        {
+            Compose c = Open(null);
+            Type(c, "A blorfq, a wrod and a sentance here.");
+            Assert.Equal(new[] { "blorfq", "wrod", "sentance", "Spell Check Complete" }, CheckSpelling(c, "IgnoreOnce", "Change word", "Change sentence"));
             Assert.Equal("A <SPAN class=ignore-misspelled>blorfq</SPAN>, a word and a sentence here.", c.Content);
+
+            // a word with no suggestion is asked again after each change, until Cancel ends the check
+            c.Content = "";
+            Type(c, "A qxzvbk here.");
+            Assert.Equal(new[] { "qxzvbk", "qxzvbk", "qxzvbk", "qxzvbk" }, CheckSpelling(c, "Change", "ChangeAll", "AutoCorrect"));
+            Assert.Equal("A <SPAN class=misspelled>qxzvbk</SPAN> here.", c.Content);
+            c.Close();
+        }
+
+        [Fact]
+        public void SpellingMenuWalksParagraphsUntilCancel()
+        {
+            Compose c = Open(null);
+            Type(c, "A blorfq and wrod here\rA wrod and sentance here\rA qxzvbk and sentance here\rA wrod and blorfq here\rA wrod here");
+            Assert.Equal(new[] { "blorfq", "wrod", "wrod", "sentance", "qxzvbk", "wrod" },
+                CheckSpelling(c, "IgnoreAll", "Change word", "Change word", "ChangeAll sentence", "Change"));
+            Assert.Equal("<P>A <SPAN class=ignore-misspelled>blorfq</SPAN> and word here</P>\r\n<P>A word and sentence here</P>\r\n" +
+                "<P>A <SPAN class=misspelled>qxzvbk</SPAN> and sentence here</P>\r\n<P>A <SPAN class=misspelled>wrod</SPAN> and <SPAN class=misspelled>blorfq</SPAN> here</P>\r\n" +
+                "<P>A <SPAN class=misspelled>wrod</SPAN> here</P>", c.Content);
             c.Close();
         }
 

@@ -193,6 +193,9 @@ namespace TIP.Spell
             }
             //This function is the same as auto spell except instead of placing spans around the misspelled words it takes from prior spans 
             checkForMisspell = SortChildrenForParagraph(browser.Doc.body.children as IHTMLElementCollection, SCF);
+            // Cancel, in either walk, ends the check without the closing message.
+            if (SCF.DialogResult == DialogResult.Cancel)
+                return;
             // The result of the recursive pass replaces the flag set by the first loop, so only
             // spans found there decide the message.
             if (!checkForMisspell)
@@ -324,6 +327,9 @@ namespace TIP.Spell
             bool checkForMisspell = false;
             //we are spell checking every misspell span
             foreach (IHTMLElement childEl in col) {
+                // A Cancel here or in a nested call stops the walk at every level.
+                if (SCF.DialogResult == DialogResult.Cancel)
+                    break;
                 // Spans with id "ignore" are skipped as well as those whose class was changed to
                 // ignore-misspelled.
                 if (childEl.className == "misspelled" && childEl.id != "ignore") {
@@ -345,14 +351,14 @@ namespace TIP.Spell
                         SCF.ShowDialog();
                         if (SCF.DialogResult == DialogResult.Cancel)
                             break;
+                        // The flag is cleared here so the next word's dialog does not inherit it.
                         if (SCF.IgAllOccured) {
+                            SCF.IgAllOccured = false;
                             if (!ToIgnoreAll.Contains(tmp))
                                 ToIgnoreAll.Add(tmp);
                         }
-                        // The edited HTML is written back only when the user changed the word;
-                        // either ignore choice leaves the span's content untouched.
-                        if (!SCF.IgOnceOccured && !SCF.IgAllOccured)
-                            childEl.innerHTML = SCF.htmlText;
+                        // The dialog's buttons change the page themselves; SCF.htmlText, the
+                        // paragraph's HTML, is not written back into the span.
                     }
                 }
                 else if (SortChildrenForParagraph(childEl.children as IHTMLElementCollection, SCF))

@@ -50,13 +50,15 @@ namespace TIP.Spell
             dic = dictionary;
             InitializeComponent();
             // Each action button closes a modal ShowDialog with OK. The handlers also Hide the
-            // form, so the caller can still read its fields afterwards.
+            // form, so the caller can still read its fields afterwards. Cancel gives Cancel itself:
+            // under Mono ShowDialog keeps the last dialog's result, which Close does not replace.
             ChangeAllButton.DialogResult = DialogResult.OK;
             ChangeButton.DialogResult = DialogResult.OK;
             Add2DicButton.DialogResult = DialogResult.OK;
             IgnoreAllButton.DialogResult = DialogResult.OK;
             IgnoreOnceButton.DialogResult = DialogResult.OK;
             AutoCorrectButton.DialogResult = DialogResult.OK;
+            CancelButton.DialogResult = DialogResult.Cancel;
         }
         protected override void Dispose(bool disposing)
         {
@@ -356,7 +358,9 @@ namespace TIP.Spell
         }
         private void ChangeButton_Click(object sender, System.EventArgs e)
         {
-            // This needs a selected suggestion; with an empty list SelectedItem is null.
+            // With an empty list nothing is selected and there is nothing to change to.
+            if (SuggestionListBox.SelectedItem == null)
+                return;
             word.insertAdjacentText("beforeBegin",SuggestionListBox.SelectedItem.ToString());
             word.outerHTML = "";
             // Reloads the box from the paragraph so it shows the replacement just written into the
@@ -368,10 +372,16 @@ namespace TIP.Spell
         }
         private void ChangeAllButton_Click(object sender, System.EventArgs e)
         {
+            if (SuggestionListBox.SelectedItem == null)
+                return;
             this.ToChangeAll.Add(this.incorectWord);
             this.ChangeAllTo.Add(SuggestionListBox.SelectedItem.ToString());
-            // Only the paragraph text is rewritten here; the page is not touched. Replace is a
-            // plain substring match, so the misspelling is also replaced inside longer words.
+            // The word shown is changed in the page as Change does; the caller changes the later
+            // ones from ToChangeAll.
+            word.insertAdjacentText("beforeBegin",SuggestionListBox.SelectedItem.ToString());
+            word.outerHTML = "";
+            // Replace is a plain substring match, so in the paragraph text the misspelling is
+            // also replaced inside longer words.
             MisspelledTextBox.Text = MisspelledTextBox.Text.Replace(this.incorectWord, SuggestionListBox.SelectedItem.ToString());
             ReturnText = MisspelledTextBox.Text;
             Result = DialogResult.OK;
@@ -379,8 +389,10 @@ namespace TIP.Spell
         }
         private void AutoCorrectButton_Click(object sender, System.EventArgs e)
         {
-            // Always takes the first suggestion. Unlike the other actions, this does not hide the
-            // form.
+            // Always takes the first suggestion, if there is one. Unlike the other actions, this
+            // does not hide the form.
+            if (SuggestionListBox.Items.Count == 0)
+                return;
             this.SuggestionListBox.SelectedIndex = 0;
             MisspelledTextBox.Text = MisspelledTextBox.Text.Replace(this.incorectWord, SuggestionListBox.SelectedItem.ToString());
             this.WaitOnForm = false;
