@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 using IfacesEnumsStructsClasses;
 using TIP.Spell;
 using TIP.UI;
@@ -45,6 +48,24 @@ namespace Caldelin.Tests
                 Assert.Contains("sentence", spell.spellSuggestions);
                 Assert.Contains("glad", spell.TheasourusSuggestions("happy"));
             }
+        }
+
+        [Fact]
+        public void SpellingDialogMarksTheOccurrenceAfterThoseIgnoredOnce()
+        {
+            SpellCheckForm dialog = new SpellCheckForm(NewAutoSpell().Dictionary);
+            RichTextBox text = dialog.MisspelledTextBox;
+            Func<string, string> marked = paragraph =>
+            {
+                dialog.ParagraphText = paragraph;
+                dialog.setColorToRed("wrod", paragraph.Split(' '));
+                return string.Concat(paragraph.Select((ch, i) => { text.Select(i, 1); return text.SelectionColor == Color.Red ? ch : '_'; }));
+            };
+            dialog.IgnoreOnceList.Add("wrod");
+            Assert.Equal("_________wrod", marked("wrod and wrod"));
+            // ignored once twice, here and before, with one left: none is marked
+            dialog.IgnoreOnceList.Add("wrod");
+            Assert.Equal("________", marked("one wrod"));
         }
     }
 }

@@ -291,9 +291,9 @@ namespace TIP.Spell
             int iIndex = 0;
             // The first pass searches from the start. Each later pass starts one character past
             // the previous hit so the same match is not found again.
-            for (int i = 0;i<skipIndex ;i++)
+            for (int i = 0;i<skipIndex && iIndex != -1;i++)
             {
-                if (iIndex == 0)
+                if (i == 0)
                 {
                     iIndex = MisspelledTextBox.Text.IndexOf(MisspelledWord, iIndex);
                 }
