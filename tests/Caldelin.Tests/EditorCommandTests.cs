@@ -256,6 +256,13 @@ namespace Caldelin.Tests
             c.Close();
         }
 
+        /// <summary>A typed character as the window system hands it to a text box: KeyPress, then the edit.</summary>
+        static void KeyChar(TextBox box, char ch)
+        {
+            Message m = Message.Create(box.Handle, 0x0102 /* WM_CHAR */, (IntPtr)ch, IntPtr.Zero);
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { m });
+        }
+
         [Fact]
         public void PictureFromAFileIsAttachedAndResizesInProportion()
         {
@@ -282,6 +289,27 @@ namespace Caldelin.Tests
                 ((Button)Field(f, "okayButton")).PerformClick();
             });
             c.EditPictureButton_Click(null, null);
+            Assert.Equal(50, img.width);
+            Assert.Equal(25, img.height);
+
+            // A key at the caret or over a selection sizes the other box from what the box then
+            // holds; a box emptied and confirmed keeps the picture's size.
+            string[] typed = new string[2];
+            WhenShown<ImageSize>(f =>
+            {
+                TextBox width = (TextBox)Field(f, "widthBox"), height = (TextBox)Field(f, "HeightBox");
+                width.Select(0, 0);
+                KeyChar(width, '1');
+                typed[0] = width.Text + "x" + height.Text;
+                height.SelectAll();
+                KeyChar(height, '5');
+                typed[1] = width.Text + "x" + height.Text;
+                width.SelectAll();
+                KeyChar(width, '\b');
+                ((Button)Field(f, "okayButton")).PerformClick();
+            });
+            c.EditPictureButton_Click(null, null);
+            Assert.Equal(new[] { "150x75", "10x5" }, typed);
             Assert.Equal(50, img.width);
             Assert.Equal(25, img.height);
             c.Close();

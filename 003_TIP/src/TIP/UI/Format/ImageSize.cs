@@ -72,18 +72,23 @@ namespace TIP.UI.Format
                 double height;
                 string ans;
                 // KeyPress runs before the key reaches the box, so the new width is rebuilt here
-                // from the current text plus this key.
+                // from the current text and this key, which replaces the selection or goes in at
+                // the caret.
                 string a1 = widthBox.Text;
                 if (e.KeyChar == 8) //Backspace      
                 {
-                    if (a1 != "")
+                    if (s.SelectionLength != 0)
                     {
-                        a1 = a1.Remove(a1.Length - 1, 1);
+                        a1 = a1.Remove(s.SelectionStart, s.SelectionLength);
+                    }
+                    else if (s.SelectionStart != 0)
+                    {
+                        a1 = a1.Remove(s.SelectionStart - 1, 1);
                     }
                 }
                 else if (Char.IsNumber(e.KeyChar)) //Numbers
                 {
-                    a1 += e.KeyChar.ToString();
+                    a1 = a1.Remove(s.SelectionStart, s.SelectionLength).Insert(s.SelectionStart, e.KeyChar.ToString());
                 }
                 if (a1 != "")
                 {
@@ -137,14 +142,18 @@ namespace TIP.UI.Format
                 string a1 = HeightBox.Text;
                 if (e.KeyChar == 8) //Backspace      
                 {
-                    if (a1 != "")
+                    if (s.SelectionLength != 0)
                     {
-                        a1 = a1.Remove(a1.Length - 1, 1);
+                        a1 = a1.Remove(s.SelectionStart, s.SelectionLength);
+                    }
+                    else if (s.SelectionStart != 0)
+                    {
+                        a1 = a1.Remove(s.SelectionStart - 1, 1);
                     }
                 }
                 else if (Char.IsNumber(e.KeyChar)) //Numbers
                 {
-                    a1 += e.KeyChar.ToString();
+                    a1 = a1.Remove(s.SelectionStart, s.SelectionLength).Insert(s.SelectionStart, e.KeyChar.ToString());
                 }
                 if (a1 != "")
                 {
@@ -218,14 +227,15 @@ namespace TIP.UI.Format
         {
             get
             {
-                double height2 = Convert.ToDouble(HeightBox.Text);
+                // An emptied box keeps the starting size.
+                double height2 = HeightBox.Text == "" ? initHeight : Convert.ToDouble(HeightBox.Text);
                 return height2;
             }
         }
         public double Width2
         {
             get {
-                double width2 = Convert.ToDouble(widthBox.Text);
+                double width2 = widthBox.Text == "" ? initWidth : Convert.ToDouble(widthBox.Text);
                 return width2;
             }
         }
