@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Caldelin.Tests
 {
-    public class RemoteTests
+    public class RemoteTests : IClassFixture<RemoteTests.Publisher>
     {
         static Server RegisterServer(string address, int port, string user)
         {
@@ -107,7 +107,16 @@ namespace Caldelin.Tests
         }
 
         // One publisher serves this test process, as the tray program does: its control lives on
-        // a thread of its own that pumps messages.
+        // a thread of its own that pumps messages. Two threads pumping one display can take each
+        // other's X events and hang, so that thread ends with this class's tests.
+        public class Publisher : IDisposable
+        {
+            public void Dispose()
+            {
+                publisher.control.Invoke((MethodInvoker)Application.ExitThread);
+            }
+        }
+
         static int port;
         static int uiThreadId;
         static readonly Handler publisher = Serve();

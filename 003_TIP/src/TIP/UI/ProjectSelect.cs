@@ -302,7 +302,11 @@ namespace TIP.UI
 
             // Projects for a comment target come straight from the server API; otherwise the
             // configuration returns its current list and later calls UpdateProjects again once the
-            // async fetch completes.
+            // async fetch completes. That result comes on another thread and reaches this control
+            // through Invoke, so the handle is made first, here: one made while the result is being
+            // applied would send that thread's reads to Invoke while it holds the lock.
+            if (!IsHandleCreated)
+                CreateHandle();
             if (commentTarget_ == null)
                 currentProjects = c.GetProjects(perm_, Caldelin.RefreshMode.ASYNC, UpdateProjects);
             else
