@@ -313,6 +313,18 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void DragAndDropPublishCleansOnceAndCitesTheSourceOnce()
+        {
+            Compose c = Open(null);
+            Type(c, "Dropped from the web");
+            c.PublishContext.BeginPublish("http://example.com/page", PublishType.Web);
+            EditorOf(c).cleanHtml.ProcessDragDropPublish();
+            Application.DoEvents();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(c.Content, "original source"));
+            c.Close();
+        }
+
+        [Fact]
         public void MhtmlHoldsThePageAndItsPicture()
         {
             Compose c = Open(null);

@@ -94,10 +94,10 @@ namespace TIP.Cleaning {
                 if (this.inPublish_) {
                     Caldelin.PublishContext context = browser.PCTX;
                     if (context != null) {
-                        this.ProcessContent(new CleanupOptions());
-                        // The citation is forced on for drag-and-drop, whatever skipCite_ says.
+                        // The citation is forced on for drag-and-drop, whatever skipCite_ says,
+                        // before the one cleanup that ProcessContent runs ahead of its image worker.
                         this.addCite_ = true;
-                        this.CleanupHtml(new CleanupOptions());
+                        this.ProcessContent(new CleanupOptions());
                         this.skipCite_ = false;
                         this.inPublish_ = false;
                         context.CompletePublish();
