@@ -333,12 +333,17 @@ namespace Caldelin.Tests
             c.Content += "<P><IMG src=\"" + picture + "\"></P>";
             string path = Path.GetTempFileName();
             Editor ed = EditorOf(c);
+            // a frame's page is left out, as the default ExcludeTags says
+            IHTMLElement frame = ed.Doc.createElement("FRAME");
+            frame.setAttribute("src", picture + "?framed", 0);
+            ((IHTMLDOMNode)ed.Doc.body).appendChild((IHTMLDOMNode)frame);
 
             Assert.Equal(MhtmlResult.SUCCESS, MhtmlBuilder.Build((mshtml.IHTMLDocument2)ed.Doc, path, ed.ProgressPanel, 1, c.PublishContext));
             string mht = File.ReadAllText(path);
             Assert.Contains("Content-Type: multipart/related;\r\n\tboundary=\"----=_MimeBoundary_43556_96753_0\"", mht);
             Assert.Matches("(?s)Content-Type: text/html\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\n<HTML>.*Saved page.*</HTML>", mht);
             Assert.Contains("Content-Type: image/png\r\nContent-Location: " + picture + "\r\nContent-Transfer-Encoding: base64\r\n\r\niVBORw0KGgo", mht);
+            Assert.DoesNotContain("Content-Location: " + picture + "?framed", mht);
             Assert.EndsWith("------=_MimeBoundary_43556_96753_0--\r\n", mht);
             c.Close();
             File.Delete(path);

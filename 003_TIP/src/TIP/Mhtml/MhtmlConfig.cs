@@ -109,17 +109,17 @@ namespace TIP.Mhtml
         }
 
         /// <summary>
-        /// A non-empty IncludeTags overrides ExcludeTags entirely. Matching is case sensitive
-        /// against tagName, which MSHTML gives in upper case, while the defaults are lower case.
+        /// A non-empty IncludeTags overrides ExcludeTags entirely. tagName, which MSHTML gives in
+        /// upper case, is matched in lower case, as the defaults and DepthTags are.
         /// </summary>
         private bool IncludeTagResource(IHTMLElement elm)
         {
             if (IncludeTags.Count > 0)
             {
-                return IncludeTags.Contains(elm.tagName);
+                return IncludeTags.Contains(elm.tagName.ToLower());
             }
 
-            return !ExcludeTags.Contains(elm.tagName);
+            return !ExcludeTags.Contains(elm.tagName.ToLower());
         }
 
         public string GetResourceUrl(IHTMLElement elm)
