@@ -205,6 +205,13 @@ namespace Caldelin.Tests
             Assert.Equal("kept", File.ReadAllText(dir + "/Minutes/other.txt"));
             Assert.Equal("1. tides", File.ReadAllText(dir + "/Minutes/agenda.txt"));
             b.Close();
+
+            // another entry saved onto that file replaces the attachment of the same name
+            Compose d = Shown(server);
+            d.AttachmentsControl.Attachments.Add(TempFile("agenda.txt", "2. currents"), AttachmentSource.UserAdded);
+            SaveAs(d, tip);
+            Assert.Equal("2. currents", File.ReadAllText(dir + "/Minutes/agenda.txt"));
+            d.Close();
             ForgetRecent();
         }
 

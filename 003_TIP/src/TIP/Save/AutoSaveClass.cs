@@ -186,10 +186,11 @@ namespace TIP.Save
                     {
                         fileNameChild = att.Name;
                         // A file already in place (Save As onto the open file) is not copied onto
-                        // itself. File.Copy does not overwrite, so another file of that name in
-                        // the target folder throws and ends the Save As.
+                        // itself. Saving onto an existing file replaces the attachment of that name
+                        // in its folder; a new folder's copy does not overwrite, so another file of
+                        // that name there throws and ends the Save As.
                         if (Path.GetFullPath(att.Path) != Path.GetFullPath(AutoSavePath_ + fileNameChild))
-                            File.Copy(att.Path, AutoSavePath_ + fileNameChild);
+                            File.Copy(att.Path, AutoSavePath_ + fileNameChild, isSavedPath);
 
                         if (doc.body != null)
                         {
