@@ -61,9 +61,12 @@ namespace Caldelin.Tests
             Compose c = Open();
             string picture = Path.Combine(Path.GetTempPath(), "tip-test-picture.png");
             File.WriteAllText(picture, "not really a picture");
+            string notes = Path.Combine(Path.GetTempPath(), "tip-test-notes");
+            File.WriteAllText(notes, "a name with no extension");
             c.Title = "Trip notes";
             c.Content = "<p>Day one</p>";
             c.AttachmentsControl.Attachments.Add(picture, AttachmentSource.UserAdded);
+            c.AttachmentsControl.Attachments.Add(notes, AttachmentSource.UserAdded);
 
             c.autoSaveClass.AutoSave();
 
@@ -73,10 +76,12 @@ namespace Caldelin.Tests
             Assert.Equal(c.Project.Name, file.ProjectName);
             Assert.Equal(c.Server.Name, file.ServerName);
             // the attachment was copied into the autosave folder and listed from there
-            Assert.Equal(new[] { c.autoSaveClass.AutoSavePath + "tip-test-picture.png" }, file.Attachments);
+            Assert.Equal(new[] { c.autoSaveClass.AutoSavePath + "tip-test-picture.png", c.autoSaveClass.AutoSavePath + "tip-test-notes" }, file.Attachments);
             Assert.True(File.Exists(file.Attachments[0]));
+            Assert.True(File.Exists(file.Attachments[1]));
             c.Close();
             File.Delete(picture);
+            File.Delete(notes);
             Directory.Delete(c.autoSaveClass.AutoSavePath, true);
         }
     }

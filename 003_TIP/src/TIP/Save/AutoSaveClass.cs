@@ -330,12 +330,11 @@ namespace TIP.Save
                         int dupAddition;
 
                         nameTemp = att.Name;
-                        // LastIndexOf returns -1 for a name with no dot, so Remove throws and the
-                        // autosave fails.
-                        subName = nameTemp.Remove(nameTemp.LastIndexOf("."));
+                        // A name with no dot has an empty extension.
+                        subName = Path.GetFileNameWithoutExtension(nameTemp);
                         // for duplicate attachments with the same name.
                         string tempCopy = nameTemp;
-                        subExtension = nameTemp.Remove(0, nameTemp.LastIndexOf("."));
+                        subExtension = Path.GetExtension(nameTemp);
                         dupAddition = 1;
 
 
