@@ -284,6 +284,18 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void OfficeContentKeepsAPictureWhoseFileIsNotCopied()
+        {
+            // as the tray program hands Excel's content, whose picture is no file here, to a new window
+            Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
+            c.pubData = new PublishData("<P>Chart <IMG src=\"http://127.0.0.1/chart.png\" width=4 height=3></P>", PublishSource.Excel);
+            c.Show();
+            Application.DoEvents();
+            Assert.Equal("<P>Chart <IMG src=\"http://127.0.0.1/chart.png\" height=3 width=4></P>", c.Content);
+            c.Close();
+        }
+
+        [Fact]
         public void PublishCleaningDownloadsAndAttachesTheImages()
         {
             Compose c = Open(null);

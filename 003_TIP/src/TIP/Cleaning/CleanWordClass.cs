@@ -69,6 +69,8 @@ namespace TIP.Cleaning
 
                             IHTMLImgElement newimgelement = tempelement as IHTMLImgElement;
                             string origpath;
+                            // The original source stays unless a copied file replaces it below.
+                            tempelement.setAttribute("src", e.getAttribute("src", 0), 0);
 
                             if (FromSelection == true)
                             {
