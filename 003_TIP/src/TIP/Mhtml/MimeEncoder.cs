@@ -48,6 +48,8 @@ namespace TIP.Mhtml
 				{
 					char ch = arr[i];
 					long b = ch;
+					// A surrogate pair is one character, and so one numeric reference below.
+					if (char.IsHighSurrogate(ch) && i + 1 < arr.Length && char.IsLowSurrogate(arr[i + 1])) b = char.ConvertToUtf32(ch, arr[++i]);
 
 					// Tab, space and printable ASCII pass through unchanged, except '=' (61),
 					// which must be escaped.
