@@ -279,7 +279,7 @@ namespace Caldelin.Tests
             EditorOf(c).cEXWB1.Paste();
             Clipboard.Clear();
             File.Delete(word);
-            Assert.Equal("<P><B>Quarterly “results”</B></P>\r\n<P>Sales rose — again.</P>\r\n<P></P>", c.Content);
+            Assert.Equal("<P><B>Quarterly “results”</B></P>\r\n<P>Sales rose – again.</P>\r\n<P></P>", c.Content);
             c.Close();
         }
 

@@ -210,7 +210,7 @@ namespace TIP.Cleaning
             NameValueCollection dic = new NameValueCollection();
             dic.Add("“", "&ldquo;");
             dic.Add("”", "&rdquo;");
-            dic.Add("–", "&mdash;");
+            dic.Add("–", "&ndash;");
 
             foreach (string pair in dic.Keys)
                 html = html.Replace(pair, dic[pair]);
