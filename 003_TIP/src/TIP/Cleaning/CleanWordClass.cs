@@ -165,7 +165,8 @@ namespace TIP.Cleaning
 
                         if (e.innerHTML != null)
                         {
-                            if (e.innerHTML.StartsWith("<p>") || e.innerHTML.StartsWith("<P>"))
+                            // Only a cell that is one paragraph and nothing more is unwrapped.
+                            if ((e.innerHTML.StartsWith("<p>") || e.innerHTML.StartsWith("<P>")) && e.innerHTML.ToLower().EndsWith("</p>") && e.innerHTML.ToLower().IndexOf("</p>") == e.innerHTML.Length - 4)
                             {
                                 string newinnerhtml = e.innerHTML.Remove(0, 3);
                                 e.innerHTML = newinnerhtml.Remove(newinnerhtml.Length - 4);
