@@ -332,7 +332,19 @@ namespace Caldelin.Tests
             EditorOf(c).cEXWB1.Paste();
             Clipboard.Clear();
             File.Delete(word);
-            Assert.Equal("<P><B>Quarterly “results”</B></P>\r\n<P>Sales rose — again.</P>\r\n<P></P>", c.Content);
+            Assert.Equal("<P><B>Quarterly “results”</B></P>\r\n<P>Sales rose – again.</P>\r\n<P></P>", c.Content);
+            c.Close();
+        }
+
+        [Fact]
+        public void OfficeContentKeepsAPictureWhoseFileIsNotCopied()
+        {
+            // as the tray program hands Excel's content, whose picture is no file here, to a new window
+            Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
+            c.pubData = new PublishData("<P>Chart <IMG src=\"http://127.0.0.1/chart.png\" width=4 height=3></P>", PublishSource.Excel);
+            c.Show();
+            Application.DoEvents();
+            Assert.Equal("<P>Chart <IMG src=\"http://127.0.0.1/chart.png\" height=3 width=4></P>", c.Content);
             c.Close();
         }
 
@@ -366,6 +378,18 @@ namespace Caldelin.Tests
         }
 
         [Fact]
+        public void DragAndDropPublishCleansOnceAndCitesTheSourceOnce()
+        {
+            Compose c = Open(null);
+            Type(c, "Dropped from the web");
+            c.PublishContext.BeginPublish("http://example.com/page", PublishType.Web);
+            EditorOf(c).cleanHtml.ProcessDragDropPublish();
+            Application.DoEvents();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(c.Content, "original source"));
+            c.Close();
+        }
+
+        [Fact]
         public void MhtmlHoldsThePageAndItsPicture()
         {
             Compose c = Open(null);
@@ -374,12 +398,17 @@ namespace Caldelin.Tests
             c.Content += "<P><IMG src=\"" + picture + "\"></P>";
             string path = Path.GetTempFileName();
             Editor ed = EditorOf(c);
+            // a frame's page is left out, as the default ExcludeTags says
+            IHTMLElement frame = ed.Doc.createElement("FRAME");
+            frame.setAttribute("src", picture + "?framed", 0);
+            ((IHTMLDOMNode)ed.Doc.body).appendChild((IHTMLDOMNode)frame);
 
             Assert.Equal(MhtmlResult.SUCCESS, MhtmlBuilder.Build((mshtml.IHTMLDocument2)ed.Doc, path, ed.ProgressPanel, 1, c.PublishContext));
             string mht = File.ReadAllText(path);
             Assert.Contains("Content-Type: multipart/related;\r\n\tboundary=\"----=_MimeBoundary_43556_96753_0\"", mht);
             Assert.Matches("(?s)Content-Type: text/html\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\n<HTML>.*Saved page.*</HTML>", mht);
             Assert.Contains("Content-Type: image/png\r\nContent-Location: " + picture + "\r\nContent-Transfer-Encoding: base64\r\n\r\niVBORw0KGgo", mht);
+            Assert.DoesNotContain("Content-Location: " + picture + "?framed", mht);
             Assert.EndsWith("------=_MimeBoundary_43556_96753_0--\r\n", mht);
             c.Close();
             File.Delete(path);

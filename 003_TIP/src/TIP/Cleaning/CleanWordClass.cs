@@ -69,6 +69,8 @@ namespace TIP.Cleaning
 
                             IHTMLImgElement newimgelement = tempelement as IHTMLImgElement;
                             string origpath;
+                            // The original source stays unless a copied file replaces it below.
+                            tempelement.setAttribute("src", e.getAttribute("src", 0), 0);
 
                             if (FromSelection == true)
                             {
@@ -163,7 +165,8 @@ namespace TIP.Cleaning
 
                         if (e.innerHTML != null)
                         {
-                            if (e.innerHTML.StartsWith("<p>") || e.innerHTML.StartsWith("<P>"))
+                            // Only a cell that is one paragraph and nothing more is unwrapped.
+                            if ((e.innerHTML.StartsWith("<p>") || e.innerHTML.StartsWith("<P>")) && e.innerHTML.ToLower().EndsWith("</p>") && e.innerHTML.ToLower().IndexOf("</p>") == e.innerHTML.Length - 4)
                             {
                                 string newinnerhtml = e.innerHTML.Remove(0, 3);
                                 e.innerHTML = newinnerhtml.Remove(newinnerhtml.Length - 4);
@@ -208,7 +211,7 @@ namespace TIP.Cleaning
             NameValueCollection dic = new NameValueCollection();
             dic.Add("“", "&ldquo;");
             dic.Add("”", "&rdquo;");
-            dic.Add("–", "&mdash;");
+            dic.Add("–", "&ndash;");
 
             foreach (string pair in dic.Keys)
                 html = html.Replace(pair, dic[pair]);

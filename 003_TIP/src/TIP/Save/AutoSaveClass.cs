@@ -186,10 +186,11 @@ namespace TIP.Save
                     {
                         fileNameChild = att.Name;
                         // A file already in place (Save As onto the open file) is not copied onto
-                        // itself. File.Copy does not overwrite, so another file of that name in
-                        // the target folder throws and ends the Save As.
+                        // itself. Saving onto an existing file replaces the attachment of that name
+                        // in its folder; a new folder's copy does not overwrite, so another file of
+                        // that name there throws and ends the Save As.
                         if (Path.GetFullPath(att.Path) != Path.GetFullPath(AutoSavePath_ + fileNameChild))
-                            File.Copy(att.Path, AutoSavePath_ + fileNameChild);
+                            File.Copy(att.Path, AutoSavePath_ + fileNameChild, isSavedPath);
 
                         if (doc.body != null)
                         {
@@ -329,12 +330,11 @@ namespace TIP.Save
                         int dupAddition;
 
                         nameTemp = att.Name;
-                        // LastIndexOf returns -1 for a name with no dot, so Remove throws and the
-                        // autosave fails.
-                        subName = nameTemp.Remove(nameTemp.LastIndexOf("."));
+                        // A name with no dot has an empty extension.
+                        subName = Path.GetFileNameWithoutExtension(nameTemp);
                         // for duplicate attachments with the same name.
                         string tempCopy = nameTemp;
-                        subExtension = nameTemp.Remove(0, nameTemp.LastIndexOf("."));
+                        subExtension = Path.GetExtension(nameTemp);
                         dupAddition = 1;
 
 
