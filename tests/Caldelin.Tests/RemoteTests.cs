@@ -81,6 +81,7 @@ namespace Caldelin.Tests
             public string title, content, sourceUrl;
             public string[] files;
             public RemoteUrl url;
+            public volatile bool serving = true;
 
             public Control Control { get { return control; } }
             public PublishHandler PublishHandler
@@ -113,7 +114,7 @@ namespace Caldelin.Tests
         {
             public void Dispose()
             {
-                publisher.control.Invoke((MethodInvoker)Application.ExitThread);
+                publisher.serving = false;
             }
         }
 
@@ -135,7 +136,11 @@ namespace Caldelin.Tests
             Thread ui = new Thread(() => {
                 IntPtr handle = handler.control.Handle;  // creates it on this thread
                 ready.Set();
-                Application.Run();
+                while (handler.serving)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
             });
             ui.IsBackground = true;
             ui.SetApartmentState(ApartmentState.STA);
