@@ -131,5 +131,33 @@ namespace Caldelin.Tests
             Assert.Equal("<p>Selected <b>text</b></p>", c.Content, ignoreCase: true);
             c.Close();
         }
+
+        [Fact]
+        public void LabelChooserKeepsAProjectWhenAnEarlierProjectsNameStartsWithIt()
+        {
+            // filled as the labels field opens it: with the window's projects, then its chosen project
+            Server server = fixture.AddServer("alice", "wonderland");
+            TIP.UI.Labels.LabelChooser lc = new TIP.UI.Labels.LabelChooser();
+            lc.Projects = new Project[] { new Project(server, "newsletter"), new Project(server, "news") };
+            lc.Project = new Project(server, "news");
+
+            Assert.Equal("news", lc.Project.Name);
+            Assert.Equal(2, lc.Projects.Length);
+            lc.Close();
+        }
+
+        [Fact]
+        public void PublishCleaningResolvesLinksAgainstTheSourcePage()
+        {
+            Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
+            c.SCLoad();
+            c.Show();
+            c.Content = "<p><a href=\"../notes.html\">notes</a> <a href=\"../../../home.html\">home</a></p>";
+            c.PublishContext.BeginPublish("http://web.example/docs/2024/page.html", PublishType.DraftPublish);
+            Application.DoEvents();
+            Assert.Contains("href=\"http://web.example/docs/notes.html\"", c.Content);
+            Assert.Contains("href=\"http://web.example/home.html\"", c.Content);
+            c.Close();
+        }
     }
 }
