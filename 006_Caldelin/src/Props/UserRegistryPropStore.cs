@@ -30,8 +30,8 @@ namespace Caldelin.Props
 		{
             string val = null;
             try {
-                RegistryKey hklm = Registry.CurrentUser;
-                RegistryKey app = hklm.OpenSubKey(basekey_);
+                RegistryKey hkcu = Registry.CurrentUser;
+                RegistryKey app = hkcu.OpenSubKey(basekey_);
                 if (app != null) {
                     val = (string) app.GetValue(name, null);
                     app.Close();
@@ -47,10 +47,10 @@ namespace Caldelin.Props
 		public void PutProperty(string name, string val)
 		{
             try {
-                RegistryKey hklm = Registry.CurrentUser;
+                RegistryKey hkcu = Registry.CurrentUser;
                 // CreateSubKey opens the key for writing and creates it if it does not exist. A
                 // failed write is silently ignored.
-                RegistryKey app = hklm.CreateSubKey(basekey_);
+                RegistryKey app = hkcu.CreateSubKey(basekey_);
                 if (app != null) {
                     app.SetValue(name, val);
                     app.Close();
