@@ -176,8 +176,8 @@ namespace Caldelin.Config {
             LoadServers ();
             try {
                 if(server2config.ContainsKey(server)) {
-                    ServerConfig cftobj = (ServerConfig)server2config[server];
-                    return (cftobj != null) ? cftobj : new ServerConfig(server);
+                    ServerConfig config = (ServerConfig)server2config[server];
+                    return (config != null) ? config : new ServerConfig(server);
                 } else {
                     return new ServerConfig(server);
                 }
