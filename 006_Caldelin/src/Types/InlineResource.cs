@@ -59,8 +59,8 @@ namespace Caldelin.Types
 				path = path.Substring(0, idx);
 			}
 
-			int hack = path.LastIndexOfAny(SLASHES);
-            return hack != -1 ? path.Substring(hack+1) : "unknown";
+			int slash = path.LastIndexOfAny(SLASHES);
+            return slash != -1 ? path.Substring(slash+1) : "unknown";
 		}
 
 		public string OriginalSrc
