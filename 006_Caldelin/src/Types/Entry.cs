@@ -24,7 +24,7 @@ namespace Caldelin.Types
         /// <summary>
         /// Set through the pubAsDraft property. This flag is false unless a caller changes it.
         /// </summary>
-        private bool PubAsDraft = false;
+        private bool pubAsDraft_ = false;
         
 
         public Entry()
@@ -87,8 +87,8 @@ namespace Caldelin.Types
 
         public bool pubAsDraft
         {
-            get { return PubAsDraft; }
-            set { PubAsDraft = value; }
+            get { return pubAsDraft_; }
+            set { pubAsDraft_ = value; }
         }
     }
 }
