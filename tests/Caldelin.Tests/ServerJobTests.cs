@@ -35,7 +35,7 @@ namespace Caldelin.Tests
                 Assert.NotEqual("wonderland", key.GetValue("password_encrypted"));
             Project[] projects = loaded.GetProjects(ProjectPermission.Post, RefreshMode.SYNC, null);
             Assert.Equal(new[] { "news", "notes" }, projects.Select(p => p.Name));
-            Assert.Equal("Company News", projects[0].nameF.displayName);
+            Assert.Equal("Company News", projects[0].ProjectName.displayName);
 
             ILabelGroup[] groups = loaded.GetLabelGroups(projects[0]);
             Assert.Equal(new[] { "Region", "Topic" }, groups.Select(g => g.Name).OrderBy(n => n));

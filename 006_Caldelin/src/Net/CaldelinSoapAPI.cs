@@ -190,7 +190,7 @@ namespace Caldelin.Net {
                     // Publish3.
                     if (version == 1) {
     					PublishEntry entr = new PublishEntry();
-						entr.project = project.nameF.name;
+						entr.project = project.ProjectName.name;
 						entr.title = entry.Title;
 						entr.body = entry.Body;
 						entr.labels = entry.Labels;
@@ -215,7 +215,7 @@ namespace Caldelin.Net {
 					else if (version <= 4) {
 						    DebugLog.Write("Made it into pubEntry2");
                             PublishEntry2 entr = new PublishEntry2();
-							entr.project = project.nameF.name;
+							entr.project = project.ProjectName.name;
                             DebugLog.Write("Assigned proj");
 							entr.title = entry.Title;
                             DebugLog.Write("Set title");
@@ -259,7 +259,7 @@ namespace Caldelin.Net {
 					else {
                             DebugLog.Write("Made it into pubEntry3");
 							PublishEntry3 entr = new PublishEntry3();
-							entr.project = project.nameF.name;
+							entr.project = project.ProjectName.name;
 							entr.title = entry.Title;
 							entr.body = entry.Body;
 							entr.labels = entry.Labels;

@@ -51,7 +51,7 @@ namespace Caldelin.Types
             get { return name_.name; }
         }
 
-        public ProjectName nameF
+        public ProjectName ProjectName
         {
             get { return name_; }
         }

@@ -10,7 +10,7 @@ namespace TIP.UI
 		public override string ToString()
 		{
 			// Throws if nothing is selected or the selected item is not a Project.
-			return ( SelectedItem as Project ).nameF.displayName;
+			return ( SelectedItem as Project ).ProjectName.displayName;
 		}
 
 	}

@@ -209,7 +209,7 @@ namespace TIP.UI
 				// Read back through the Project property so the label shows what the combo box
 				// actually selected, which may differ from the requested project.
 				Project selectedProject = Project;
-				ProjectText.Text = (selectedProject != null) ? selectedProject.nameF.name : "";
+				ProjectText.Text = (selectedProject != null) ? selectedProject.ProjectName.name : "";
 				if (forceAndLock)
 				{
 					IsLocked = true;
