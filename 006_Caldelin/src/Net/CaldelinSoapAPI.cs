@@ -340,11 +340,11 @@ namespace Caldelin.Net {
 			FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
 			try {
 				// Create a byte array of file stream length
-				byte[] ImageData = new byte [fs.Length];
+				byte[] data = new byte [fs.Length];
 				
 				//Read block of bytes from stream into the byte array
-				fs.Read(ImageData,0,System.Convert.ToInt32(fs.Length));
-				return ImageData;
+				fs.Read(data,0,System.Convert.ToInt32(fs.Length));
+				return data;
 			} finally {
 				fs.Close();
 			}
@@ -629,9 +629,7 @@ namespace Caldelin.Net {
 		}
 
 		private static string ReadLine(StreamReader reader, string name) {
-            string line = reader.ReadLine();
-            
-			return line;
+			return reader.ReadLine();
 		}
 
 
@@ -907,7 +905,7 @@ namespace Caldelin.Net {
             soap.Url = config.Url + "/rpc";
 			soap.Credentials = CredentialCache.DefaultCredentials;
 			// Called for its side effect only; the value itself is not used.
-			int nVersion = GetVersion(); // trigger load.
+			GetVersion(); // trigger load.
 			return soap;
 		}
 
