@@ -911,26 +911,26 @@ namespace Caldelin.Config
 
 		public bool Matches(string servername, int port, string user, string auth)
 		{
-			bool tmp = false;
+			bool matches = false;
 
 			// The username check is skipped when user is null or the server uses NTLM. Otherwise
 			// it is compared case-insensitively.
 			if (user == null || user.ToLower() == Username.ToLower() || 
 				Authentication == AuthenticationMethod.NTLM)  
 			{
-				tmp = (CaseInsensitiveComparer.Default.Compare(servername, Address) == 0) &&
+				matches = (CaseInsensitiveComparer.Default.Compare(servername, Address) == 0) &&
 					(port == Port);
                 // Falls back to AdvancedMapping in "host:port" form: servername "srv" with port
                 // 8080 matches a mapping of "SRV:8080".
-                if (!tmp)
-                    tmp = (CaseInsensitiveComparer.Default.Compare(AdvancedMapping, servername + ":" + port) == 0);
+                if (!matches)
+                    matches = (CaseInsensitiveComparer.Default.Compare(AdvancedMapping, servername + ":" + port) == 0);
 			}
 
-			return tmp;
+			return matches;
 
 		}
 
-		public RSAParameters your_rsa_key
+		public RSAParameters RsaKey
 		{
 		    get => rsaKey;
 		    set => rsaKey = value;
