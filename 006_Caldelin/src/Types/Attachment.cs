@@ -126,16 +126,16 @@ namespace Caldelin.Types
         {
             get
             {
-                long l = -1;
+                long length = -1;
                 try
                 {
                     FileInfo finfo = new FileInfo(Path);
-                    l = finfo.Length;
+                    length = finfo.Length;
                 }
                 catch
                 {
                 }
-                return (l);
+                return (length);
             }
         }
 
