@@ -215,11 +215,11 @@ namespace Caldelin.Config
 					{
 						// One value per permission, holding the names comma-joined as
 						// SetCachedProjects writes them.
-						string[] serverList = list.Split(new char[]{','});
-						projects = new Project[serverList.Length];
-						for ( int i = 0; i < serverList.Length; i++ )
+						string[] names = list.Split(new char[]{','});
+						projects = new Project[names.Length];
+						for ( int i = 0; i < names.Length; i++ )
 						{
-							projects[i] = new Project(Server, serverList[i]);
+							projects[i] = new Project(Server, names[i]);
 						}
 					}
 				}
@@ -782,13 +782,13 @@ namespace Caldelin.Config
 				RegistryKey subKey = key.OpenSubKey(keyname);
 				if ( subKey != null )
 				{
-					ArrayList temp = new ArrayList();
+					ArrayList names = new ArrayList();
 					Props.Convert2.ToList((string) subKey.GetValue(group.Name),
-						temp, ',');
-					labels = new Label[temp.Count];
-					for ( int i = 0; i < temp.Count; i++ )
+						names, ',');
+					labels = new Label[names.Count];
+					for ( int i = 0; i < names.Count; i++ )
 					{
-						labels[i] = new Label(group, temp[i].ToString());
+						labels[i] = new Label(group, names[i].ToString());
 					}
 					subKey.Close();
 				}
