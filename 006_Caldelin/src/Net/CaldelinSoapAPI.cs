@@ -356,7 +356,6 @@ namespace Caldelin.Net {
 				// and replace the filename to be the localfilename returned at 
 				// NewAttachment (na).
 				
-				String File = attach.Path;
 				String FileComp = attach.Path.Replace(" ","%20");
 				FileComp = FileComp.Replace("\\","/");
 				while (Content.IndexOf("file:///"+FileComp) != -1) {
