@@ -804,12 +804,12 @@ namespace Caldelin.Config
 			get
 			{
 				// we can tell if any label values have been stored for projects that were viewed previously
-				string realkeyname = ConfigurationManager.GetProjectsKey(server);
+				string projectsKeyName = ConfigurationManager.GetProjectsKey(server);
 				bool cache = false;
 				try
 				{
-					RegistryKey realkey	= Registry.CurrentUser;
-					RegistryKey root = realkey.OpenSubKey(realkeyname);
+					RegistryKey hkcu	= Registry.CurrentUser;
+					RegistryKey root = hkcu.OpenSubKey(projectsKeyName);
 					if ( root != null )
 					{
 						string[] projectnames = root.GetSubKeyNames();
@@ -817,7 +817,7 @@ namespace Caldelin.Config
 						{
 							string keyname = ConfigurationManager.GetLabelsKey(server,
 								new Project(server,projectnames[0]));
-							RegistryKey key	= realkey.OpenSubKey(keyname);
+							RegistryKey key	= hkcu.OpenSubKey(keyname);
 							if ( key != null )
 							{
 								cache = key.SubKeyCount > 0;
