@@ -51,11 +51,10 @@ namespace TIP.UI.Format
             {
                 okayButton.PerformClick();
             }
-            string a = sender.ToString();
             TextBox s = sender as TextBox;
             // Only digits, backspace and a single '.' pass. Enter is also marked handled here,
             // after it has already clicked Ok.
-            if (!(Char.IsNumber(e.KeyChar) || (e.KeyChar == 8) || (e.KeyChar == '.')) || (e.KeyChar == '.' && widthBox.Text.Contains(".")))
+            if (!(Char.IsNumber(e.KeyChar) || (e.KeyChar == (char)Keys.Back) || (e.KeyChar == '.')) || (e.KeyChar == '.' && widthBox.Text.Contains(".")))
             {
                 e.Handled = true;
             }
@@ -74,25 +73,25 @@ namespace TIP.UI.Format
                 // KeyPress runs before the key reaches the box, so the new width is rebuilt here
                 // from the current text and this key, which replaces the selection or goes in at
                 // the caret.
-                string a1 = widthBox.Text;
-                if (e.KeyChar == 8) //Backspace      
+                string newText = widthBox.Text;
+                if (e.KeyChar == (char)Keys.Back) //Backspace      
                 {
                     if (s.SelectionLength != 0)
                     {
-                        a1 = a1.Remove(s.SelectionStart, s.SelectionLength);
+                        newText = newText.Remove(s.SelectionStart, s.SelectionLength);
                     }
                     else if (s.SelectionStart != 0)
                     {
-                        a1 = a1.Remove(s.SelectionStart - 1, 1);
+                        newText = newText.Remove(s.SelectionStart - 1, 1);
                     }
                 }
                 else if (Char.IsNumber(e.KeyChar)) //Numbers
                 {
-                    a1 = a1.Remove(s.SelectionStart, s.SelectionLength).Insert(s.SelectionStart, e.KeyChar.ToString());
+                    newText = newText.Remove(s.SelectionStart, s.SelectionLength).Insert(s.SelectionStart, e.KeyChar.ToString());
                 }
-                if (a1 != "")
+                if (newText != "")
                 {
-                    width = Convert.ToDouble(a1);
+                    width = Convert.ToDouble(newText);
                     // Keeps the starting ratio. For example, a 300 high by 600 wide start and a
                     // typed width of 200 give a height of 100.
                     height = (((initHeight * width) / initWidth));
@@ -119,9 +118,8 @@ namespace TIP.UI.Format
             {
                 okayButton.PerformClick();
             }
-            string a = sender.ToString();
             TextBox s = sender as TextBox;
-            if ((!(Char.IsNumber(e.KeyChar) || (e.KeyChar == 8) || (e.KeyChar == '.'))) || (e.KeyChar == '.' && HeightBox.Text.Contains(".")))
+            if ((!(Char.IsNumber(e.KeyChar) || (e.KeyChar == (char)Keys.Back) || (e.KeyChar == '.'))) || (e.KeyChar == '.' && HeightBox.Text.Contains(".")))
             {
                 e.Handled = true;
             }
@@ -139,30 +137,29 @@ namespace TIP.UI.Format
                 double width;
                 double height;
                 string ans;
-                string a1 = HeightBox.Text;
-                if (e.KeyChar == 8) //Backspace      
+                string newText = HeightBox.Text;
+                if (e.KeyChar == (char)Keys.Back) //Backspace      
                 {
                     if (s.SelectionLength != 0)
                     {
-                        a1 = a1.Remove(s.SelectionStart, s.SelectionLength);
+                        newText = newText.Remove(s.SelectionStart, s.SelectionLength);
                     }
                     else if (s.SelectionStart != 0)
                     {
-                        a1 = a1.Remove(s.SelectionStart - 1, 1);
+                        newText = newText.Remove(s.SelectionStart - 1, 1);
                     }
                 }
                 else if (Char.IsNumber(e.KeyChar)) //Numbers
                 {
-                    a1 = a1.Remove(s.SelectionStart, s.SelectionLength).Insert(s.SelectionStart, e.KeyChar.ToString());
+                    newText = newText.Remove(s.SelectionStart, s.SelectionLength).Insert(s.SelectionStart, e.KeyChar.ToString());
                 }
-                if (a1 != "")
+                if (newText != "")
                 {
-                    width = Convert.ToDouble(a1);
-                    // Despite the names, width holds the typed height and height the matching
-                    // width. For example, a 300 by 600 start and a typed height of 150 give a
-                    // width of 300.
-                    height = (((initWidth * width) / initHeight));
-                    ans = (Math.Round(height, 2)).ToString();
+                    height = Convert.ToDouble(newText);
+                    // For example, a 300 by 600 start and a typed height of 150 give a width of
+                    // 300.
+                    width = (((initWidth * height) / initHeight));
+                    ans = (Math.Round(width, 2)).ToString();
                     if (ans != null)
                     {
                         widthBox.Text = ans;
@@ -184,8 +181,8 @@ namespace TIP.UI.Format
             // The cast holds because every item added is a HeadingCombo.
             HeadingCombo i = (HeadingCombo)(sizeCombo.SelectedItem); sizeCombo.SelectedItem = i;
             double height = i.Height; double width = i.Width;
-            double height2;
-            double width2;
+            double shownSize;
+            double otherSize;
             string ans;
             string ansW;
             // The presets added above are all square, so this branch is always taken for them.
@@ -194,9 +191,9 @@ namespace TIP.UI.Format
                 widthBox.Text = Math.Round(width, 2).ToString();
                 // The width is read back from the box, so the height follows the rounded value
                 // that is shown.
-                height2 = Convert.ToDouble(widthBox.Text);
-                width2 = ((initHeight * height2) / initWidth);
-                ansW = (Math.Round(width2, 2)).ToString();
+                shownSize = Convert.ToDouble(widthBox.Text);
+                otherSize = ((initHeight * shownSize) / initWidth);
+                ansW = (Math.Round(otherSize, 2)).ToString();
                 if (ansW != null)
                 {
                     HeightBox.Text = ansW;
@@ -209,9 +206,9 @@ namespace TIP.UI.Format
             else
             {
                 HeightBox.Text = Math.Round(height, 2).ToString();
-                height2 = Convert.ToDouble(HeightBox.Text);
-                width2 = ((initWidth * height2) / initHeight);
-                ans = (Math.Round(width2, 2)).ToString();
+                shownSize = Convert.ToDouble(HeightBox.Text);
+                otherSize = ((initWidth * shownSize) / initHeight);
+                ans = (Math.Round(otherSize, 2)).ToString();
                 if (ans != null)
                 {
                     widthBox.Text = ans;
@@ -228,15 +225,13 @@ namespace TIP.UI.Format
             get
             {
                 // An emptied box keeps the starting size.
-                double height2 = HeightBox.Text == "" ? initHeight : Convert.ToDouble(HeightBox.Text);
-                return height2;
+                return HeightBox.Text == "" ? initHeight : Convert.ToDouble(HeightBox.Text);
             }
         }
         public double Width2
         {
             get {
-                double width2 = widthBox.Text == "" ? initWidth : Convert.ToDouble(widthBox.Text);
-                return width2;
+                return widthBox.Text == "" ? initWidth : Convert.ToDouble(widthBox.Text);
             }
         }
     }
