@@ -132,7 +132,7 @@ namespace TIP.UI
 			if(this.InvokeRequired) {
 				SetIntDelegate e = new SetIntDelegate(Increment);
 				object[] objs = new object[1];
-				objs[0] = (object)val;
+				objs[0] = val;
 				this.Invoke(e, objs);
 				return;
 			}
@@ -151,7 +151,7 @@ namespace TIP.UI
 			set {
 				if(InvokeRequired) {
 					object[] objs = new object[1];
-					objs[0] = (object)value;
+					objs[0] = value;
 					this.Invoke(new SetIntDelegate(setMinimum), objs);
 					return;
 				}
@@ -167,7 +167,7 @@ namespace TIP.UI
 			set {
 				if(InvokeRequired) {
 					object[] objs = new object[1];
-					objs[0] = (object)value;
+					objs[0] = value;
 					this.Invoke(new SetIntDelegate(setMaximum), objs);
 					return;
 				}
@@ -183,7 +183,7 @@ namespace TIP.UI
 			set {
 				if(InvokeRequired) {
 					object[] objs = new object[1];
-					objs[0] = (object)value;
+					objs[0] = value;
 					this.Invoke(new SetIntDelegate(setValue), objs);
 					return;
 				}
@@ -200,9 +200,9 @@ namespace TIP.UI
 			if (this.InvokeRequired) {
 				SetTextDelegate d = new SetTextDelegate(SetText);
 				System.Object[] objs = new System.Object[3];
-				objs[0] = (System.Object)action;
-				objs[1] = (System.Object)details;
-				objs[2] = (System.Object)status;
+				objs[0] = action;
+				objs[1] = details;
+				objs[2] = status;
 				this.Invoke(d, objs);
 				return;
 			}
