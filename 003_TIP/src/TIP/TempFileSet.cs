@@ -28,7 +28,6 @@ namespace TIP
 		/// </summary>
 		public string CreatePath(string filename)
 		{
-			string tempDir = System.IO.Path.GetTempPath();
 			// GetTempFileName creates an empty file under a unique name; deleting it and making a
 			// directory at that name reuses the unique name for a private folder.
 			string path = System.IO.Path.GetTempFileName();

@@ -51,10 +51,9 @@ namespace TIP
 			}
 			catch (Exception ex)
 			{
-				string massage = ("Exception thrown: " + ex.ToString() +
+				DebugLog.Write("Exception thrown: " + ex.ToString() +
 						" Message is: " + ex.Message + " StackTrace is: " +
 						ex.StackTrace);
-				DebugLog.Write(massage);
 			}
 			// Falls back to the first entry so a non-empty drop-down never ends up with no
 			// selection.
@@ -86,10 +85,9 @@ namespace TIP
 			}
 			catch (Exception ex)
 			{
-				string massage = ("Exception thrown: " + ex.ToString() +
+				DebugLog.Write("Exception thrown: " + ex.ToString() +
 						" Message is: " + ex.Message + " StackTrace is: " +
 						ex.StackTrace);
-				DebugLog.Write(massage);
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace TIP.Mhtml
 		/// </summary>
 		public static void WriteQuotedPrintable(TextWriter output, string str)
 		{			
-			string temp = output.NewLine;
+			string savedNewLine = output.NewLine;
 			output.NewLine = "\r\n";
 			int lineLength = 0;
 			// An empty string writes nothing.
@@ -100,7 +100,7 @@ namespace TIP.Mhtml
 				}				
 			}
 
-			output.NewLine = temp;
+			output.NewLine = savedNewLine;
 		}
 	}
 }
