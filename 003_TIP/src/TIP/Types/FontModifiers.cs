@@ -17,35 +17,35 @@ namespace TIP.Types
 		/// arguments does not matter.
 		/// </summary>
 		public FontModifiers(FontModifer first) {
-			GetType(first);
+			SetFlag(first);
 		}
 		public FontModifiers(FontModifer first, FontModifer second) {
-			GetType(first);
-			GetType(second);
+			SetFlag(first);
+			SetFlag(second);
 		}
 		public FontModifiers(FontModifer first, FontModifer second, FontModifer third) {
-			GetType(first);
-			GetType(second);
-			GetType(third);
+			SetFlag(first);
+			SetFlag(second);
+			SetFlag(third);
 		}
 		public FontModifiers(FontModifer first, FontModifer second, FontModifer third, FontModifer fourth) {
-			GetType(first);
-			GetType(second);
-			GetType(third);
-			GetType(fourth);
+			SetFlag(first);
+			SetFlag(second);
+			SetFlag(third);
+			SetFlag(fourth);
 		}
 		public FontModifiers(FontModifer first, FontModifer second, FontModifer third, FontModifer fourth, FontModifer fifth) {
-			GetType(first);
-			GetType(second);
-			GetType(third);
-			GetType(fourth);
-			GetType(fifth);
+			SetFlag(first);
+			SetFlag(second);
+			SetFlag(third);
+			SetFlag(fourth);
+			SetFlag(fifth);
 		}
 
 		/// <summary>
 		/// Unlisted enum values fall through the switch and set no flag.
 		/// </summary>
-		private void GetType(FontModifer mod) {
+		private void SetFlag(FontModifer mod) {
 			switch(mod) {
 				case FontModifer.Bold:
 					this.Bold = true;
