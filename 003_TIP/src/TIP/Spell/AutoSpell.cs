@@ -64,7 +64,7 @@ namespace TIP.Spell
         /// seven.
         /// </summary>
         public List<String> TheasourusSuggestions(string word) {
-            List<String> fin = new List<string>();
+            List<String> synonyms = new List<string>();
             // Lookup receives the spelling dictionary so inflected forms can be stemmed; a null
             // result yields an empty list.
             TheasourusResult = Theasourus.Lookup(word, Dictionary);
@@ -73,21 +73,21 @@ namespace TIP.Spell
                 for (int i = 0; i < TheasourusResult.Meanings.Count && i < 7; i++) {
                     if (TheasourusResult.Meanings.Count < 5) {
                         for (int j = 0; j < TheasourusResult.Meanings[i].Synonyms.Count && j < 2; j++) {
-                            if (!fin.Contains(TheasourusResult.Meanings[i].Synonyms[j])) {
-                                fin.Add(TheasourusResult.Meanings[i].Synonyms[j]);
+                            if (!synonyms.Contains(TheasourusResult.Meanings[i].Synonyms[j])) {
+                                synonyms.Add(TheasourusResult.Meanings[i].Synonyms[j]);
                             }
                         }
                     }
                     else {
                         for (int j = 0; j < TheasourusResult.Meanings[i].Synonyms.Count && j < 1; j++) {
-                            if (!fin.Contains(TheasourusResult.Meanings[i].Synonyms[j])) {
-                                fin.Add(TheasourusResult.Meanings[i].Synonyms[j]);
+                            if (!synonyms.Contains(TheasourusResult.Meanings[i].Synonyms[j])) {
+                                synonyms.Add(TheasourusResult.Meanings[i].Synonyms[j]);
                             }
                         }
                     }
                 }
             }
-            return fin;
+            return synonyms;
         }
 
         #endregion theasourus suggestion functions
@@ -161,7 +161,7 @@ namespace TIP.Spell
                             checkForMisspell = true;
                             first = true;
                             SCF.parent = childEl.parentElement;
-                            string tmp = childEl.innerText;
+                            string misspelledWord = childEl.innerText;
                             SCF.word = childEl; //word that is misspelled
                             SCF.ParagraphText = childEl.parentElement.innerText;
                             string[] par = childEl.parentElement.innerText.Split(' ');
@@ -184,8 +184,8 @@ namespace TIP.Spell
                             // it.
                             if (SCF.IgAllOccured) {
                                 SCF.IgAllOccured = false;
-                                if (!ToIgnoreAll.Contains(tmp))
-                                    ToIgnoreAll.Add(tmp);
+                                if (!ToIgnoreAll.Contains(misspelledWord))
+                                    ToIgnoreAll.Add(misspelledWord);
                             }
                         }
                     }
@@ -341,7 +341,7 @@ namespace TIP.Spell
                         checkForMisspell = true;
                         SCF.parent = childEl.parentElement;
                         SCF.word = childEl; //word that is misspelled
-                        string tmp = childEl.innerText;
+                        string misspelledWord = childEl.innerText;
                         string[] par = childEl.parentElement.innerText.Split(' ');
                         SCF.ParagraphText = childEl.parentElement.innerText;
                         SCF.htmlText = childEl.parentElement.innerHTML;
@@ -354,8 +354,8 @@ namespace TIP.Spell
                         // The flag is cleared here so the next word's dialog does not inherit it.
                         if (SCF.IgAllOccured) {
                             SCF.IgAllOccured = false;
-                            if (!ToIgnoreAll.Contains(tmp))
-                                ToIgnoreAll.Add(tmp);
+                            if (!ToIgnoreAll.Contains(misspelledWord))
+                                ToIgnoreAll.Add(misspelledWord);
                         }
                         // The dialog's buttons change the page themselves; SCF.htmlText, the
                         // paragraph's HTML, is not written back into the span.
