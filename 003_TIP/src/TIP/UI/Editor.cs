@@ -469,7 +469,7 @@ namespace TIP.UI
         private void m_docelemevents_elemonclick(object sender, HTMLElementEventArgs e)
         {
             StartStopTimers(); 
-            this.iconStatus.UpdateIconStates2();            
+            this.iconStatus.UpdateIconStates();            
             // A click ends any drag cell selection.
             ClickAndDragStarted = false;
         }
@@ -482,7 +482,7 @@ namespace TIP.UI
         {
             // Toolbar state is refreshed for every button. Everything else is skipped for the
             // right button (2), which the context-menu handler covers.
-            this.iconStatus.UpdateIconStates2();
+            this.iconStatus.UpdateIconStates();
 
             if (e.EventObj.Button != 2)
             {

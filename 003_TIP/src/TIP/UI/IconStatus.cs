@@ -42,7 +42,7 @@ namespace TIP.UI
                 advancedToolbar.FontSizeComboBox.Text = "Font Size";
             }
         }
-        public void UpdateIconStates2()
+        public void UpdateIconStates()
         {
                 /* the three font comboboxes will always update upon anything that is clicked in 
                  * the browser since its always the font of a particular cell */
