@@ -81,7 +81,7 @@ namespace TIP.Save
         /// LoopChildrenChangeImgSrc sets the id to the bare file name, while AutoSave passes the
         /// full path here.
         /// </summary>
-        private void sortChildrenForSrc(IHTMLElementCollection col, string src)
+        private void setSrcOfElementWithId(IHTMLElementCollection col, string src)
         {
             IHTMLImgElement imgelem;
             foreach (IHTMLElement elem in col)
@@ -96,7 +96,7 @@ namespace TIP.Save
                     continue;
                 }
                 else if (elem.children != null)
-                    sortChildrenForSrc(elem.children as IHTMLElementCollection, src);
+                    setSrcOfElementWithId(elem.children as IHTMLElementCollection, src);
             }
         }
 
@@ -138,8 +138,8 @@ namespace TIP.Save
         public void FileMenuSaveAs_Click(object sender, System.EventArgs e)
         {
             string fileNameChild;
-            string fileNameBeforeLastUpdate;
-            string temp;
+            string previousFolder;
+            string chosenPath;
             string savepath;
             bool isSavedPath = false;
 
@@ -152,26 +152,26 @@ namespace TIP.Save
                 StatusStripText.Text = "Saving...";
                 // The previous folder is remembered so it can be deleted after the contents move
                 // to a newly created folder.
-                fileNameBeforeLastUpdate = AutoSavePath_;
-                temp = saveFileDialog1.FileName;
+                previousFolder = AutoSavePath_;
+                chosenPath = saveFileDialog1.FileName;
 
                 // If the path already exists, then it has been saved before...
                 // do not create a new folder for it in the 'Save As'.
-                if (File.Exists(temp))
+                if (File.Exists(chosenPath))
                 {
                     isSavedPath = true;
                     // This value is only a placeholder; each local attachment overwrites it with
                     // its own name below.
-                    fileNameChild = "\\" + Path.GetFileNameWithoutExtension(temp);
-                    savepath = Path.GetDirectoryName(temp);
+                    fileNameChild = "\\" + Path.GetFileNameWithoutExtension(chosenPath);
+                    savepath = Path.GetDirectoryName(chosenPath);
                     AutoSavePath_ = savepath + "\\";
-                    AutosaveTIPfilepath_ = temp;
+                    AutosaveTIPfilepath_ = chosenPath;
                 }
                 // Create a new folder if the folder doesn't exist
                 else
                 {
-                    fileNameChild = Path.GetFileNameWithoutExtension(temp);
-                    savepath = Path.GetDirectoryName(temp);
+                    fileNameChild = Path.GetFileNameWithoutExtension(chosenPath);
+                    savepath = Path.GetDirectoryName(chosenPath);
                     Directory.CreateDirectory(savepath + "\\" + fileNameChild);
                     AutoSavePath_ = savepath + "\\" + fileNameChild + "\\";
                     AutosaveTIPfilepath_ = AutoSavePath_ + fileNameChild + ".tip";
@@ -215,11 +215,11 @@ namespace TIP.Save
                 // The old folder is removed only when a new folder was created, and only when it is
                 // the program's own autosave folder, not the folder of a file opened from disk. A
                 // failed delete is ignored so the save still completes.
-                if (!isSavedPath && Path.GetFullPath(fileNameBeforeLastUpdate).StartsWith(Path.GetFullPath(Paths.AutosavePath)))
+                if (!isSavedPath && Path.GetFullPath(previousFolder).StartsWith(Path.GetFullPath(Paths.AutosavePath)))
                 {
                     try
                     {
-                        Directory.Delete(fileNameBeforeLastUpdate, true);
+                        Directory.Delete(previousFolder, true);
                     }
                     catch { }
                 }
@@ -293,14 +293,14 @@ namespace TIP.Save
                     AutoSavePath_ = AutoSavePath_ + "[" + index + "]";
                 }
 
-                string temp = AutoSavePath_;
+                string uniqueName = AutoSavePath_;
                 // Paths.AutosavePath is joined with no separator, so it is expected to end with a
                 // backslash.
                 AutoSavePath_ = Paths.AutosavePath + AutoSavePath_ + "\\";
                 Directory.CreateDirectory(AutoSavePath_);
                 // The .tip file is named after the folder, for example
                 // ...\3-7-2024[1]\3-7-2024[1].tip.
-                AutosaveTIPfilepath_ = AutoSavePath_ + temp + ".tip";
+                AutosaveTIPfilepath_ = AutoSavePath_ + uniqueName + ".tip";
             }
         }
 
@@ -354,7 +354,7 @@ namespace TIP.Save
                         {
                             LoopChildrenChangeImgSrc(child, AutoSavePath_, nameTemp);
                         }
-                        sortChildrenForSrc((IHTMLElementCollection)doc.body.children, AutoSavePath_ + nameTemp);
+                        setSrcOfElementWithId((IHTMLElementCollection)doc.body.children, AutoSavePath_ + nameTemp);
 
                         // hold attchments
                         att.Path = AutoSavePath_ + nameTemp;
