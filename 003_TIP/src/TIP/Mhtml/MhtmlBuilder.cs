@@ -279,8 +279,8 @@ namespace TIP.Mhtml
             if( ct.StartsWith( "text/" ) ) {
                 mimeHeaders.ContentTransferEncoding = "quoted-printable";
 
-                MemoryStream output_ = new MemoryStream();
-                currentRequest.Download( output_ );
+                MemoryStream output = new MemoryStream();
+                currentRequest.Download( output );
 
                 Encoding enc;
                 // Falls back to the system default encoding when the response encoding cannot be
@@ -292,7 +292,7 @@ namespace TIP.Mhtml
 
                 // GetBuffer returns the whole backing array, which can be longer than the data, so
                 // only Length bytes are decoded.
-                string content = enc.GetString( output_.GetBuffer(), 0, (int)output_.Length );
+                string content = enc.GetString( output.GetBuffer(), 0, (int)output.Length );
  
                 sw.Write( "--" + boundary + "\r\n" + mimeHeaders.ToString() );
                 MimeEncoder.WriteQuotedPrintable( sw, content );
@@ -303,20 +303,20 @@ namespace TIP.Mhtml
 
                 ctx_.IncludePart( url );
             
-                output_.Close();
+                output.Close();
             }
             else {
                 mimeHeaders.ContentTransferEncoding = "base64";
 
-                IByteStream output_ = new Base64EncoderStream( ctx_.OutputWriter );
+                IByteStream output = new Base64EncoderStream( ctx_.OutputWriter );
 
                 // Header and trailer are deferred to the download callbacks because the encoder
                 // stream writes straight into the shared output writer during Download.
                 prepend_ =  "--" + boundary + "\r\n" + mimeHeaders.ToString();
                 append_ = "\r\n\r\n";
 
-                currentRequest.Download( output_ );
-                    output_.Close();
+                currentRequest.Download( output );
+                    output.Close();
                 ctx_.IncludePart( url );
             }
         }
