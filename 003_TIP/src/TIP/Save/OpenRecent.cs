@@ -155,22 +155,20 @@ namespace TIP.Save
             // Matches are collected first and removed afterwards, because removing children while
             // enumerating ChildNodes would disturb the loop; every duplicate of the path is
             // removed.
-            List<XmlNode> nl = new List<XmlNode>();
+            List<XmlNode> matches = new List<XmlNode>();
 
-            int count = 0;
             foreach (XmlElement ob in root.ChildNodes[0].ChildNodes)
             {
                 if (ob.GetAttribute("path") == path)
                 {
-                    nl.Add(ob);
+                    matches.Add(ob);
                 }
-                count++;
             }
 
-            foreach (XmlNode no in nl)
+            foreach (XmlNode node in matches)
             {
                 XmlNode parent = root.ChildNodes[0];
-                parent.RemoveChild(no);
+                parent.RemoveChild(node);
             }
             xd.Save(recentFilesPath);
         }
