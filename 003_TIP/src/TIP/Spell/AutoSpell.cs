@@ -472,11 +472,11 @@ namespace TIP.Spell
         /// Wraps only the first token of the element's HTML that matches one of the misspelled
         /// words, then returns false so the caller repeats; true means none matched.
         /// </summary>
-        public bool PlaceSpanAroundMisspelledWords(List<string> Miss, IHTMLElement el, Editor browser) {
+        public bool PlaceSpanAroundMisspelledWords(List<string> misspelledWords, IHTMLElement el, Editor browser) {
             bool foundPreOrPost = false;
             //the failsafe on this is using the word not the found word
             MisspelledWordElem = browser.Doc.createElement("SPAN");
-            foreach (string misspelledWord in Miss) {
+            foreach (string misspelledWord in misspelledWords) {
                 // Re-split per word because the HTML is rebuilt from these tokens only when a
                 // match is found.
                 string[] words = el.innerHTML.Split(seperatorTypes, StringSplitOptions.None);
