@@ -297,7 +297,7 @@ namespace TIP.UI
 		private void RefreshProjects(bool isNewServer)
 	    {
 	        Server server = Server;
-	        Caldelin.Config.IServerConfig c = server.Configuration;
+	        Caldelin.Config.IServerConfig config = server.Configuration;
 		    Project[] currentProjects;
 
             // Projects for a comment target come straight from the server API; otherwise the
@@ -308,9 +308,9 @@ namespace TIP.UI
             if (!IsHandleCreated)
                 CreateHandle();
             if (commentTarget_ == null)
-                currentProjects = c.GetProjects(perm_, Caldelin.RefreshMode.ASYNC, UpdateProjects);
+                currentProjects = config.GetProjects(perm_, Caldelin.RefreshMode.ASYNC, UpdateProjects);
             else
-                currentProjects = c.ServerAPI.GetProjectsForComment(commentTarget_);
+                currentProjects = config.ServerAPI.GetProjectsForComment(commentTarget_);
             // Applies whatever is available now, so the list fills immediately and is refreshed
             // again when the async result arrives.
             UpdateProjects(server, currentProjects, isNewServer);
