@@ -155,7 +155,7 @@ namespace TIP.UI
         /// field; the item already placed in EditToolStrip and its Click wiring stay with the old
         /// button.
         /// </summary>
-        public ToolStripButton BoldButtonAdvanced
+        public ToolStripButton BoldButtonEdit
         {
             get { return this.SimpleBold; }
             set { this.SimpleBold = value; }
@@ -217,7 +217,7 @@ namespace TIP.UI
 
         #region Simple button properties
         /// <summary>
-        /// Duplicates BoldButtonAdvanced; both point at the same field.
+        /// Duplicates BoldButtonEdit; both point at the same field.
         /// </summary>
         public ToolStripButton simpleBold
         {
