@@ -53,7 +53,7 @@ namespace TIP.UI.Table
 		/// </summary>
 		private bool hasBeenPasted;
 
-		public List<int> strRowList = new List<int>(1);
+		public List<int> intRowList = new List<int>(1);
 		public List<int> intColList = new List<int>(1);
 
 		#endregion
@@ -314,10 +314,10 @@ namespace TIP.UI.Table
                     else {
                         IfacesEnumsStructsClasses.IHTMLElementCollection elements = row.cells;
                         CalculateCellWidths(elements.length);
-                        object obj;
+                        object itemIndex;
                         for (int ci = 0; ci < elements.length; ci++) {
-                            obj = ci;
-                            var elem = elements.item(obj, obj) as IfacesEnumsStructsClasses.IHTMLTableCell;
+                            itemIndex = ci;
+                            var elem = elements.item(itemIndex, itemIndex) as IfacesEnumsStructsClasses.IHTMLTableCell;
                             if (elem != null) {
                                 if (ci + 1 == elements.length) {
                                     elem.width = this.m_lastcellwidth;
@@ -404,7 +404,7 @@ namespace TIP.UI.Table
 					}
 				}
 				n_CurrentIndex += n_Span;
-				IfacesEnumsStructsClasses.IHTMLElement element = this.NextSibiling(cell as IfacesEnumsStructsClasses.IHTMLDOMNode);
+				IfacesEnumsStructsClasses.IHTMLElement element = this.NextSibling(cell as IfacesEnumsStructsClasses.IHTMLDOMNode);
 				if (element != null)
 				{
 					cell = element as IfacesEnumsStructsClasses.IHTMLTableCell;
@@ -459,19 +459,19 @@ namespace TIP.UI.Table
 		{
 			int n_Spans = 0;
 			int n_Span;
-            object masterWIndex;
+            object itemIndex;
 			IfacesEnumsStructsClasses.IHTMLElementCollection columns = row.cells;
 			IfacesEnumsStructsClasses.IHTMLElement element = null;
 			string id = "";
-			int slaveWIndex = 0;
+			int cellsVisited = 0;
 			int colCount = 0;
 
             while (true) {
                 id = "Row" + rowNum.ToString() + " Col" + index.ToString();
 
-                masterWIndex = colCount;
-                var cell = columns.item(masterWIndex, masterWIndex) as IfacesEnumsStructsClasses.IHTMLTableCell;
-                slaveWIndex++;
+                itemIndex = colCount;
+                var cell = columns.item(itemIndex, itemIndex) as IfacesEnumsStructsClasses.IHTMLTableCell;
+                cellsVisited++;
                 // Running past the last cell means index is at or beyond the end of the row, so
                 // the new cell is appended.
                 if (cell == null) {
@@ -501,8 +501,8 @@ namespace TIP.UI.Table
 			CalculateCellWidths(columns.length);
 			for (int i = 0; i < columns.length; i++)
 			{
-                masterWIndex = i;
-				IfacesEnumsStructsClasses.IHTMLTableCell cell = columns.item(masterWIndex, masterWIndex) as IfacesEnumsStructsClasses.IHTMLTableCell;
+                itemIndex = i;
+				IfacesEnumsStructsClasses.IHTMLTableCell cell = columns.item(itemIndex, itemIndex) as IfacesEnumsStructsClasses.IHTMLTableCell;
 				if (cell != null)
 				{
 					if ((i + 1) == columns.length)
@@ -516,9 +516,9 @@ namespace TIP.UI.Table
 				}
 			}
 			// Cells after the insert point move one column to the right, so their "Col" numbers
-			// are raised by one. slaveWIndex counts the cells visited, which puts the first cell
+			// are raised by one. cellsVisited counts the cells visited, which puts the first cell
 			// to renumber just after the insert point.
-			for (int i = slaveWIndex; i < row.cells.length; i++)
+			for (int i = cellsVisited; i < row.cells.length; i++)
 			{
 				id = (this.Row_GetCell(row, i) as IfacesEnumsStructsClasses.IHTMLElement).id;
 				int segIndex = id.IndexOf(" ");
@@ -543,8 +543,8 @@ namespace TIP.UI.Table
 			{
 				return null;
 			}
-            object masterWIndex = index;
-            return columns.item(masterWIndex, masterWIndex) as IfacesEnumsStructsClasses.IHTMLTableCell;
+            object itemIndex = index;
+            return columns.item(itemIndex, itemIndex) as IfacesEnumsStructsClasses.IHTMLTableCell;
 		}
 		public IfacesEnumsStructsClasses.IHTMLTableRow GetParentRow(IfacesEnumsStructsClasses.IHTMLElement cellelem)
 		{
@@ -622,8 +622,8 @@ namespace TIP.UI.Table
 			{
 				return null;
 			}
-            object masterWIndex = rowindex;
-			var row = rows.item(masterWIndex, masterWIndex) as IfacesEnumsStructsClasses.IHTMLTableRow;
+            object itemIndex = rowindex;
+			var row = rows.item(itemIndex, itemIndex) as IfacesEnumsStructsClasses.IHTMLTableRow;
 			return row;
 		}
 
@@ -656,7 +656,7 @@ namespace TIP.UI.Table
 		/// Returns the next sibling that is an element, skipping text and comment nodes, or null
 		/// when there is none.
 		/// </summary>
-		public IfacesEnumsStructsClasses.IHTMLElement NextSibiling(IfacesEnumsStructsClasses.IHTMLDOMNode node)
+		public IfacesEnumsStructsClasses.IHTMLElement NextSibling(IfacesEnumsStructsClasses.IHTMLDOMNode node)
 		{
 			IfacesEnumsStructsClasses.IHTMLDOMNode curnode;
 			for (curnode = node; ; curnode = curnode.nextSibling)
@@ -849,7 +849,7 @@ namespace TIP.UI.Table
 			int colspan = 0;
 			int rowspan = 0;
 			string add = "";
-			strRowList.Clear();
+			intRowList.Clear();
 			intColList.Clear();
 
 			IHTMLTableCell MasterCell = SelectedCellList[0];
@@ -863,20 +863,20 @@ namespace TIP.UI.Table
 				int index = s.IndexOf(" ");
 
 				int s_rowNum = Convert.ToInt32((((IfacesEnumsStructsClasses.IHTMLElement)MasterCell).id).Substring(3, index - 2));
-				strRowList.Add(s_rowNum);
+				intRowList.Add(s_rowNum);
 				for (int i = 1; i < SelectedCellList.Count; i++)
 				{
 					if (SelectedCellList[i].rowSpan != 1)
 						return false;
-					string ssdads = ((IfacesEnumsStructsClasses.IHTMLElement)SelectedCellList[i]).id;
-					int ssIndex = ssdads.IndexOf(" ");
+					string cellId = ((IfacesEnumsStructsClasses.IHTMLElement)SelectedCellList[i]).id;
+					int ssIndex = cellId.IndexOf(" ");
 
 					int currentSelectedCellRowNumber = Convert.ToInt32((((IfacesEnumsStructsClasses.IHTMLElement)SelectedCellList[i]).id).Substring(3, index - 2));
-					strRowList.Add(currentSelectedCellRowNumber);
+					intRowList.Add(currentSelectedCellRowNumber);
 					//check with all the stotred rows
-					for (int loop = 0; loop < strRowList.Count; loop++)
+					for (int loop = 0; loop < intRowList.Count; loop++)
 					{
-						if (currentSelectedCellRowNumber != strRowList[loop])
+						if (currentSelectedCellRowNumber != intRowList[loop])
 							return false;
 					}
 				}
@@ -947,7 +947,7 @@ namespace TIP.UI.Table
 				int index = s.IndexOf(" ");
 
 				int s_rowNum = Convert.ToInt32(s.Substring(3, index - 2));
-				strRowList.Add(s_rowNum);
+				intRowList.Add(s_rowNum);
 				int s_colNum = Convert.ToInt32(s.Substring(index + 4));
 				intColList.Add(s_colNum);
 				for (int i = 1; i < SelectedCellList.Count; i++)
@@ -971,8 +971,8 @@ namespace TIP.UI.Table
 
 
 					int currentSelectedCellRowNumber = Convert.ToInt32(ss.Substring(3, index - 2));
-					strRowList.Add(currentSelectedCellRowNumber);
-					if (strRowList[i - 1] != currentSelectedCellRowNumber && (SelectedCellList[i - 1].rowSpan + strRowList[i - 1]) != currentSelectedCellRowNumber)
+					intRowList.Add(currentSelectedCellRowNumber);
+					if (intRowList[i - 1] != currentSelectedCellRowNumber && (SelectedCellList[i - 1].rowSpan + intRowList[i - 1]) != currentSelectedCellRowNumber)
 						return false;
 				}
 
@@ -984,21 +984,21 @@ namespace TIP.UI.Table
 
 				// Removes each of the other selected cells from its own row, since the enlarged
 				// rowSpan of the first cell now covers those rows.
-				int row = 0;
-				foreach (IHTMLTableRow row1 in curTable.rows)
+				int r = 0;
+				foreach (IHTMLTableRow row in curTable.rows)
 				{
 					for (int i = 1; i < SelctedCellRowIndexArray.Count; i++)
 					{
 						if (SelctedCellRowIndexArray[i] != 0)
 						{
-							if (row == SelctedCellRowIndexArray[i])
+							if (r == SelctedCellRowIndexArray[i])
 							{
-								row1.deleteCell(SelectedCellList[i].cellIndex);
+								row.deleteCell(SelectedCellList[i].cellIndex);
 
 							}
 						}
 					}
-					row++;
+					r++;
 				}
 
 				SelectedCellList.Clear();
@@ -1041,20 +1041,20 @@ namespace TIP.UI.Table
             }
             else if (cell.colSpan > 1)
             {
-                int i2 = cell.colSpan;
-                IfacesEnumsStructsClasses.IHTMLTableRow row2 = table.insertRow(rowIndex) as IfacesEnumsStructsClasses.IHTMLTableRow;
-                if (row2 == null)
+                int span = cell.colSpan;
+                IfacesEnumsStructsClasses.IHTMLTableRow newRow = table.insertRow(rowIndex) as IfacesEnumsStructsClasses.IHTMLTableRow;
+                if (newRow == null)
                 {
                     return;
                 }
                 // The new row has one cell for each column the spanned cell covered, plus every
                 // other cell. For example, 3 cells where one has colSpan 3 gives 3 + 3 - 1 = 5
                 // cells.
-                int current = i2 + row.cells.length - 1;
-                CalculateCellWidths(current);
-                for (int k = 0; k < current; k++)
+                int cellCount = span + row.cells.length - 1;
+                CalculateCellWidths(cellCount);
+                for (int k = 0; k < cellCount; k++)
                 {
-                    IfacesEnumsStructsClasses.IHTMLElement element = row2.insertCell(-1) as IfacesEnumsStructsClasses.IHTMLElement;
+                    IfacesEnumsStructsClasses.IHTMLElement element = newRow.insertCell(-1) as IfacesEnumsStructsClasses.IHTMLElement;
                     if (element != null)
                     {
                         element.id = "Row" + rowIndex.ToString() + " Col" + k.ToString();
@@ -1066,7 +1066,7 @@ namespace TIP.UI.Table
                             tableCell.colSpan = 1;
                             tableCell.rowSpan = 1;
                         }
-                        else if ((k > colIndex) && (k <= colIndex + (i2 - 1)))
+                        else if ((k > colIndex) && (k <= colIndex + (span - 1)))
                         {
                             element.innerHTML = "&nbsp;";
                             tableCell.colSpan = 1;
@@ -1080,13 +1080,13 @@ namespace TIP.UI.Table
                         }
                         else if (k > colIndex)
                         {
-                            // Cells to the right of the split are shifted by i2 - 1 positions, so
-                            // each takes its content from the cell that was i2 - 1 places earlier
+                            // Cells to the right of the split are shifted by span - 1 positions, so
+                            // each takes its content from the cell that was span - 1 places earlier
                             // in the old row.
-                            element.innerHTML = (Row_GetCell(row, k - (i2 - 1)) as IfacesEnumsStructsClasses.IHTMLElement).innerHTML;
+                            element.innerHTML = (Row_GetCell(row, k - (span - 1)) as IfacesEnumsStructsClasses.IHTMLElement).innerHTML;
 
-                            tableCell.colSpan = (Row_GetCell(row, k - (i2 - 1))).colSpan;
-                            tableCell.rowSpan = (Row_GetCell(row, k - (i2 - 1))).rowSpan;
+                            tableCell.colSpan = (Row_GetCell(row, k - (span - 1))).colSpan;
+                            tableCell.rowSpan = (Row_GetCell(row, k - (span - 1))).rowSpan;
 
                         }
                     }
@@ -1119,17 +1119,17 @@ namespace TIP.UI.Table
 		/// </summary>
 		public void AddRowSpan(int rowNum)
 		{
-			int row = 0;
-            foreach (IfacesEnumsStructsClasses.IHTMLTableRow rw in this.curTable.rows) {
-                if (row >= rowNum) {
+			int r = 0;
+            foreach (IfacesEnumsStructsClasses.IHTMLTableRow row in this.curTable.rows) {
+                if (r >= rowNum) {
                     break;
                 }
                 else
                 {
-                    foreach (IfacesEnumsStructsClasses.IHTMLTableCell celitem in rw.cells)
-                        if (celitem.rowSpan > 1 && row + celitem.rowSpan > rowNum)
+                    foreach (IfacesEnumsStructsClasses.IHTMLTableCell celitem in row.cells)
+                        if (celitem.rowSpan > 1 && r + celitem.rowSpan > rowNum)
                             celitem.rowSpan = celitem.rowSpan + 1;
-                    row++;
+                    r++;
                 }
             }
 		}
