@@ -119,7 +119,7 @@ namespace TIP.UI.Table
 			this.colIndex = cell.cellIndex;
 		}
 
-		//Customized functions created for adding a new a new HTMLTable
+		// Builds a new table and pastes it at the selection.
 		public IfacesEnumsStructsClasses.IHTMLTable AppendTable(int colnum, int rownum, int bordersize, string alignment, int cellpadding, int cellspacing, string widthpercentage, int widthpixel, string backcolor, string bordercolor, int id)
 		{
 			IfacesEnumsStructsClasses.IHTMLElement insertTable = (IfacesEnumsStructsClasses.IHTMLElement)browser.Doc.createElement("table");
@@ -623,8 +623,7 @@ namespace TIP.UI.Table
 				return null;
 			}
             object itemIndex = rowindex;
-			var row = rows.item(itemIndex, itemIndex) as IfacesEnumsStructsClasses.IHTMLTableRow;
-			return row;
+			return rows.item(itemIndex, itemIndex) as IfacesEnumsStructsClasses.IHTMLTableRow;
 		}
 
 		/// <summary>
@@ -682,7 +681,7 @@ namespace TIP.UI.Table
 		public IfacesEnumsStructsClasses.IHTMLElement PreviousSibling(IfacesEnumsStructsClasses.IHTMLDOMNode node)
 		{
 			IfacesEnumsStructsClasses.IHTMLDOMNode curnode;
-			for (curnode = node as IfacesEnumsStructsClasses.IHTMLDOMNode; ; curnode = curnode.previousSibling)
+			for (curnode = node; ; curnode = curnode.previousSibling)
 			{
 				IfacesEnumsStructsClasses.IHTMLDOMNode nextNode = curnode.previousSibling;
 				if (nextNode == null)
