@@ -579,23 +579,23 @@ namespace TIP.Widget
                                 
                                 Label lDim = new Label();
                                 TextBoxEx tDim = new TextBoxEx();
-                                TextBoxEx txtWidth = new TextBoxEx();
                                 TextBoxEx txtHeight = new TextBoxEx();
+                                TextBoxEx txtWidth = new TextBoxEx();
                                 TextBoxEx tDim2 = new TextBoxEx();
 
                                 pan.Controls.Add(lDim);
                                 pan.Controls.Add(tDim);
                                 pan.Controls.Add(tDim2);
-                                pan.Controls.Add(txtHeight);
                                 pan.Controls.Add(txtWidth);
-
-                                txtHeight.BorderStyle = BorderStyle.Fixed3D;
-                                txtHeight.ScrollBars = ScrollBars.None;
-                                txtHeight.Width = 50;
+                                pan.Controls.Add(txtHeight);
 
                                 txtWidth.BorderStyle = BorderStyle.Fixed3D;
                                 txtWidth.ScrollBars = ScrollBars.None;
                                 txtWidth.Width = 50;
+
+                                txtHeight.BorderStyle = BorderStyle.Fixed3D;
+                                txtHeight.ScrollBars = ScrollBars.None;
+                                txtHeight.Width = 50;
 
                                 lDim.AutoSize = true;
                                 lDim.ForeColor = Color.CornflowerBlue;
@@ -615,17 +615,17 @@ namespace TIP.Widget
                                 tDim2.Text = "px";
 
                                 lDim.Location = new Point(3,5);
-                                txtHeight.Location = new Point( lDim.Location.X + lDim.Width + 3 ,3);
-                                tDim.Location = new Point( txtHeight.Location.X + txtHeight.Width  ,5);
-                                txtWidth.Location = new Point (tDim.Location.X + tDim.Width  ,3);
-                                tDim2.Location = new Point(txtWidth.Location.X + txtWidth.Width  ,5) ;
+                                txtWidth.Location = new Point( lDim.Location.X + lDim.Width + 3 ,3);
+                                tDim.Location = new Point( txtWidth.Location.X + txtWidth.Width  ,5);
+                                txtHeight.Location = new Point (tDim.Location.X + tDim.Width  ,3);
+                                tDim2.Location = new Point(txtHeight.Location.X + txtHeight.Width  ,5) ;
 
                                 pan.Height = lDim.Location.Y + lDim.Height + 5;
 
-                                pan.WidthDim = txtHeight;
-                                pan.HeightDim = txtWidth;
-                                txtHeight.TabStop = true;
+                                pan.WidthDim = txtWidth;
+                                pan.HeightDim = txtHeight;
                                 txtWidth.TabStop = true;
+                                txtHeight.TabStop = true;
                                 break;
 
                             case "LargeTextEntry":
@@ -1921,23 +1921,23 @@ namespace TIP.Widget
                             case "Dimensions":
                                 Label lDim = new Label();
                                 TextBoxEx tDim = new TextBoxEx();
-                                TextBoxEx txtWidth = new TextBoxEx();
                                 TextBoxEx txtHeight = new TextBoxEx();
+                                TextBoxEx txtWidth = new TextBoxEx();
                                 TextBoxEx tDim2 = new TextBoxEx();
 
                                 pan.Controls.Add(lDim);
                                 pan.Controls.Add(tDim);
                                 pan.Controls.Add(tDim2);
-                                pan.Controls.Add(txtHeight);
                                 pan.Controls.Add(txtWidth);
-
-                                txtHeight.BorderStyle = BorderStyle.Fixed3D;
-                                txtHeight.ScrollBars = ScrollBars.None;
-                                txtHeight.Width = 50;
+                                pan.Controls.Add(txtHeight);
 
                                 txtWidth.BorderStyle = BorderStyle.Fixed3D;
                                 txtWidth.ScrollBars = ScrollBars.None;
                                 txtWidth.Width = 50;
+
+                                txtHeight.BorderStyle = BorderStyle.Fixed3D;
+                                txtHeight.ScrollBars = ScrollBars.None;
+                                txtHeight.Width = 50;
 
                                 lDim.AutoSize = true;
                                 lDim.ForeColor = Color.CornflowerBlue;
@@ -1957,10 +1957,10 @@ namespace TIP.Widget
                                 tDim2.Text = "px";
 
                                 lDim.Location = new Point(3, 5);
-                                txtHeight.Location = new Point(lDim.Location.X + lDim.Width + 3, 3);
-                                tDim.Location = new Point(txtHeight.Location.X + txtHeight.Width, 5);
-                                txtWidth.Location = new Point(tDim.Location.X + tDim.Width, 3);
-                                tDim2.Location = new Point(txtWidth.Location.X + txtWidth.Width, 5);
+                                txtWidth.Location = new Point(lDim.Location.X + lDim.Width + 3, 3);
+                                tDim.Location = new Point(txtWidth.Location.X + txtWidth.Width, 5);
+                                txtHeight.Location = new Point(tDim.Location.X + tDim.Width, 3);
+                                tDim2.Location = new Point(txtHeight.Location.X + txtHeight.Width, 5);
 
                                 pan.Height = lDim.Location.Y + lDim.Height + 5;
 
@@ -1968,12 +1968,12 @@ namespace TIP.Widget
                                 // OkayButton_Click writes first, so the pair comes back in the
                                 // same order. Both entries are null when no WxH token was found,
                                 // and the boxes then stay empty.
-                                txtHeight.Text = Dims[0];
-                                txtWidth.Text = Dims[1];
-                                txtHeight.TabStop = true;
+                                txtWidth.Text = Dims[0];
+                                txtHeight.Text = Dims[1];
                                 txtWidth.TabStop = true;
-                                pan.WidthDim = txtHeight;
-                                pan.HeightDim = txtWidth;
+                                txtHeight.TabStop = true;
+                                pan.WidthDim = txtWidth;
+                                pan.HeightDim = txtHeight;
                                 break;
 
 
