@@ -680,9 +680,9 @@ namespace TIP.Widget
 
                             case "ColorPicker":
                                 
-                                 TextBoxEx tHex = new TextBoxEx();
+                                 TextBoxEx tColorRt = new TextBoxEx();
                                 Label labColor = new Label();
-                                TextBoxEx tb3 = new TextBoxEx();
+                                TextBoxEx tColor = new TextBoxEx();
                                 foreach (XmlNode n in node.ChildNodes)
                                 {
                                     if (n.Name == "lb")
@@ -696,17 +696,17 @@ namespace TIP.Widget
                                     }
                                     else if (n.Name == "rt")
                                     {
-                                        tHex.ReadOnly = true;
-                                        tHex.BorderStyle = BorderStyle.None;
-                                        tHex.TabStop = false;
-                                        tHex.Text = n.InnerText;
+                                        tColorRt.ReadOnly = true;
+                                        tColorRt.BorderStyle = BorderStyle.None;
+                                        tColorRt.TabStop = false;
+                                        tColorRt.Text = n.InnerText;
 
-                                        pan.Controls.Add(tHex);
-                                        tHex.Width = pan.Width - 20;
+                                        pan.Controls.Add(tColorRt);
+                                        tColorRt.Width = pan.Width - 20;
 
-                                        tHex.ScrollBars = ScrollBars.None;
-                                        tHex.Height = tHex.LineCount * 15;
-                                        tHex.Location = new Point(3, labColor.Location.Y + labColor.Height + 5);
+                                        tColorRt.ScrollBars = ScrollBars.None;
+                                        tColorRt.Height = tColorRt.LineCount * 15;
+                                        tColorRt.Location = new Point(3, labColor.Location.Y + labColor.Height + 5);
                                     }
                                 }
 
@@ -715,24 +715,24 @@ namespace TIP.Widget
                                 pb.Size = new System.Drawing.Size(20, 20);
                                 pb.Click += new EventHandler(picBox_Click);
 
-                                pb.Location = new System.Drawing.Point(3, tHex.Location.Y + tHex.Height + 5);
+                                pb.Location = new System.Drawing.Point(3, tColorRt.Location.Y + tColorRt.Height + 5);
                                 pb.BorderStyle = BorderStyle.FixedSingle;
                                 pb.BackColor = System.Drawing.Color.Transparent;
                                 pb.BackColorChanged += new EventHandler(picBox_BackColorChanged);
 
-                                tb3.BorderStyle = BorderStyle.Fixed3D;
-                                tb3.ScrollBars = ScrollBars.None;
-                                tb3.IDtype = "Color";
-                                tb3.ReadOnly = false;
-                                tb3.KeyPress += new KeyPressEventHandler(input2_KeyPress);
-                                tb3.KeyDown += new KeyEventHandler(input2_KeyDown);
-                                tb3.LostFocus += new EventHandler(input2_LostFocus);
-                                tb3.KeyUp += new KeyEventHandler(input2_KeyUp);
+                                tColor.BorderStyle = BorderStyle.Fixed3D;
+                                tColor.ScrollBars = ScrollBars.None;
+                                tColor.IDtype = "Color";
+                                tColor.ReadOnly = false;
+                                tColor.KeyPress += new KeyPressEventHandler(input2_KeyPress);
+                                tColor.KeyDown += new KeyEventHandler(input2_KeyDown);
+                                tColor.LostFocus += new EventHandler(input2_LostFocus);
+                                tColor.KeyUp += new KeyEventHandler(input2_KeyUp);
 
-                                pan.Controls.Add(tb3);
-                                tb3.Width = 200;
-                                tb3.Location = new Point(pb.Location.X + pb.Width + 10, pb.Location.Y );
-                                pan.Height = tb3.Location.Y + tb3.Height + 5;
+                                pan.Controls.Add(tColor);
+                                tColor.Width = 200;
+                                tColor.Location = new Point(pb.Location.X + pb.Width + 10, pb.Location.Y );
+                                pan.Height = tColor.Location.Y + tColor.Height + 5;
                                 
                                 // cp is one palette for the whole form. Each ColorPicker panel
                                 // points it at its own picture box, so it ends up tied to the last
@@ -741,7 +741,7 @@ namespace TIP.Widget
                                 cp.DefaultCol = System.Drawing.Color.Transparent;
                                 cp.Visible = false;
                                 cp.Location = pb.Location;
-                                pan.RegText = tb3;
+                                pan.RegText = tColor;
                                 splitContainer1.Panel1.Controls.Add(cp);
                                 
                                 break;
@@ -1980,7 +1980,7 @@ namespace TIP.Widget
                             case "LargeTextEntry":
                                 TextBoxEx tRt = new TextBoxEx();
                                 Label lLB = new Label();
-                                TextBoxEx t3 = new TextBoxEx();
+                                TextBoxEx tLarge = new TextBoxEx();
 
                                 foreach (XmlNode n in node.ChildNodes)
                                 {
@@ -2007,27 +2007,27 @@ namespace TIP.Widget
                                         tRt.Location = new Point(3, lLB.Location.Y + lLB.Height + 5);
                                     }
                                 }
-                                t3.BorderStyle = BorderStyle.Fixed3D;
-                                t3.ScrollBars = ScrollBars.Vertical;
-                                t3.IDtype = "UnsupportMSG";
-                                pan.Controls.Add(t3);
-                                t3.Width = pan.Width - 20;
-                                t3.Height = 150;
-                                t3.Location = new Point(3, tRt.Location.Y + ((tRt.LineCount + 1) * 15));
+                                tLarge.BorderStyle = BorderStyle.Fixed3D;
+                                tLarge.ScrollBars = ScrollBars.Vertical;
+                                tLarge.IDtype = "UnsupportMSG";
+                                pan.Controls.Add(tLarge);
+                                tLarge.Width = pan.Width - 20;
+                                tLarge.Height = 150;
+                                tLarge.Location = new Point(3, tRt.Location.Y + ((tRt.LineCount + 1) * 15));
 
                                 if (existent)
                                 {
-                                    t3.Text = ListOfVals[location].Replace("\\'", "'"); ;
+                                    tLarge.Text = ListOfVals[location].Replace("\\'", "'"); ;
                                 }
 
-                                pan.Height = t3.Location.Y + t3.Height + 20;
+                                pan.Height = tLarge.Location.Y + tLarge.Height + 20;
 
-                                pan.RegText = t3;
+                                pan.RegText = tLarge;
                                 break;
 
                             case "ColorPicker":
 
-                                TextBoxEx tHex = new TextBoxEx();
+                                TextBoxEx tColorRt = new TextBoxEx();
                                 Label labColor = new Label();
                                 TextBoxEx tColor = new TextBoxEx();
                                 foreach (XmlNode n in node.ChildNodes)
@@ -2043,17 +2043,17 @@ namespace TIP.Widget
                                     }
                                     else if (n.Name == "rt")
                                     {
-                                        tHex.ReadOnly = true;
-                                        tHex.BorderStyle = BorderStyle.None;
-                                        tHex.TabStop = false;
-                                        tHex.Text = n.InnerText;
+                                        tColorRt.ReadOnly = true;
+                                        tColorRt.BorderStyle = BorderStyle.None;
+                                        tColorRt.TabStop = false;
+                                        tColorRt.Text = n.InnerText;
 
-                                        pan.Controls.Add(tHex);
-                                        tHex.Width = pan.Width - 20;
+                                        pan.Controls.Add(tColorRt);
+                                        tColorRt.Width = pan.Width - 20;
 
-                                        tHex.ScrollBars = ScrollBars.None;
-                                        tHex.Height = tHex.LineCount * 15;
-                                        tHex.Location = new Point(3, labColor.Location.Y + labColor.Height + 5);
+                                        tColorRt.ScrollBars = ScrollBars.None;
+                                        tColorRt.Height = tColorRt.LineCount * 15;
+                                        tColorRt.Location = new Point(3, labColor.Location.Y + labColor.Height + 5);
                                     }
                                 }
 
@@ -2062,7 +2062,7 @@ namespace TIP.Widget
                                 pb.Size = new System.Drawing.Size(20, 20);
                                 pb.Click += new EventHandler(picBox_Click);
 
-                                pb.Location = new System.Drawing.Point(3, tHex.Location.Y + tHex.Height + 5);
+                                pb.Location = new System.Drawing.Point(3, tColorRt.Location.Y + tColorRt.Height + 5);
                                 pb.BorderStyle = BorderStyle.FixedSingle;
                                 pb.BackColor = System.Drawing.Color.Transparent;
                                 pb.BackColorChanged += new EventHandler(picBox_BackColorChanged);
