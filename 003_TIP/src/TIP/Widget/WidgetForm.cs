@@ -1107,7 +1107,7 @@ namespace TIP.Widget
         /// its new number without a duplicate check; a referenced number is added only if absent.
         /// PosterMovie sources are not recorded here.
         /// </summary>
-        public List<int> WidList
+        public List<int> AttachmentNumbers
         {
             get
             {
@@ -2166,16 +2166,16 @@ namespace TIP.Widget
                         // so the segment ends where the next listed name begins.
                         posSpace.Add(caldelin_rs.IndexOf(" " + s2));
                     }
-                    int shortestLength = int.MaxValue;
+                    int nextStart = int.MaxValue;
                     foreach (int i in posSpace)
                     {
-                        if (i > start && i < shortestLength)
+                        if (i > start && i < nextStart)
                         {
-                            shortestLength = i;
+                            nextStart = i;
                         }
                     }
                     // No listed name follows, so the value runs to the end of the text.
-                    if (shortestLength == int.MaxValue)
+                    if (nextStart == int.MaxValue)
                     {
 
                         this.Values.Add(caldelin_rs.Substring(start));//from location to end, starting value only
@@ -2184,9 +2184,9 @@ namespace TIP.Widget
                     }
                     else
                     {
-                        this.Values.Add(caldelin_rs.Substring(start, shortestLength - start));//shortestLength - start
+                        this.Values.Add(caldelin_rs.Substring(start, nextStart - start));//nextStart - start
 
-                        caldelin_rs = caldelin_rs.Remove(start, shortestLength - start);// (start, end-start)
+                        caldelin_rs = caldelin_rs.Remove(start, nextStart - start);// (start, end-start)
                     }
 
                 }
@@ -2254,7 +2254,7 @@ namespace TIP.Widget
             String rightMost = "";
 
 
-            int width = 0;
+            int lastSpace = 0;
 
             pathAndDim = pathAndDim.Trim();
             if (pathAndDim.Contains(" "))//must Have width and height
@@ -2262,12 +2262,12 @@ namespace TIP.Widget
                 if (pathAndDim.EndsWith("0") || pathAndDim.EndsWith("1") || pathAndDim.EndsWith("2") || pathAndDim.EndsWith("3") || pathAndDim.EndsWith("4") || pathAndDim.EndsWith("5") || pathAndDim.EndsWith("6") || pathAndDim.EndsWith("7") || pathAndDim.EndsWith("8") || pathAndDim.EndsWith("9"))
                 {
 
-                    // width holds the index of the last space. Every failed check below returns
+                    // lastSpace holds the index of the last space. Every failed check below returns
                     // early, so reaching the end with it non-zero means the token was accepted.
                     // After the Trim above, the last space can't be at index 0.
-                    width = pathAndDim.LastIndexOf(" ");
+                    lastSpace = pathAndDim.LastIndexOf(" ");
                     // rightMost keeps the leading space; the Trim calls below remove it.
-                    rightMost = pathAndDim.Substring(width);
+                    rightMost = pathAndDim.Substring(lastSpace);
                     String[] delim = { "x" };
                     String[] twoParts = rightMost.Split(delim, StringSplitOptions.None);
                     if (twoParts.Length == 2)
@@ -2292,9 +2292,9 @@ namespace TIP.Widget
                 }
             }
             // Removing from the last space also drops that space.
-            if (width != 0)
+            if (lastSpace != 0)
             {
-                return pathAndDim.Remove(width);
+                return pathAndDim.Remove(lastSpace);
             }
             return pathAndDim;
         }
