@@ -301,7 +301,6 @@ namespace TIP.Widget
                 {
                     ComboBox cb = c as ComboBox;
 
-                    cb = c as ComboBox;
                     cb.Location = new Point(newLab2.Location.X + newLab2.Width, 3);
                     cb.Visible = false;
                 }
@@ -817,7 +816,7 @@ namespace TIP.Widget
 
         private void input2_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == 13)
+            if (e.KeyChar == (char)Keys.Return)
             {
 
                 e.Handled = true;
@@ -1433,7 +1432,7 @@ namespace TIP.Widget
         }
 
 
-        #region New Code for Edit Widget
+        #region Edit Widget
 
         /// <summary>
         /// Reports whether any Panel's settings name the type Dimensions. The path is loaded as
@@ -1441,12 +1440,10 @@ namespace TIP.Widget
         /// </summary>
         private bool DimIncluded(String path)
         {
-            String path2 = path;
-
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
 
-            doc.Load(path2);
+            doc.Load(path);
 
             XmlNode root = doc.FirstChild;
             XmlNodeList list = root.ChildNodes;
@@ -1481,12 +1478,10 @@ namespace TIP.Widget
         /// </summary>
         private bool SrcIncluded(String path)
         {
-            String path2 = path;
-
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
 
-            doc.Load(path2);
+            doc.Load(path);
 
             XmlNode root = doc.FirstChild;
             XmlNodeList list = root.ChildNodes;
