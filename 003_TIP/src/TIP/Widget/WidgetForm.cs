@@ -322,13 +322,11 @@ namespace TIP.Widget
         {
             try
             {
-                String path = XmlSheet;
-
                 XmlDocument doc = new XmlDocument();
                 // With a null resolver, DTDs and external entities are not fetched while loading.
                 doc.XmlResolver = null;
 
-                doc.Load(path);
+                doc.Load(XmlSheet);
 
                 // The root element must come first. If an XML declaration or a comment leads,
                 // FirstChild is that node, it has no children and no panel is built.
@@ -1524,12 +1522,11 @@ namespace TIP.Widget
                 // The field is updated too, because SrcIncluded(xmlSheet) below loads the template
                 // again and needs the extension. readXML loads its path exactly as passed.
                 xmlSheet = XmlSheet;
-                String path = XmlSheet;
 
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
 
-                doc.Load(path);
+                doc.Load(XmlSheet);
 
                 // The root element must come first; if a declaration or comment leads, no panel is
                 // built.
