@@ -301,7 +301,6 @@ namespace TIP.Widget
                 {
                     ComboBox cb = c as ComboBox;
 
-                    cb = c as ComboBox;
                     cb.Location = new Point(newLab2.Location.X + newLab2.Width, 3);
                     cb.Visible = false;
                 }
@@ -323,13 +322,11 @@ namespace TIP.Widget
         {
             try
             {
-                String path = XmlSheet;
-
                 XmlDocument doc = new XmlDocument();
                 // With a null resolver, DTDs and external entities are not fetched while loading.
                 doc.XmlResolver = null;
 
-                doc.Load(path);
+                doc.Load(XmlSheet);
 
                 // The root element must come first. If an XML declaration or a comment leads,
                 // FirstChild is that node, it has no children and no panel is built.
@@ -579,23 +576,23 @@ namespace TIP.Widget
                                 
                                 Label lDim = new Label();
                                 TextBoxEx tDim = new TextBoxEx();
-                                TextBoxEx txtWidth = new TextBoxEx();
                                 TextBoxEx txtHeight = new TextBoxEx();
+                                TextBoxEx txtWidth = new TextBoxEx();
                                 TextBoxEx tDim2 = new TextBoxEx();
 
                                 pan.Controls.Add(lDim);
                                 pan.Controls.Add(tDim);
                                 pan.Controls.Add(tDim2);
-                                pan.Controls.Add(txtHeight);
                                 pan.Controls.Add(txtWidth);
-
-                                txtHeight.BorderStyle = BorderStyle.Fixed3D;
-                                txtHeight.ScrollBars = ScrollBars.None;
-                                txtHeight.Width = 50;
+                                pan.Controls.Add(txtHeight);
 
                                 txtWidth.BorderStyle = BorderStyle.Fixed3D;
                                 txtWidth.ScrollBars = ScrollBars.None;
                                 txtWidth.Width = 50;
+
+                                txtHeight.BorderStyle = BorderStyle.Fixed3D;
+                                txtHeight.ScrollBars = ScrollBars.None;
+                                txtHeight.Width = 50;
 
                                 lDim.AutoSize = true;
                                 lDim.ForeColor = Color.CornflowerBlue;
@@ -615,17 +612,17 @@ namespace TIP.Widget
                                 tDim2.Text = "px";
 
                                 lDim.Location = new Point(3,5);
-                                txtHeight.Location = new Point( lDim.Location.X + lDim.Width + 3 ,3);
-                                tDim.Location = new Point( txtHeight.Location.X + txtHeight.Width  ,5);
-                                txtWidth.Location = new Point (tDim.Location.X + tDim.Width  ,3);
-                                tDim2.Location = new Point(txtWidth.Location.X + txtWidth.Width  ,5) ;
+                                txtWidth.Location = new Point( lDim.Location.X + lDim.Width + 3 ,3);
+                                tDim.Location = new Point( txtWidth.Location.X + txtWidth.Width  ,5);
+                                txtHeight.Location = new Point (tDim.Location.X + tDim.Width  ,3);
+                                tDim2.Location = new Point(txtHeight.Location.X + txtHeight.Width  ,5) ;
 
                                 pan.Height = lDim.Location.Y + lDim.Height + 5;
 
-                                pan.WidthDim = txtHeight;
-                                pan.HeightDim = txtWidth;
-                                txtHeight.TabStop = true;
+                                pan.WidthDim = txtWidth;
+                                pan.HeightDim = txtHeight;
                                 txtWidth.TabStop = true;
+                                txtHeight.TabStop = true;
                                 break;
 
                             case "LargeTextEntry":
@@ -680,9 +677,9 @@ namespace TIP.Widget
 
                             case "ColorPicker":
                                 
-                                 TextBoxEx tHex = new TextBoxEx();
+                                 TextBoxEx tColorRt = new TextBoxEx();
                                 Label labColor = new Label();
-                                TextBoxEx tb3 = new TextBoxEx();
+                                TextBoxEx tColor = new TextBoxEx();
                                 foreach (XmlNode n in node.ChildNodes)
                                 {
                                     if (n.Name == "lb")
@@ -696,17 +693,17 @@ namespace TIP.Widget
                                     }
                                     else if (n.Name == "rt")
                                     {
-                                        tHex.ReadOnly = true;
-                                        tHex.BorderStyle = BorderStyle.None;
-                                        tHex.TabStop = false;
-                                        tHex.Text = n.InnerText;
+                                        tColorRt.ReadOnly = true;
+                                        tColorRt.BorderStyle = BorderStyle.None;
+                                        tColorRt.TabStop = false;
+                                        tColorRt.Text = n.InnerText;
 
-                                        pan.Controls.Add(tHex);
-                                        tHex.Width = pan.Width - 20;
+                                        pan.Controls.Add(tColorRt);
+                                        tColorRt.Width = pan.Width - 20;
 
-                                        tHex.ScrollBars = ScrollBars.None;
-                                        tHex.Height = tHex.LineCount * 15;
-                                        tHex.Location = new Point(3, labColor.Location.Y + labColor.Height + 5);
+                                        tColorRt.ScrollBars = ScrollBars.None;
+                                        tColorRt.Height = tColorRt.LineCount * 15;
+                                        tColorRt.Location = new Point(3, labColor.Location.Y + labColor.Height + 5);
                                     }
                                 }
 
@@ -715,24 +712,24 @@ namespace TIP.Widget
                                 pb.Size = new System.Drawing.Size(20, 20);
                                 pb.Click += new EventHandler(picBox_Click);
 
-                                pb.Location = new System.Drawing.Point(3, tHex.Location.Y + tHex.Height + 5);
+                                pb.Location = new System.Drawing.Point(3, tColorRt.Location.Y + tColorRt.Height + 5);
                                 pb.BorderStyle = BorderStyle.FixedSingle;
                                 pb.BackColor = System.Drawing.Color.Transparent;
                                 pb.BackColorChanged += new EventHandler(picBox_BackColorChanged);
 
-                                tb3.BorderStyle = BorderStyle.Fixed3D;
-                                tb3.ScrollBars = ScrollBars.None;
-                                tb3.IDtype = "Color";
-                                tb3.ReadOnly = false;
-                                tb3.KeyPress += new KeyPressEventHandler(input2_KeyPress);
-                                tb3.KeyDown += new KeyEventHandler(input2_KeyDown);
-                                tb3.LostFocus += new EventHandler(input2_LostFocus);
-                                tb3.KeyUp += new KeyEventHandler(input2_KeyUp);
+                                tColor.BorderStyle = BorderStyle.Fixed3D;
+                                tColor.ScrollBars = ScrollBars.None;
+                                tColor.IDtype = "Color";
+                                tColor.ReadOnly = false;
+                                tColor.KeyPress += new KeyPressEventHandler(input2_KeyPress);
+                                tColor.KeyDown += new KeyEventHandler(input2_KeyDown);
+                                tColor.LostFocus += new EventHandler(input2_LostFocus);
+                                tColor.KeyUp += new KeyEventHandler(input2_KeyUp);
 
-                                pan.Controls.Add(tb3);
-                                tb3.Width = 200;
-                                tb3.Location = new Point(pb.Location.X + pb.Width + 10, pb.Location.Y );
-                                pan.Height = tb3.Location.Y + tb3.Height + 5;
+                                pan.Controls.Add(tColor);
+                                tColor.Width = 200;
+                                tColor.Location = new Point(pb.Location.X + pb.Width + 10, pb.Location.Y );
+                                pan.Height = tColor.Location.Y + tColor.Height + 5;
                                 
                                 // cp is one palette for the whole form. Each ColorPicker panel
                                 // points it at its own picture box, so it ends up tied to the last
@@ -741,7 +738,7 @@ namespace TIP.Widget
                                 cp.DefaultCol = System.Drawing.Color.Transparent;
                                 cp.Visible = false;
                                 cp.Location = pb.Location;
-                                pan.RegText = tb3;
+                                pan.RegText = tColor;
                                 splitContainer1.Panel1.Controls.Add(cp);
                                 
                                 break;
@@ -817,7 +814,7 @@ namespace TIP.Widget
 
         private void input2_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == 13)
+            if (e.KeyChar == (char)Keys.Return)
             {
 
                 e.Handled = true;
@@ -1107,7 +1104,7 @@ namespace TIP.Widget
         /// its new number without a duplicate check; a referenced number is added only if absent.
         /// PosterMovie sources are not recorded here.
         /// </summary>
-        public List<int> WidList
+        public List<int> AttachmentNumbers
         {
             get
             {
@@ -1433,7 +1430,7 @@ namespace TIP.Widget
         }
 
 
-        #region New Code for Edit Widget
+        #region Edit Widget
 
         /// <summary>
         /// Reports whether any Panel's settings name the type Dimensions. The path is loaded as
@@ -1441,12 +1438,10 @@ namespace TIP.Widget
         /// </summary>
         private bool DimIncluded(String path)
         {
-            String path2 = path;
-
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
 
-            doc.Load(path2);
+            doc.Load(path);
 
             XmlNode root = doc.FirstChild;
             XmlNodeList list = root.ChildNodes;
@@ -1481,12 +1476,10 @@ namespace TIP.Widget
         /// </summary>
         private bool SrcIncluded(String path)
         {
-            String path2 = path;
-
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
 
-            doc.Load(path2);
+            doc.Load(path);
 
             XmlNode root = doc.FirstChild;
             XmlNodeList list = root.ChildNodes;
@@ -1529,12 +1522,11 @@ namespace TIP.Widget
                 // The field is updated too, because SrcIncluded(xmlSheet) below loads the template
                 // again and needs the extension. readXML loads its path exactly as passed.
                 xmlSheet = XmlSheet;
-                String path = XmlSheet;
 
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
 
-                doc.Load(path);
+                doc.Load(XmlSheet);
 
                 // The root element must come first; if a declaration or comment leads, no panel is
                 // built.
@@ -1921,23 +1913,23 @@ namespace TIP.Widget
                             case "Dimensions":
                                 Label lDim = new Label();
                                 TextBoxEx tDim = new TextBoxEx();
-                                TextBoxEx txtWidth = new TextBoxEx();
                                 TextBoxEx txtHeight = new TextBoxEx();
+                                TextBoxEx txtWidth = new TextBoxEx();
                                 TextBoxEx tDim2 = new TextBoxEx();
 
                                 pan.Controls.Add(lDim);
                                 pan.Controls.Add(tDim);
                                 pan.Controls.Add(tDim2);
-                                pan.Controls.Add(txtHeight);
                                 pan.Controls.Add(txtWidth);
-
-                                txtHeight.BorderStyle = BorderStyle.Fixed3D;
-                                txtHeight.ScrollBars = ScrollBars.None;
-                                txtHeight.Width = 50;
+                                pan.Controls.Add(txtHeight);
 
                                 txtWidth.BorderStyle = BorderStyle.Fixed3D;
                                 txtWidth.ScrollBars = ScrollBars.None;
                                 txtWidth.Width = 50;
+
+                                txtHeight.BorderStyle = BorderStyle.Fixed3D;
+                                txtHeight.ScrollBars = ScrollBars.None;
+                                txtHeight.Width = 50;
 
                                 lDim.AutoSize = true;
                                 lDim.ForeColor = Color.CornflowerBlue;
@@ -1957,10 +1949,10 @@ namespace TIP.Widget
                                 tDim2.Text = "px";
 
                                 lDim.Location = new Point(3, 5);
-                                txtHeight.Location = new Point(lDim.Location.X + lDim.Width + 3, 3);
-                                tDim.Location = new Point(txtHeight.Location.X + txtHeight.Width, 5);
-                                txtWidth.Location = new Point(tDim.Location.X + tDim.Width, 3);
-                                tDim2.Location = new Point(txtWidth.Location.X + txtWidth.Width, 5);
+                                txtWidth.Location = new Point(lDim.Location.X + lDim.Width + 3, 3);
+                                tDim.Location = new Point(txtWidth.Location.X + txtWidth.Width, 5);
+                                txtHeight.Location = new Point(tDim.Location.X + tDim.Width, 3);
+                                tDim2.Location = new Point(txtHeight.Location.X + txtHeight.Width, 5);
 
                                 pan.Height = lDim.Location.Y + lDim.Height + 5;
 
@@ -1968,19 +1960,19 @@ namespace TIP.Widget
                                 // OkayButton_Click writes first, so the pair comes back in the
                                 // same order. Both entries are null when no WxH token was found,
                                 // and the boxes then stay empty.
-                                txtHeight.Text = Dims[0];
-                                txtWidth.Text = Dims[1];
-                                txtHeight.TabStop = true;
+                                txtWidth.Text = Dims[0];
+                                txtHeight.Text = Dims[1];
                                 txtWidth.TabStop = true;
-                                pan.WidthDim = txtHeight;
-                                pan.HeightDim = txtWidth;
+                                txtHeight.TabStop = true;
+                                pan.WidthDim = txtWidth;
+                                pan.HeightDim = txtHeight;
                                 break;
 
 
                             case "LargeTextEntry":
                                 TextBoxEx tRt = new TextBoxEx();
                                 Label lLB = new Label();
-                                TextBoxEx t3 = new TextBoxEx();
+                                TextBoxEx tLarge = new TextBoxEx();
 
                                 foreach (XmlNode n in node.ChildNodes)
                                 {
@@ -2007,27 +1999,27 @@ namespace TIP.Widget
                                         tRt.Location = new Point(3, lLB.Location.Y + lLB.Height + 5);
                                     }
                                 }
-                                t3.BorderStyle = BorderStyle.Fixed3D;
-                                t3.ScrollBars = ScrollBars.Vertical;
-                                t3.IDtype = "UnsupportMSG";
-                                pan.Controls.Add(t3);
-                                t3.Width = pan.Width - 20;
-                                t3.Height = 150;
-                                t3.Location = new Point(3, tRt.Location.Y + ((tRt.LineCount + 1) * 15));
+                                tLarge.BorderStyle = BorderStyle.Fixed3D;
+                                tLarge.ScrollBars = ScrollBars.Vertical;
+                                tLarge.IDtype = "UnsupportMSG";
+                                pan.Controls.Add(tLarge);
+                                tLarge.Width = pan.Width - 20;
+                                tLarge.Height = 150;
+                                tLarge.Location = new Point(3, tRt.Location.Y + ((tRt.LineCount + 1) * 15));
 
                                 if (existent)
                                 {
-                                    t3.Text = ListOfVals[location].Replace("\\'", "'"); ;
+                                    tLarge.Text = ListOfVals[location].Replace("\\'", "'"); ;
                                 }
 
-                                pan.Height = t3.Location.Y + t3.Height + 20;
+                                pan.Height = tLarge.Location.Y + tLarge.Height + 20;
 
-                                pan.RegText = t3;
+                                pan.RegText = tLarge;
                                 break;
 
                             case "ColorPicker":
 
-                                TextBoxEx tHex = new TextBoxEx();
+                                TextBoxEx tColorRt = new TextBoxEx();
                                 Label labColor = new Label();
                                 TextBoxEx tColor = new TextBoxEx();
                                 foreach (XmlNode n in node.ChildNodes)
@@ -2043,17 +2035,17 @@ namespace TIP.Widget
                                     }
                                     else if (n.Name == "rt")
                                     {
-                                        tHex.ReadOnly = true;
-                                        tHex.BorderStyle = BorderStyle.None;
-                                        tHex.TabStop = false;
-                                        tHex.Text = n.InnerText;
+                                        tColorRt.ReadOnly = true;
+                                        tColorRt.BorderStyle = BorderStyle.None;
+                                        tColorRt.TabStop = false;
+                                        tColorRt.Text = n.InnerText;
 
-                                        pan.Controls.Add(tHex);
-                                        tHex.Width = pan.Width - 20;
+                                        pan.Controls.Add(tColorRt);
+                                        tColorRt.Width = pan.Width - 20;
 
-                                        tHex.ScrollBars = ScrollBars.None;
-                                        tHex.Height = tHex.LineCount * 15;
-                                        tHex.Location = new Point(3, labColor.Location.Y + labColor.Height + 5);
+                                        tColorRt.ScrollBars = ScrollBars.None;
+                                        tColorRt.Height = tColorRt.LineCount * 15;
+                                        tColorRt.Location = new Point(3, labColor.Location.Y + labColor.Height + 5);
                                     }
                                 }
 
@@ -2062,7 +2054,7 @@ namespace TIP.Widget
                                 pb.Size = new System.Drawing.Size(20, 20);
                                 pb.Click += new EventHandler(picBox_Click);
 
-                                pb.Location = new System.Drawing.Point(3, tHex.Location.Y + tHex.Height + 5);
+                                pb.Location = new System.Drawing.Point(3, tColorRt.Location.Y + tColorRt.Height + 5);
                                 pb.BorderStyle = BorderStyle.FixedSingle;
                                 pb.BackColor = System.Drawing.Color.Transparent;
                                 pb.BackColorChanged += new EventHandler(picBox_BackColorChanged);
@@ -2166,16 +2158,16 @@ namespace TIP.Widget
                         // so the segment ends where the next listed name begins.
                         posSpace.Add(caldelin_rs.IndexOf(" " + s2));
                     }
-                    int shortestLength = int.MaxValue;
+                    int nextStart = int.MaxValue;
                     foreach (int i in posSpace)
                     {
-                        if (i > start && i < shortestLength)
+                        if (i > start && i < nextStart)
                         {
-                            shortestLength = i;
+                            nextStart = i;
                         }
                     }
                     // No listed name follows, so the value runs to the end of the text.
-                    if (shortestLength == int.MaxValue)
+                    if (nextStart == int.MaxValue)
                     {
 
                         this.Values.Add(caldelin_rs.Substring(start));//from location to end, starting value only
@@ -2184,9 +2176,9 @@ namespace TIP.Widget
                     }
                     else
                     {
-                        this.Values.Add(caldelin_rs.Substring(start, shortestLength - start));//shortestLength - start
+                        this.Values.Add(caldelin_rs.Substring(start, nextStart - start));//nextStart - start
 
-                        caldelin_rs = caldelin_rs.Remove(start, shortestLength - start);// (start, end-start)
+                        caldelin_rs = caldelin_rs.Remove(start, nextStart - start);// (start, end-start)
                     }
 
                 }
@@ -2254,7 +2246,7 @@ namespace TIP.Widget
             String rightMost = "";
 
 
-            int width = 0;
+            int lastSpace = 0;
 
             pathAndDim = pathAndDim.Trim();
             if (pathAndDim.Contains(" "))//must Have width and height
@@ -2262,12 +2254,12 @@ namespace TIP.Widget
                 if (pathAndDim.EndsWith("0") || pathAndDim.EndsWith("1") || pathAndDim.EndsWith("2") || pathAndDim.EndsWith("3") || pathAndDim.EndsWith("4") || pathAndDim.EndsWith("5") || pathAndDim.EndsWith("6") || pathAndDim.EndsWith("7") || pathAndDim.EndsWith("8") || pathAndDim.EndsWith("9"))
                 {
 
-                    // width holds the index of the last space. Every failed check below returns
+                    // lastSpace holds the index of the last space. Every failed check below returns
                     // early, so reaching the end with it non-zero means the token was accepted.
                     // After the Trim above, the last space can't be at index 0.
-                    width = pathAndDim.LastIndexOf(" ");
+                    lastSpace = pathAndDim.LastIndexOf(" ");
                     // rightMost keeps the leading space; the Trim calls below remove it.
-                    rightMost = pathAndDim.Substring(width);
+                    rightMost = pathAndDim.Substring(lastSpace);
                     String[] delim = { "x" };
                     String[] twoParts = rightMost.Split(delim, StringSplitOptions.None);
                     if (twoParts.Length == 2)
@@ -2292,9 +2284,9 @@ namespace TIP.Widget
                 }
             }
             // Removing from the last space also drops that space.
-            if (width != 0)
+            if (lastSpace != 0)
             {
-                return pathAndDim.Remove(width);
+                return pathAndDim.Remove(lastSpace);
             }
             return pathAndDim;
         }
