@@ -28,9 +28,9 @@ namespace TIPExcel2007
         
         private void PubWorkbookSplit_Click(object sender, RibbonControlEventArgs e)
         {
-            string localPath = Globals.ThisAddIn.GetWorkBook(); 
+            string html = Globals.ThisAddIn.GetWorkBook(); 
 
-            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, null, false);
+            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, null, false);
 
         }
    
@@ -55,13 +55,13 @@ namespace TIPExcel2007
                     // attachment path is built from that property.
                     Globals.ThisAddIn.SaveForAttachment();
 
-                    string localPath = Globals.ThisAddIn.GetWorkBook();
+                    string html = Globals.ThisAddIn.GetWorkBook();
 
                     // The ".xlsx" suffix is appended here, so SaveOrigPath is expected to hold the
                     // path without its extension.
                     string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
 
-                    RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                    RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                 }
                 else
                 {
@@ -75,11 +75,11 @@ namespace TIPExcel2007
                     {
                         Globals.ThisAddIn.SaveForAttachment();
 
-                        string localPath = Globals.ThisAddIn.GetWorkBook();
+                        string html = Globals.ThisAddIn.GetWorkBook();
 
                         string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
 
-                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                     }
                 }
             }
@@ -91,19 +91,19 @@ namespace TIPExcel2007
        
         private void PubSheetSplit_Click(object sender, RibbonControlEventArgs e)
         {
-            string localPath = Globals.ThisAddIn.GetSheet();
+            string html = Globals.ThisAddIn.GetSheet();
 
-            // An empty path from GetSheet means no sheet was extracted, and nothing is published.
-            if (localPath != "")
+            // An empty string from GetSheet means no sheet was extracted, and nothing is published.
+            if (html != "")
             {
-                RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, null, false);
+                RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, null, false);
             }
 
         }
         
         /// <summary>
         /// Same flow as the workbook variant, but the sheet is extracted after the save and
-        /// publishing is skipped on an empty path.
+        /// publishing is skipped when the HTML is empty.
         /// </summary>
         private void PubSheetOrig_Click(object sender, RibbonControlEventArgs e)
         {
@@ -117,15 +117,15 @@ namespace TIPExcel2007
                 {
                     Globals.ThisAddIn.SaveForAttachment();
 
-                    string localPath = Globals.ThisAddIn.GetSheet();
+                    string html = Globals.ThisAddIn.GetSheet();
 
                     // The save has already run at this point, so the saved copy stays on disk even
                     // when nothing is published.
-                    if (localPath != "")
+                    if (html != "")
                     {
                         string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
 
-                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                     }
                 }
                 else
@@ -136,14 +136,14 @@ namespace TIPExcel2007
                     {
                         Globals.ThisAddIn.SaveForAttachment();
 
-                        string localPath = Globals.ThisAddIn.GetSheet();
+                        string html = Globals.ThisAddIn.GetSheet();
 
-                        if (localPath != "")
+                        if (html != "")
                         {
 
                             string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
 
-                            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                         }
                     }
                 }
@@ -156,11 +156,11 @@ namespace TIPExcel2007
        
         private void PubSelcSplit_Click(object sender, RibbonControlEventArgs e)
         {
-            // Unlike the sheet handlers, the selection path is not checked for empty before
+            // Unlike the sheet handlers, the selection HTML is not checked for empty before
             // publishing.
-            string localPath = Globals.ThisAddIn.GetSelection();
+            string html = Globals.ThisAddIn.GetSelection();
 
-            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, null, false);        
+            RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, null, false);        
         }
         
         private void PubSelcOrig_Click(object sender, RibbonControlEventArgs e)
@@ -175,11 +175,11 @@ namespace TIPExcel2007
                 {
                     Globals.ThisAddIn.SaveForAttachment();
 
-                    string localPath = Globals.ThisAddIn.GetSelection();
+                    string html = Globals.ThisAddIn.GetSelection();
 
                     string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
 
-                    RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                    RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                 }
                 else
                 {
@@ -190,11 +190,11 @@ namespace TIPExcel2007
 
                         Globals.ThisAddIn.SaveForAttachment();
 
-                        string localPath = Globals.ThisAddIn.GetSelection();
+                        string html = Globals.ThisAddIn.GetSelection();
 
                         string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
 
-                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, localPath, attachments, true);
+                        RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                     }
                 }
             }
