@@ -59,7 +59,7 @@ namespace TIPExcel2007
 
                     // The ".xlsx" suffix is appended here, so SaveOrigPath is expected to hold the
                     // path without its extension.
-                    string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+                    string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath + ".xlsx" };
 
                     RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                 }
@@ -77,7 +77,7 @@ namespace TIPExcel2007
 
                         string html = Globals.ThisAddIn.GetWorkBook();
 
-                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath + ".xlsx" };
 
                         RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                     }
@@ -123,7 +123,7 @@ namespace TIPExcel2007
                     // when nothing is published.
                     if (html != "")
                     {
-                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath + ".xlsx" };
 
                         RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                     }
@@ -141,7 +141,7 @@ namespace TIPExcel2007
                         if (html != "")
                         {
 
-                            string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+                            string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath + ".xlsx" };
 
                             RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                         }
@@ -177,7 +177,7 @@ namespace TIPExcel2007
 
                     string html = Globals.ThisAddIn.GetSelection();
 
-                    string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+                    string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath + ".xlsx" };
 
                     RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                 }
@@ -192,7 +192,7 @@ namespace TIPExcel2007
 
                         string html = Globals.ThisAddIn.GetSelection();
 
-                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath.ToString() + ".xlsx" };
+                        string[] attachments = new String[] { Globals.ThisAddIn.SaveOrigPath + ".xlsx" };
 
                         RemoteManager.GetPublishAPI().FromExcel(Globals.ThisAddIn.Name, html, attachments, true);
                     }
