@@ -209,10 +209,6 @@ namespace TIPExcel2007
             RemoteManager.GetPublishAPI().ShowSettings();
         }
 
-        /// <summary>
-        /// With UseShellExecute set, the dashboard URL opens in the default browser rather than
-        /// being run as a program.
-        /// </summary>
         private void CaldelinHomeButton_Click(object sender, RibbonControlEventArgs e)
         {
             // Opened in the browser as the rest of the program opens pages: Mono cannot shell-execute
