@@ -14,7 +14,7 @@ namespace NewCaldelinArticle
     class Exec
     {
         [STAThread]
-        static void Main(string[] a)
+        static void Main(string[] args)
         {
             // Invariant UI culture keeps the launcher's text and formatting the same on every
             // machine.
@@ -38,7 +38,7 @@ namespace NewCaldelinArticle
 
             ConfigurationManager.NewAppConfig = appConf;
 
-            ExecArgs p = new ExecArgs(a);
+            ExecArgs execArgs = new ExecArgs(args);
 
             PublishAPI publisher = RemoteManager.GetPublishAPI();
 
@@ -46,13 +46,13 @@ namespace NewCaldelinArticle
             WindowUtil.AllowSetForegroundWindow(-1);
 
             // An address wins over files; files are ignored when both are given.
-            if (p.url != null)
+            if (execArgs.url != null)
             {
-                publisher.Url(p.url);
+                publisher.Url(execArgs.url);
             }
             else
             {
-                publisher.Publish("", "", p.files);
+                publisher.Publish("", "", execArgs.files);
             }
 
             pw.Hide();
