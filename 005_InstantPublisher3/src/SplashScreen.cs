@@ -518,11 +518,11 @@ namespace InstantPublisher3
 							c.PublishContext.Labels.SelectedLabels = Caldelin.Types.Label.String2Labels(entry.Project, entry.Labels);
 							c.AttachmentsControl.Attachments = entry.Attachments;
 							c.Title = entry.Title;
-							String url2 = url.Url;
+							String entryUrl = url.Url;
 							if (url.Server.Configuration.AdvancedMapping != null && url.Url.Contains(url.Server.Configuration.AdvancedMapping)) {
-								url2 = url.Url.Replace(url.Server.Configuration.AdvancedMapping, url.Server.Configuration.Address);
+								entryUrl = url.Url.Replace(url.Server.Configuration.AdvancedMapping, url.Server.Configuration.Address);
 							}
-							c.pubData = new PublishData(entry.Body, PublishSource.Edit, url2);
+							c.pubData = new PublishData(entry.Body, PublishSource.Edit, entryUrl);
 							c.pctx.AttachOriginal = true;
 							c.Labels = entry.Labels;
 
@@ -543,10 +543,10 @@ namespace InstantPublisher3
 
 			this.TrayIcon.BalloonTipText = "Preparing your article, please wait.";
 			TrayIcon.ShowBalloonTip(5000);
-			String url1 = url["url"];
+			String pageUrl = url["url"];
 			var wi = WindowUtil.GetForegroundWindowInfo();    
 			Compose c2 = new Compose(this.TrayIcon, this.Spell);
-			c2.pubData = new PublishData("", PublishSource.IE, url1);
+			c2.pubData = new PublishData("", PublishSource.IE, pageUrl);
             c2.SCLoad();
             Application.DoEvents();
             c2.Show();
