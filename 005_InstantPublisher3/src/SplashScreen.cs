@@ -1028,8 +1028,8 @@ namespace InstantPublisher3
 			get { return SplashScreen.splashScreen_; }
 		}
 
-		private void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs t) {
-			RuntimeContext.ReportException(t.Exception);
+		private void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e) {
+			RuntimeContext.ReportException(e.Exception);
 		}
 
 		private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e) {
