@@ -65,7 +65,7 @@ namespace LordeVik
                         }
                         else if (child.Name == "ProfilePic")
                         {
-                            person.PicutureURL = child.InnerText;
+                            person.PictureURL = child.InnerText;
                             // An empty <ProfilePic/> is written out with its end tag, which the
                             // removal below looks for.
                             child.IsEmpty = false;

@@ -12,7 +12,7 @@ namespace LordeVik
     {
         public TIPServerSetup.Server _server;
         public string CaldelinID;
-        public string PicutureURL;
+        public string PictureURL;
         public string userName;
         public string emailAddress;
         /// <summary>
@@ -30,7 +30,7 @@ namespace LordeVik
 
         public byte[] GetPicture()
         {
-            return CaldelinHelper.GetPersonPicture(PicutureURL, ref _server);
+            return CaldelinHelper.GetPersonPicture(PictureURL, ref _server);
         }
 
         public string GetProfileUrl()
