@@ -72,7 +72,7 @@ namespace LordeVik
                         }
                         else if (child.Name == "fullName")
                         {
-                            person.userName = child.InnerText;
+                            person.fullName = child.InnerText;
                         }
                         else if (child.Name == "emailAddress")
                         {

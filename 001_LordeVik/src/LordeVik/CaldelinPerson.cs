@@ -13,7 +13,7 @@ namespace LordeVik
         public TIPServerSetup.Server _server;
         public string CaldelinID;
         public string PictureURL;
-        public string userName;
+        public string fullName;
         public string emailAddress;
         /// <summary>
         /// The person element as the server sent it, without ProfilePic.

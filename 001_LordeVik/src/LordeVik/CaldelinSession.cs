@@ -120,7 +120,7 @@ namespace LordeVik
 
         public string LoggedOnUserName
         {
-            get { return loggedOnUser.userName; }
+            get { return loggedOnUser.fullName; }
         }
 
         public string SiteUrl
