@@ -22,12 +22,12 @@ namespace LordeVik.TIPServerSetup
         private string advancedMapping;
         private AuthenticationMethod auth;
         private bool offline;
-        private OfflineStatusChangedHandler l;
+        private OfflineStatusChangedHandler offlineStatusChanged;
 
         public event OfflineStatusChangedHandler OfflineStatusChanged
         {
-            add { l += value; }
-            remove { l -= value; }
+            add { offlineStatusChanged += value; }
+            remove { offlineStatusChanged -= value; }
         }
 
         public bool Offline
@@ -38,8 +38,8 @@ namespace LordeVik.TIPServerSetup
             {
                 offline = value;
 
-                if(l != null)
-                    l(offline);
+                if(offlineStatusChanged != null)
+                    offlineStatusChanged(offline);
             }
         }
 	
