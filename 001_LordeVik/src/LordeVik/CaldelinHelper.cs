@@ -128,8 +128,7 @@ namespace LordeVik
         public static string SerializeObjectToString(object o)
         {
             StringWriter sw = new StringWriter();
-            Type t = o.GetType();
-            XmlSerializer xs = new XmlSerializer(t);
+            XmlSerializer xs = new XmlSerializer(o.GetType());
             xs.Serialize(sw, o);
             return sw.ToString();
         }
@@ -138,8 +137,7 @@ namespace LordeVik
         {
             System.Drawing.ImageConverter ic = new System.Drawing.ImageConverter();
             System.Drawing.Bitmap img = Properties.Resources.CaldelinIcon17x17;
-            var returnValue = (byte[])ic.ConvertTo(img, typeof(byte[]));
-            return returnValue;
+            return (byte[])ic.ConvertTo(img, typeof(byte[]));
         }
 
         public static byte[] GetPersonPicture(string url, ref TIPServerSetup.Server server)
@@ -159,9 +157,7 @@ namespace LordeVik
                     {
                         WC.Credentials = new NetworkCredential(server.Configuration.Username, server.Configuration.Password, server.Configuration.Address);
                     }
-                    byte[] fileBuffer = null;
-                    fileBuffer = WC.DownloadData(url);
-                    return fileBuffer;
+                    return WC.DownloadData(url);
                 }
                 catch (Exception e)
                 {

@@ -375,8 +375,7 @@ namespace LordeVik.TIPServerSetup
         /// </summary>
         public ServerConfig GetCopy()
         {
-            ServerConfig retConfig = (ServerConfig)this.MemberwiseClone();
-            return retConfig;
+            return (ServerConfig)this.MemberwiseClone();
         }
     }
 }
