@@ -148,16 +148,16 @@ namespace LordeVik
 
                 try
                 {
-                    WebClient WC = new WebClient();
+                    WebClient client = new WebClient();
                     Uri pictureUri;
                     // Server credentials are attached only when the picture URL is absolute and
                     // points at the configured server host; other hosts are downloaded without
                     // them.
                     if (Uri.TryCreate(url, UriKind.Absolute, out pictureUri) && IsServerHost(pictureUri, server.Configuration.Address))
                     {
-                        WC.Credentials = new NetworkCredential(server.Configuration.Username, server.Configuration.Password, server.Configuration.Address);
+                        client.Credentials = new NetworkCredential(server.Configuration.Username, server.Configuration.Password, server.Configuration.Address);
                     }
-                    return WC.DownloadData(url);
+                    return client.DownloadData(url);
                 }
                 catch (Exception e)
                 {
