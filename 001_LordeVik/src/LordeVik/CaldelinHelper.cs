@@ -43,7 +43,7 @@ namespace LordeVik
         /// document; ChildNodes[1] relies on that head yielding exactly one node before the root.
         /// Any failure is logged and the people already added stay in the session.
         /// </summary>
-        public static void ParseXML(CaldelinSession session, string xml, TIPServerSetup.Server s)
+        public static void ParseXML(CaldelinSession session, string xml, TIPServerSetup.Server server)
         {
             try
             {
@@ -55,7 +55,7 @@ namespace LordeVik
                 {
                     XmlElement childElement = node as XmlElement;
                     CaldelinPerson person = new CaldelinPerson();
-                    person._server = s;
+                    person._server = server;
                     
                     foreach (XmlElement child in childElement.ChildNodes)
                     {
