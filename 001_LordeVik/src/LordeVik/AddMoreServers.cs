@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using LordeVik.TIPServerSetup;
 using LordeVik.CaldelinSOAP;
 using System;
-using PanelEx=LordeVik.PanelEx;
 namespace LordeVik
 {
     /// <summary>
@@ -60,7 +59,7 @@ namespace LordeVik
                 {
                     CaldelinServices services = new CaldelinServices();
                     services.Url = p.URL;
-                    string userpw = p.Username + ":" + p.Password; ;
+                    string userpw = p.Username + ":" + p.Password;
                     services.VerifyLogin(userpw);
                     URLS.Add(p.URL);
                     this.userpw.Add(userpw);
