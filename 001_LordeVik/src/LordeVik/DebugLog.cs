@@ -12,7 +12,7 @@ namespace LordeVik
         /// Read once at type load; changing the registry flag takes effect only after a restart.
         /// Any value other than the string "True" keeps logging off.
         /// </summary>
-        public static bool Debug = (Registry.GetValue(CaldelinHive, "OSCDebugOutput", "False") as string) == "True" ? true : false;
+        public static bool Debug = (Registry.GetValue(CaldelinHive, "OSCDebugOutput", "False") as string) == "True";
 
         public static void Write(string s)
         {
