@@ -43,7 +43,7 @@ namespace LordeVik
         /// document; ChildNodes[1] relies on that head yielding exactly one node before the root.
         /// Any failure is logged and the people already added stay in the session.
         /// </summary>
-        public static void ParseXML(CaldelinSession session, string xml, TIPServerSetup.Server s)
+        public static void ParseXML(CaldelinSession session, string xml, TIPServerSetup.Server server)
         {
             try
             {
@@ -55,7 +55,7 @@ namespace LordeVik
                 {
                     XmlElement childElement = node as XmlElement;
                     CaldelinPerson person = new CaldelinPerson();
-                    person._server = s;
+                    person._server = server;
                     
                     foreach (XmlElement child in childElement.ChildNodes)
                     {
@@ -65,14 +65,14 @@ namespace LordeVik
                         }
                         else if (child.Name == "ProfilePic")
                         {
-                            person.PicutureURL = child.InnerText;
+                            person.PictureURL = child.InnerText;
                             // An empty <ProfilePic/> is written out with its end tag, which the
                             // removal below looks for.
                             child.IsEmpty = false;
                         }
                         else if (child.Name == "fullName")
                         {
-                            person.userName = child.InnerText;
+                            person.fullName = child.InnerText;
                         }
                         else if (child.Name == "emailAddress")
                         {
@@ -128,8 +128,7 @@ namespace LordeVik
         public static string SerializeObjectToString(object o)
         {
             StringWriter sw = new StringWriter();
-            Type t = o.GetType();
-            XmlSerializer xs = new XmlSerializer(t);
+            XmlSerializer xs = new XmlSerializer(o.GetType());
             xs.Serialize(sw, o);
             return sw.ToString();
         }
@@ -138,8 +137,7 @@ namespace LordeVik
         {
             System.Drawing.ImageConverter ic = new System.Drawing.ImageConverter();
             System.Drawing.Bitmap img = Properties.Resources.CaldelinIcon17x17;
-            var returnValue = (byte[])ic.ConvertTo(img, typeof(byte[]));
-            return returnValue;
+            return (byte[])ic.ConvertTo(img, typeof(byte[]));
         }
 
         public static byte[] GetPersonPicture(string url, ref TIPServerSetup.Server server)
@@ -150,18 +148,16 @@ namespace LordeVik
 
                 try
                 {
-                    WebClient WC = new WebClient();
+                    WebClient client = new WebClient();
                     Uri pictureUri;
                     // Server credentials are attached only when the picture URL is absolute and
                     // points at the configured server host; other hosts are downloaded without
                     // them.
                     if (Uri.TryCreate(url, UriKind.Absolute, out pictureUri) && IsServerHost(pictureUri, server.Configuration.Address))
                     {
-                        WC.Credentials = new NetworkCredential(server.Configuration.Username, server.Configuration.Password, server.Configuration.Address);
+                        client.Credentials = new NetworkCredential(server.Configuration.Username, server.Configuration.Password, server.Configuration.Address);
                     }
-                    byte[] fileBuffer = null;
-                    fileBuffer = WC.DownloadData(url);
-                    return fileBuffer;
+                    return client.DownloadData(url);
                 }
                 catch (Exception e)
                 {

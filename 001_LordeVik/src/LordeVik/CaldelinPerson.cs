@@ -12,8 +12,8 @@ namespace LordeVik
     {
         public TIPServerSetup.Server _server;
         public string CaldelinID;
-        public string PicutureURL;
-        public string userName;
+        public string PictureURL;
+        public string fullName;
         public string emailAddress;
         /// <summary>
         /// The person element as the server sent it, without ProfilePic.
@@ -30,7 +30,7 @@ namespace LordeVik
 
         public byte[] GetPicture()
         {
-            return CaldelinHelper.GetPersonPicture(PicutureURL, ref _server);
+            return CaldelinHelper.GetPersonPicture(PictureURL, ref _server);
         }
 
         public string GetProfileUrl()
