@@ -130,21 +130,21 @@ namespace Caldelin.Remote {
             string k = new string(c, start, (eq == -1 ? cur : eq) - start);
             string v = (eq == -1) ? "" : new string(c, eq + 1, cur - (eq + 1));
             //check for non-ascii chars
-            bool allAsciiVal = false;
-            char[] ascii = v.ToCharArray();
-            for (int cidx = 0; cidx < ascii.Length; ++cidx) {
-                int testChar = (int)ascii[cidx];
+            bool hasNonAscii = false;
+            char[] valueChars = v.ToCharArray();
+            for (int cidx = 0; cidx < valueChars.Length; ++cidx) {
+                int testChar = (int)valueChars[cidx];
                 if (testChar >= 128) {
-                    allAsciiVal = true;
+                    hasNonAscii = true;
                 }
             }
             // Set when any char is at or above 128. Each char is then cut to its low byte and
             // percent-encoded, so chars 0xC3 0xA9 become "%c3%a9" and decode as UTF-8 to one
             // letter.
-            if (allAsciiVal == true) { //encode any nonascii
+            if (hasNonAscii == true) { //encode any nonascii
                 v = "";
-                for (int cidx = 0; cidx < ascii.Length; ++cidx) {
-                    byte b = (byte)ascii[cidx];
+                for (int cidx = 0; cidx < valueChars.Length; ++cidx) {
+                    byte b = (byte)valueChars[cidx];
                     v += HttpUtility.UrlEncode(new byte[] { b });
                 }
             }
@@ -174,14 +174,12 @@ namespace Caldelin.Remote {
         }
         public string User {
             get {
-                string ret = this["user"];
-                return ret;
+                return this["user"];
             }
         }
         public string Auth {
             get {
-                string ret = this["auth"];
-                return ret;
+                return this["auth"];
             }
         }
         /// <summary>
@@ -211,9 +209,8 @@ namespace Caldelin.Remote {
                 if (server_ == null) {
                     if (servername_ != null && servername_.Length > 0) {
                         string u = User;
-                        IList oset = ConfigurationManager.ServerConfigs;
                         // No break, so the last matching config is the one kept.
-                        foreach (IServerConfig cfg in oset) {
+                        foreach (IServerConfig cfg in ConfigurationManager.ServerConfigs) {
                             if (cfg.Matches(servername_, port_, u, Auth)) {
                                 server_ = cfg.Server;
                             }
@@ -223,7 +220,7 @@ namespace Caldelin.Remote {
                             // The new server gets a copy of its own configuration with this URL's
                             // address, port, user, protocol and auth.
                             server_ = new Server();
-                            ServerConfig ncfg = (ServerConfig)server_.Configuration.GetCopy();
+                            ServerConfig ncfg = server_.Configuration.GetCopy();
                             ncfg.Address = servername_;
                             ncfg.Port = port_;
                             ncfg.Username = u;
