@@ -46,9 +46,8 @@ namespace Caldelin.Remote
             remote_ = remote;
             // The server listens on the configured RemotePort, the same port GetPublishAPI
             // connects to on 127.0.0.1.
-            int remp = ConfigurationManager.AppConfig.RemotePort;
             IDictionary props = new Hashtable();
-            props["port"] = remp;
+            props["port"] = ConfigurationManager.AppConfig.RemotePort;
             // rejectRemoteRequests limits the channel to calls from the local machine.
             props["rejectRemoteRequests"] = true;
             TcpServerChannel channel = new TcpServerChannel(props,null);
