@@ -36,13 +36,13 @@ namespace Caldelin.UI {
                 list.Nodes.Clear();
                 foreach (Object e in options)
                 {
-                    TreeNode foo = new TreeNode(e.ToString());
-                    foo.Tag = e;
+                    TreeNode node = new TreeNode(e.ToString());
+                    node.Tag = e;
                     if (e.Equals(selection))
                     {
-                        newSelection = foo;
+                        newSelection = node;
                     }
-                    list.Nodes.Add(foo);
+                    list.Nodes.Add(node);
                 }
                 if (newSelection != null)
                 {
@@ -77,8 +77,7 @@ namespace Caldelin.UI {
                     list.SelectedItem = oldSelection;
                 }
                 catch (Exception ex) {
-                    String s = "Exception thrown: " + ex.ToString() + " Message is: " + ex.Message + " StackTrace is: " + ex.StackTrace;
-                    DebugLog.Write(s);
+                    DebugLog.Write("Exception thrown: " + ex.ToString() + " Message is: " + ex.Message + " StackTrace is: " + ex.StackTrace);
                 }
                 /// Some implementations of ComboBox will fall back
                 /// to the first element in the list.  But Windows/Microsoft
@@ -124,8 +123,7 @@ namespace Caldelin.UI {
                     }
                 }
                 catch (Exception ex) {
-                    String s = "Exception thrown: " + ex.ToString() + " Message is: " + ex.Message + " StackTrace is: " + ex.StackTrace;
-                    DebugLog.Write(s);
+                    DebugLog.Write("Exception thrown: " + ex.ToString() + " Message is: " + ex.Message + " StackTrace is: " + ex.StackTrace);
                 }
             }
 
