@@ -90,7 +90,7 @@ namespace Caldelin {
         /// <summary>
         /// Counts exact char matches, case sensitive; a null str throws.
         /// </summary>
-        public int charOccurancs(char letter, String str)
+        public int charOccurrences(char letter, String str)
         {
             int count = 0;
 
@@ -134,8 +134,7 @@ namespace Caldelin {
             }
             catch (Exception ex)
             {
-                String s = "Exception thrown: " + ex.ToString() + " Message is: " + ex.Message + " StackTrace is: " + ex.StackTrace;
-                DebugLog.Write(s);
+                DebugLog.Write("Exception thrown: " + ex.ToString() + " Message is: " + ex.Message + " StackTrace is: " + ex.StackTrace);
             }
 
             return null;
@@ -157,8 +156,8 @@ namespace Caldelin {
         for (int i = 0; i < frames.length; i++) {
             
             try {
-                    object Frame = i;
-              IHTMLWindow2 frame = (IHTMLWindow2)frames.item(Frame);
+                    object index = i;
+              IHTMLWindow2 frame = (IHTMLWindow2)frames.item(index);
 
               IHTMLDocument2 frameDoc = frame.document;
               if (StripAnchor(frameDoc.url) == StripAnchor(url)) {
@@ -171,11 +170,10 @@ namespace Caldelin {
                 }
             }
             catch(Exception ex) {
-              String s = "Exception thrown: "+ex.ToString()+
+              DebugLog.Write("Exception thrown: "+ex.ToString()+
                 " Message is: "+ex.Message+
                 " StackTrace is: "+ex.StackTrace
-                ;
-              DebugLog.Write(s);
+                );
             }
 
         }
@@ -203,8 +201,8 @@ namespace Caldelin {
 
                 try
                 {
-                    object Frame = i;
-                    IHTMLWindow2 frame = (IHTMLWindow2)frames.item(Frame);
+                    object index = i;
+                    IHTMLWindow2 frame = (IHTMLWindow2)frames.item(index);
 
                     IHTMLDocument2 frameDoc = frame.document;
                     if (frameDoc.selection.type != "None")
@@ -219,11 +217,10 @@ namespace Caldelin {
                 }
                 catch (Exception ex)
                 {
-                    String s = "Exception thrown: " + ex.ToString() +
+                    DebugLog.Write("Exception thrown: " + ex.ToString() +
                       " Message is: " + ex.Message +
                       " StackTrace is: " + ex.StackTrace
-                      ;
-                    DebugLog.Write(s);
+                      );
                 }
 
             }
@@ -267,11 +264,10 @@ namespace Caldelin {
                 return ie;
               }
             } catch(Exception ex) {
-              String s = "Exception thrown: "+ex.ToString()+
+              DebugLog.Write("Exception thrown: "+ex.ToString()+
                 " Message is: "+ex.Message+
                 " StackTrace is: "+ex.StackTrace
-                ;
-              DebugLog.Write(s);
+                );
             }
           }
 
@@ -283,20 +279,18 @@ namespace Caldelin {
                 return ie;
               }
             } catch(Exception ex) {
-              String s = "Exception thrown: "+ex.ToString()+
+              DebugLog.Write("Exception thrown: "+ex.ToString()+
                 " Message is: "+ex.Message+
                 " StackTrace is: "+ex.StackTrace
-                ;
-              DebugLog.Write(s);
+                );
             }
           }
             }
         catch (Exception ex) {
-          String s = "Exception thrown: "+ex.ToString()+
+          DebugLog.Write("Exception thrown: "+ex.ToString()+
             " Message is: "+ex.Message+
             " StackTrace is: "+ex.StackTrace
-            ;
-          DebugLog.Write(s);
+            );
         }
 
         return null;
@@ -326,11 +320,10 @@ namespace Caldelin {
                   }
                   catch (Exception ex)
                   {
-                      String s = "Exception thrown: " + ex.ToString() +
+                      DebugLog.Write("Exception thrown: " + ex.ToString() +
                         " Message is: " + ex.Message +
                         " StackTrace is: " + ex.StackTrace
-                        ;
-                      DebugLog.Write(s);
+                        );
                       DialogResult result = MessageBox.Show("Sorry, but content cannot be published from this Internet Explorer window.\nWould you like to open a new window with the same source url?",
                           "Publish failed", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                       if (result == DialogResult.Yes)
@@ -499,8 +492,7 @@ namespace Caldelin {
               }
             else if (windowInfo_.Type == WindowType.WORD)
             {
-                IntPtr hwnd = windowInfo_.HWnd;
-                FindWord(hwnd);
+                FindWord(windowInfo_.HWnd);
                 resetUrl = false;
             }
             else {
@@ -520,16 +512,15 @@ namespace Caldelin {
         ///Support to publish Word content 
         public void FindWord(IntPtr hwnd)
         {
-            Microsoft.Office.Interop.Word.Application o = (Microsoft.Office.Interop.Word.Application)Marshal.GetActiveObject("Word.Application");
-            foreach (Microsoft.Office.Interop.Word.Window win in o.Windows)
+            Microsoft.Office.Interop.Word.Application word = (Microsoft.Office.Interop.Word.Application)Marshal.GetActiveObject("Word.Application");
+            foreach (Microsoft.Office.Interop.Word.Window win in word.Windows)
             {
-                IntPtr p = new IntPtr(Convert.ToInt32(win.GetType().InvokeMember("Hwnd", System.Reflection.BindingFlags.GetProperty, null, win, null)));
-                if (hwnd == p)
+                IntPtr winHwnd = new IntPtr(Convert.ToInt32(win.GetType().InvokeMember("Hwnd", System.Reflection.BindingFlags.GetProperty, null, win, null)));
+                if (hwnd == winHwnd)
                 {
                     if (win.Selection != null)
                     {
-                        Selection sel = win.Selection;
-                        sourceSelection_ = sel.Text;
+                        sourceSelection_ = win.Selection.Text;
                         WordDocument = win.Document;
                         this.sourceDocument_ = null;
                         this.sourceUrl_ = null;
