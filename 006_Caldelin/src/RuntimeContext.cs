@@ -160,7 +160,7 @@ namespace Caldelin
 
             StreamWriter w = File.CreateText(path);
             cspostfeedback cspost = new cspostfeedback();
-            string reporttmp = "";
+            string report = "";
             // Report body order: the optional PrependToLiteral prefix, the exception text, then
             // system info and server settings.
             if (e != null)
@@ -170,20 +170,20 @@ namespace Caldelin
                     CaldelinException te = (CaldelinException) e;
                     if (te.PrependToLiteral != null)
                     {
-                        reporttmp += te.PrependToLiteral + "\n";
+                        report += te.PrependToLiteral + "\n";
                     }
                 }
-                reporttmp += e.ToString() + "\n";
+                report += e.ToString() + "\n";
             }
-            reporttmp += SystemInfo;
-            reporttmp += ServerConfig;
+            report += SystemInfo;
+            report += ServerConfig;
             cspost.writeOpen(w, "http://feedback.example/cgi-bin/" 
                                         + "submitbug.pl",
                              labels,
                              Environment.UserName,
                              "",
                              title,
-                             reporttmp);
+                             report);
             cspost.writeAfterErrorMsgs(w);
             w.Flush();
             w.Close();
