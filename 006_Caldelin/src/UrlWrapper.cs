@@ -119,7 +119,7 @@ public class UrlWrapper
 		{
 			url = url.Substring("about:blank".Length);
 		}
-		string url2 = null;
+		string fullUrl = null;
 		int j = url.IndexOf('?');
 		int i = url.IndexOf("://");
 		
@@ -129,34 +129,34 @@ public class UrlWrapper
 			 
 			if (url.StartsWith("//"))
 			{
-				url2 = Protocol + ":" + url;			
+				fullUrl = Protocol + ":" + url;			
 			}
 			else if (url.StartsWith("/")) 
 			{
-				url2 = ServerUrl + url;
+				fullUrl = ServerUrl + url;
 			}
 			else if (url.StartsWith("./"))
 			{
-				url2 = BaseUrl + url.Substring(2);
+				fullUrl = BaseUrl + url.Substring(2);
 			}
 			else if (url.StartsWith("../"))
 			{
-				url2 = ProcessDotDot(BaseUrl, url);
+				fullUrl = ProcessDotDot(BaseUrl, url);
 			}
 			else 
 			{
-				url2 = BaseUrl + url;
+				fullUrl = BaseUrl + url;
 			}
 			// Only literal "/../" runs are collapsed to one slash; the segment before them is
 			// kept.
-			url2 = RemoveDotDot(url2);
+			fullUrl = RemoveDotDot(fullUrl);
 		}
 		else
 		{
-			url2 = url;
+			fullUrl = url;
 		}
 		
-		return url2;
+		return fullUrl;
 	}
 	private string RemoveDotDot(string str)
 	{
