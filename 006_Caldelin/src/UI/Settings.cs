@@ -151,8 +151,7 @@ namespace Caldelin.UI
                 if (!Thread.CurrentThread.CurrentUICulture.Equals(entry.Culture))
                 {
                     Thread.CurrentThread.CurrentUICulture = entry.Culture;
-                    IAppConfig appconfig = ConfigurationManager.AppConfig;
-                    appconfig.PutProperty("Locale", entry.Culture.Name);
+                    ConfigurationManager.AppConfig.PutProperty("Locale", entry.Culture.Name);
                 }
             }
         }
