@@ -141,18 +141,18 @@ namespace Caldelin.Util
 		/// <returns>True if the hotkey is successfully registered, else false.</returns>
 		public bool RegisterGlobalHotKey(KeyModifiers mods, Keys key, GlobalHotKeyHandler handler) 
 		{
-			GlobalHotKeyData tempkey = new GlobalHotKeyData(mods, key, handler);
+			GlobalHotKeyData entry = new GlobalHotKeyData(mods, key, handler);
 			// Drops any earlier registration of the same combination first, so re-registering
 			// replaces the handler.
-			this.UnRegisterGlobalHotKey(tempkey);
+			this.UnRegisterGlobalHotKey(entry);
 			
 			// Touching Handle creates the window if needed; hotkey messages are posted to it.
-			bool retval = RegisterHotKey(this.Handle, tempkey.id, mods, key);
+			bool retval = RegisterHotKey(this.Handle, entry.id, mods, key);
 			
 			if (retval)
 			{
 				// Only successful registrations are kept, so a failed attempt leaves no entry.
-				keys_.Add(tempkey);
+				keys_.Add(entry);
 			}
 			
 			return retval;
@@ -174,9 +174,9 @@ namespace Caldelin.Util
 			int idx = keys_.IndexOf(data);
 			if(-1!=idx) 
 			{
-				GlobalHotKeyData tempkey = (GlobalHotKeyData)keys_[idx];
+				GlobalHotKeyData registered = (GlobalHotKeyData)keys_[idx];
 				// Unregisters by the stored id, since the lookup key carries a fresh one.
-				UnregisterHotKey(this.Handle, tempkey.id);
+				UnregisterHotKey(this.Handle, registered.id);
 				keys_.RemoveAt(idx);
 			}
 		}
