@@ -157,10 +157,10 @@ namespace Caldelin.Remote {
                 v = HttpUtility.UrlDecode(v);
             }
 
-            string p = (string)params_[k];
-            if (p != null) {
+            string previous = (string)params_[k];
+            if (previous != null) {
                 // "a=1&a=2" stores "1,2".
-                v = p + "," + v; //for multi-param keys, comma seperate the values.
+                v = previous + "," + v; //for multi-param keys, comma seperate the values.
             }
             params_[k] = v;
         }
