@@ -557,7 +557,7 @@ namespace TIP.Cleaning {
             this.SimplifyStyleAttribute(e, cleanup);
 
             bool done = false;
-            bool isAttachmentReference = false;
+            bool unwrap = false;
 
             switch (e.tagName.ToLower()) {
             case "table":
@@ -578,7 +578,7 @@ namespace TIP.Cleaning {
                     foreach (IHTMLElement child in children) {
                         if (IsItemID(child)) {
                             done = false;
-                            isAttachmentReference = true;
+                            unwrap = true;
                         }
                     }
 
@@ -596,7 +596,7 @@ namespace TIP.Cleaning {
                 case "flash":
                 case "div":
                 case "script":
-                    isAttachmentReference = true;
+                    unwrap = true;
                     break;
 
                 case "span":
@@ -643,7 +643,7 @@ namespace TIP.Cleaning {
                     if (font.face == "" || font.face == null ||
                         font.size.ToString() == "" || font.size == null) {
                         if (!cleanup.KeepColors || (e.style.cssText == null && !this.hasAttribute(e, "color"))) {
-                            isAttachmentReference = true;
+                            unwrap = true;
                             break;
                         }
                         e.removeAttribute("face", 0);
@@ -680,12 +680,12 @@ namespace TIP.Cleaning {
                 }
             }
 
-            if (!isAttachmentReference) {
-                isAttachmentReference = this.IsAttachmentReference(e);
+            if (!unwrap) {
+                unwrap = this.IsAttachmentReference(e);
             }
 
-            if (!isAttachmentReference) {
-                isAttachmentReference = this.IsOfficeTag(e);
+            if (!unwrap) {
+                unwrap = this.IsOfficeTag(e);
             }
             bool removeNode = false;
             // Tags that are empty by nature, and table cells inside a row and table, are kept even
@@ -711,7 +711,7 @@ namespace TIP.Cleaning {
                 return;
             }
 
-            if (isAttachmentReference) {
+            if (unwrap) {
                 IHTMLDOMNode node = (IHTMLDOMNode)e;
                 // removeNode(false) drops only the tag and keeps its children in place, which
                 // unwraps containers.
