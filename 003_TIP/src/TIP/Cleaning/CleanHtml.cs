@@ -221,11 +221,11 @@ namespace TIP.Cleaning {
                 doc.body.innerHTML = doc.body.innerHTML.Replace("<o:p></o:p>", "");
                 
                 
-                IHTMLElementCollection childeren = doc.body.children as IHTMLElementCollection;
+                IHTMLElementCollection children = doc.body.children as IHTMLElementCollection;
                 // Consecutive body children whose markup contains "mso-list" form one run. The
                 // first child that lacks it closes the run. Existing OL and UL elements are
                 // skipped and neither open nor close a run.
-                foreach (IHTMLElement e in childeren) {
+                foreach (IHTMLElement e in children) {
                     if (e.tagName != "ol" && e.tagName != "OL" && e.tagName != "ul" && e.tagName != "UL") {
                         if (e.innerHTML.Contains("mso-list") && !inList) {
                             begin.Add(e);
@@ -254,10 +254,10 @@ namespace TIP.Cleaning {
                     // element is still in the document. Only after that are the originals removed.
                     begin[i].insertAdjacentHTML("beforebegin", div);
                 }
-                foreach (IHTMLElement stuff in clean) {
+                foreach (IHTMLElement original in clean) {
                     // Setting outerHTML to "" removes each original paragraph, now that a copy of
                     // it lives inside the wrapper.
-                    stuff.outerHTML = "";
+                    original.outerHTML = "";
                 }
             } catch(Exception e) {
                 e.ToString();
@@ -270,10 +270,10 @@ namespace TIP.Cleaning {
             // Only the wrappers made by PlaceDivAroundList carry this class. The first child is
             // expected to hold a paragraph whose first child holds the marker text.
             if (e.tagName.ToLower() == "div" && e.className != null && e.className == "UnorderedList") {
-                IHTMLElementCollection blah = e.children as IHTMLElementCollection;
-                if (blah != null && blah.length != 0) {
+                IHTMLElementCollection children = e.children as IHTMLElementCollection;
+                if (children != null && children.length != 0) {
                     string startValue = "";
-                    IHTMLElement div = blah.item(null, 0) as IHTMLElement;
+                    IHTMLElement div = children.item(null, 0) as IHTMLElement;
                     IHTMLElement p = (div.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
                     IHTMLElement num_text = (p.children as IHTMLElementCollection).item(null, 0) as IHTMLElement; ;
                     try {
@@ -412,9 +412,8 @@ namespace TIP.Cleaning {
             int i = 0;
             foreach (IHTMLElement span in e.children as IHTMLElementCollection) {
                 if (i == 1) { //Contains tags
-                    IHTMLElement blah = (span.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
-                    string st = blah.innerText;
-                    return st;
+                    IHTMLElement textElement = (span.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
+                    return textElement.innerText;
                 }
                 i++;
 
@@ -500,11 +499,10 @@ namespace TIP.Cleaning {
             int i = 0;
             foreach (IHTMLElement span in e.children as IHTMLElementCollection) {
                 if (i == 1) { //Contains tags
-                    IHTMLElement blah = (span.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
+                    IHTMLElement textElement = (span.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
                     // The second child of a Word list paragraph holds the item text, wrapped in
                     // one more element.
-                    string st = GetStylesTextWordList(e, ordered) + blah.innerText + "</LI>";
-                    return st;
+                    return GetStylesTextWordList(e, ordered) + textElement.innerText + "</LI>";
                 }
                 i++;
 
@@ -520,14 +518,14 @@ namespace TIP.Cleaning {
         private string GetStylesTextWordList(IHTMLElement e, bool ordered) {
             string stylesList = " style=\"";
 
-            stylesList = RecusriveFontFinder(e, stylesList);
+            stylesList = RecursiveFontFinder(e, stylesList);
 
             // The result looks like `<LI style="font-weight:bold; ">`. The style is empty when no
             // I, B or U descendants are found.
             return "<LI" + stylesList + "\">";
         }
 
-        private string RecusriveFontFinder(IHTMLElement elem, string currentState) {
+        private string RecursiveFontFinder(IHTMLElement elem, string currentState) {
             foreach (IHTMLElement e in elem.children as IHTMLElementCollection) {
 
                 // Each style is added at most once, however many matching descendants there are.
@@ -538,7 +536,7 @@ namespace TIP.Cleaning {
                 } else if (e.tagName.ToLower() == "u" && !currentState.Contains("text-decoration:underline; ")) {
                     currentState += "text-decoration:underline; ";
                 }
-                currentState = RecusriveFontFinder(e, currentState);
+                currentState = RecursiveFontFinder(e, currentState);
             }
             return currentState;
         }
@@ -661,13 +659,13 @@ namespace TIP.Cleaning {
                         IHTMLDOMNode newNode = (IHTMLDOMNode)newElement;
 
                         //Create a mshtml img element, for height and width set
-                        IHTMLImgElement test_height = (IHTMLImgElement)newElement as IHTMLImgElement;
+                        IHTMLImgElement newImg = (IHTMLImgElement)newElement;
 
                         newElement.setAttribute("src", e.getAttribute("src", 0), 0);
 
                         //Create new image with the same height and width values
-                        test_height.height = (e as IHTMLImgElement).height;
-                        test_height.width = (e as IHTMLImgElement).width;
+                        newImg.height = (e as IHTMLImgElement).height;
+                        newImg.width = (e as IHTMLImgElement).width;
 
                         srcimg.swapNode(newNode);
 
@@ -830,9 +828,9 @@ namespace TIP.Cleaning {
 
         private bool IsInsideTag(IHTMLElement e, string tagname) {
             tagname = tagname.ToLower();
-            IHTMLElement child = e;
-            while ((child = child.parentElement) != null) {
-                if (tagname == child.tagName.ToLower()) {
+            IHTMLElement ancestor = e;
+            while ((ancestor = ancestor.parentElement) != null) {
+                if (tagname == ancestor.tagName.ToLower()) {
                     return true;
                 }
             }
@@ -862,9 +860,9 @@ namespace TIP.Cleaning {
                         // "@" has no dot and parses as a positive integer. For "x@12", pid is 12.
                         // If the text does not parse, the catch returns false.
                         int index = href.IndexOf('@');
-                        string temp = href.Substring(index + 1);
-                        if (temp.IndexOf('.') == -1) {
-                            int pid = int.Parse(temp);
+                        string afterAt = href.Substring(index + 1);
+                        if (afterAt.IndexOf('.') == -1) {
+                            int pid = int.Parse(afterAt);
                             rv = pid > 0;
                         }
                     }
@@ -884,14 +882,14 @@ namespace TIP.Cleaning {
             if (children == null) {
                 return false;
             }
-            bool flag1 = false;
+            bool taken = false;
             foreach (IHTMLElement element in (IHTMLElementCollection)children) {
                 try {
                     // Nested tables are skipped and their content is not copied into the result.
                     if (element.tagName.ToLower() == "table") {
                         continue;
                     }
-                    bool flag2 = this.ConvertOneColumnTable(element.children, result, depth + 1);
+                    bool childTaken = this.ConvertOneColumnTable(element.children, result, depth + 1);
                     if (element.parentElement != null) {
                         string parentTag = element.parentElement.tagName.ToLower();
                         switch (parentTag) {
@@ -904,7 +902,7 @@ namespace TIP.Cleaning {
                         case "td":
                         case "tr":
                             string text = null;
-                            if (!(flag2 || flag1)) {
+                            if (!(childTaken || taken)) {
                                 switch (element.tagName.ToLower()) {
                                 case "caption":
                                 case "colgroup":
@@ -934,18 +932,18 @@ namespace TIP.Cleaning {
                                     }
                                     result.Append(text);
                                 }
-                                flag1 = true;
+                                taken = true;
                             }
                             break;
                         }
-                        if (flag2) {
-                            flag1 = true;
+                        if (childTaken) {
+                            taken = true;
                         }
                     }
                 } catch (Exception) {
                 }
             }
-            return flag1;
+            return taken;
         }
 
         private bool IsOneColumn(IHTMLElement e) {
