@@ -18,9 +18,9 @@ namespace TIP.Cleaning
         private int WordRowNum;
         private int WordTableNum;
 
-        public CleanWordClass(Editor b)
+        public CleanWordClass(Editor browser)
         {
-            this.browser = b;
+            this.browser = browser;
             WordColNum = -1;
             WordRowNum = -1;
             WordTableNum = 0;
@@ -64,13 +64,13 @@ namespace TIP.Cleaning
 
                         if (e.getAttribute("src", 0) != null)
                         {
-                            IHTMLElement tempelement = browser.Doc.createElement("IMG");
-                            IHTMLDOMNode newdomnode = (IHTMLDOMNode)tempelement;
+                            IHTMLElement newelement = browser.Doc.createElement("IMG");
+                            IHTMLDOMNode newdomnode = (IHTMLDOMNode)newelement;
 
-                            IHTMLImgElement newimgelement = tempelement as IHTMLImgElement;
+                            IHTMLImgElement newimgelement = newelement as IHTMLImgElement;
                             string origpath;
                             // The original source stays unless a copied file replaces it below.
-                            tempelement.setAttribute("src", e.getAttribute("src", 0), 0);
+                            newelement.setAttribute("src", e.getAttribute("src", 0), 0);
 
                             if (FromSelection == true)
                             {
@@ -90,7 +90,7 @@ namespace TIP.Cleaning
                                 {
                                     File.Copy(origpath, browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), true);
                                     browser.AttachmentControl.Attachments.Add(new Caldelin.Types.Attachment(browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), Caldelin.Types.AttachmentSource.LocalDisk));
-                                    tempelement.setAttribute("src", "file:///" + (browser.AutoSave.AutoSavePath + Path.GetFileName(origpath)).Replace("\\", "/").Replace(" ", "%20"), 0);
+                                    newelement.setAttribute("src", "file:///" + (browser.AutoSave.AutoSavePath + Path.GetFileName(origpath)).Replace("\\", "/").Replace(" ", "%20"), 0);
                                 }
                             }
                             else
@@ -102,7 +102,7 @@ namespace TIP.Cleaning
                                     {
                                         File.Copy(folderpath + origpath, browser.AutoSave.AutoSavePath + origpath, true);
                                         browser.AttachmentControl.Attachments.Add(new Caldelin.Types.Attachment(browser.AutoSave.AutoSavePath + origpath, Caldelin.Types.AttachmentSource.LocalDisk));
-                                        tempelement.setAttribute("src", browser.AutoSave.AutoSavePath + origpath, 0);
+                                        newelement.setAttribute("src", browser.AutoSave.AutoSavePath + origpath, 0);
                                     }
                                 }
                                 else if (browser.compose.pubData.Source == PublishSource.Outlook)
@@ -110,7 +110,7 @@ namespace TIP.Cleaning
                                     origpath = (e.getAttribute("src", 0) as string).Remove(0, 8).Replace("%20", " ");
                                     File.Copy(origpath, browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), true);
                                     browser.AttachmentControl.Attachments.Add(new Caldelin.Types.Attachment(browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), Caldelin.Types.AttachmentSource.Embedded));
-                                    tempelement.setAttribute("src", browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), 0);
+                                    newelement.setAttribute("src", browser.AutoSave.AutoSavePath + Path.GetFileName(origpath), 0);
                                 }
                             }
 
@@ -128,9 +128,9 @@ namespace TIP.Cleaning
 
                             try
                             {
-                                IHTMLElement ehtml22 = e.parentElement.parentElement;
+                                IHTMLElement grandparent = e.parentElement.parentElement;
 
-                                foreach (IHTMLElement subelement in (ehtml22.children as IHTMLElementCollection))
+                                foreach (IHTMLElement subelement in (grandparent.children as IHTMLElementCollection))
                                 {
                                     if (subelement.outerHTML.Contains("<v:shape"))
                                     {
@@ -138,12 +138,10 @@ namespace TIP.Cleaning
                                         {
                                             var style = subelement.style;
 
-                                            var element = (style.height as string).DeleteAfter(".");
-                                            element = element.DeleteAfter("pt");
+                                            var height = (style.height as string).DeleteAfter(".");
+                                            height = height.DeleteAfter("pt");
 
-                                            int elementint = element.ToInteger();
-
-                                            newimgelement.height = elementint;
+                                            newimgelement.height = height.ToInteger();
                                             newimgelement.width = (style.width as string).DeleteAfter(".").DeleteAfter("pt").ToInteger();
                                         }
                                         catch { }
@@ -156,7 +154,7 @@ namespace TIP.Cleaning
                             }
 
                             currentdomnode.swapNode(newdomnode);
-                            e = tempelement;
+                            e = newelement;
                         }
                         break;
                     case "td":
@@ -184,8 +182,8 @@ namespace TIP.Cleaning
                         break;
                     case "table":
                         browser.currentTable = new UI.Table.CurrentTable(e as IHTMLTable, browser);
-                        IHTMLTableRow thirdrow = browser.currentTable.GetRow(browser.currentTable.curTable, 0);
-                        browser.currentTable.curTable.cols = thirdrow.cells.length;
+                        IHTMLTableRow firstRow = browser.currentTable.GetRow(browser.currentTable.curTable, 0);
+                        browser.currentTable.curTable.cols = firstRow.cells.length;
                         e.id = "CaldelinHTMLTable" + WordTableNum.ToString();
                         WordRowNum = -1;
                         WordColNum = -1;
