@@ -125,13 +125,13 @@ namespace TIP.UI
             // Spelling items from the previous opening all carry Name "spelling". They are
             // collected first and removed afterwards, because removing them inside the indexed
             // loop would shift later items.
-            List<ToolStripItem> d = new List<ToolStripItem>();
+            List<ToolStripItem> spellingItems = new List<ToolStripItem>();
             for (int i = 0; i < compose.ctxmBrowser.Items.Count - 1; i++)
             {
                 if (compose.ctxmBrowser.Items[i].Name != null)
                 {
                     if (compose.ctxmBrowser.Items[i].Name == "spelling")
-                        d.Add(compose.ctxmBrowser.Items[i]);
+                        spellingItems.Add(compose.ctxmBrowser.Items[i]);
                 }
             }
 
@@ -139,11 +139,11 @@ namespace TIP.UI
             // returns a list.
             compose.ctxmItemArray[33].Visible = false;
 
-            foreach (var l in d)
+            foreach (var item in spellingItems)
             {
-                compose.ctxmBrowser.Items.Remove(l);
+                compose.ctxmBrowser.Items.Remove(item);
             }
-            d.Clear();
+            spellingItems.Clear();
 
             bool spellElem = false;
 
@@ -272,12 +272,12 @@ namespace TIP.UI
                     //Images and Widgets
                     else if (elemEvent.SrcElement.tagName.ToLower() == "img")
                     {
-                        IHTMLElement Imag = elemEvent.SrcElement;
+                        IHTMLElement image = elemEvent.SrcElement;
 
                         // caldelin_tokentype separates plain images ("image" or empty) from
                         // widgets (any other value); without the attribute it is an image. Item 34
                         // is hidden for widgets and item 35 for images.
-                        var caldelinType = Imag.getAttribute("caldelin_tokentype", 0) ?? "";
+                        var caldelinType = image.getAttribute("caldelin_tokentype", 0) ?? "";
 
                         if (caldelinType.ToString() != "image" && caldelinType.ToString() != "")
                         {
@@ -305,7 +305,7 @@ namespace TIP.UI
                         {
                             compose.ctxmItemArray[33].DropDown.Items.Clear();
                             compose.ctxmItemArray[33].Text = "Synonyms";
-                            List<string> theasourus = new List<string>();
+                            List<string> synonyms = new List<string>();
                             // Only one trailing mark is stripped: "word." becomes "word", but
                             // "word.)" becomes "word.".
                             if (selectedW[selectedW.Length - 1] == '!' || selectedW[selectedW.Length - 1] == '.'
@@ -318,16 +318,16 @@ namespace TIP.UI
 
                             // A null result leaves the synonyms item hidden. Entries are added
                             // disabled, so they are for reading only.
-                            theasourus = autoSpell.TheasourusSuggestions(selectedW);
-                            if (theasourus != null)
+                            synonyms = autoSpell.TheasourusSuggestions(selectedW);
+                            if (synonyms != null)
                             {
                                 compose.ctxmItemArray[33].Visible = true;
-                                foreach (string s in theasourus)
+                                foreach (string s in synonyms)
                                 {
-                                    ToolStripMenuItem index = new ToolStripMenuItem();
-                                    index.Text = s;
-                                    index.Enabled = false;
-                                    compose.ctxmItemArray[33].DropDown.Items.Add(index);
+                                    ToolStripMenuItem synonymItem = new ToolStripMenuItem();
+                                    synonymItem.Text = s;
+                                    synonymItem.Enabled = false;
+                                    compose.ctxmItemArray[33].DropDown.Items.Add(synonymItem);
                                 }
                             }
                         }
