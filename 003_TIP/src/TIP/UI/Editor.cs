@@ -360,7 +360,7 @@ namespace TIP.UI
             this.mustAutoSave = true;
 
             // Releasing Ctrl (17) ends a drag cell selection begun on mouse-down.
-            if (elemEvent.keyCode == 17) //Ctrl
+            if (elemEvent.keyCode == (int)Keys.ControlKey)
                 ClickAndDragStarted = false;
 
             IHTMLSelectionObject selectObj = Doc.selection as IHTMLSelectionObject;
@@ -390,7 +390,7 @@ namespace TIP.UI
             }
             // Not chained to the cell branch above: the caret in a cell's own text has that cell
             // as its parent, and Tab must still move from it (keypress never sees Tab).
-            if (elemEvent.keyCode == 9) // Tab
+            if (elemEvent.keyCode == (int)Keys.Tab)
             {
                 // Tab in a table moves between cells through CurrentTable; elsewhere Tab indents
                 // and Shift+Tab outdents.
@@ -401,7 +401,7 @@ namespace TIP.UI
                     Doc.execCommand(elemEvent.ShiftKey ? "Outdent" : "Indent", false, null);
             }
 
-            else if (elemEvent.keyCode == 83 && elemEvent.CtrlKey) //Save Backup
+            else if (elemEvent.keyCode == (int)Keys.S && elemEvent.CtrlKey) //Save Backup
             {
                 // Ctrl+S (key code 83) saves through the autosave menu handler, called with null
                 // sender and arguments.
