@@ -677,9 +677,9 @@ namespace TIP.UI
                 {
                     IntPtr ptr = IntPtr.Zero;
                     svc.QueryService(ref Iid_Clsids.IID_IDataObject, ref Iid_Clsids.IID_IDataObject, out ptr);
-                    object Object = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(ptr);
-                    System.Runtime.InteropServices.ComTypes.IDataObject dataobj = Object as System.Runtime.InteropServices.ComTypes.IDataObject;
-                    DataObject dataObj = new DataObject(dataobj);
+                    object comObject = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(ptr);
+                    System.Runtime.InteropServices.ComTypes.IDataObject comDataObject = comObject as System.Runtime.InteropServices.ComTypes.IDataObject;
+                    DataObject dataObj = new DataObject(comDataObject);
 
                     string[] Formats = dataObj.GetFormats(false);
                     String text = string.Empty;
@@ -1084,9 +1084,9 @@ namespace TIP.UI
             if (e == null)
             {
                 Clipboard.GetDataObject();
-                Bitmap b = (Bitmap)Clipboard.GetDataObject().GetData(DataFormats.Bitmap);
+                Bitmap bitmap = (Bitmap)Clipboard.GetDataObject().GetData(DataFormats.Bitmap);
                 // Text or HTML goes through the browser's paste event instead.
-                if (b == null)
+                if (bitmap == null)
                     return;
 
 
@@ -1111,7 +1111,7 @@ namespace TIP.UI
 
                 ImageCodecInfo[] myImageCodecInfoArray = ImageCodecInfo.GetImageEncoders();
 
-                b.Save(newFilename, myImageCodecInfoArray[4], myEncoderParameters);
+                bitmap.Save(newFilename, myImageCodecInfoArray[4], myEncoderParameters);
                 Attachment att = AttachmentControl.Attachments.Add(newFilename, AttachmentSource.UserAdded);
 
                 IHTMLElement img = Doc.createElement("IMG");
@@ -1123,9 +1123,9 @@ namespace TIP.UI
 
                 // The saved file is read back to size the element through Format.ImageSize.
                 System.Drawing.Image image = System.Drawing.Image.FromFile(newFilename);
-                double y1 = Convert.ToDouble(image.Height);
-                double x1 = Convert.ToDouble(image.Width);
-                Format.ImageSize imgSize = new Format.ImageSize(y1, x1);
+                double height = Convert.ToDouble(image.Height);
+                double width = Convert.ToDouble(image.Width);
+                Format.ImageSize imgSize = new Format.ImageSize(height, width);
 
                 imgElem.height = (int)imgSize.Height2;
                 imgElem.width = (int)imgSize.Width2;
@@ -1182,8 +1182,7 @@ namespace TIP.UI
                             // The whole global block is copied, so the string is as long as
                             // GlobalSize reports.
                             System.Runtime.InteropServices.Marshal.Copy(text, textarray, 0, (int)maxsize);
-                            string txt = System.Text.Encoding.UTF8.GetString(textarray);
-                            pasteFormat = txt;
+                            pasteFormat = System.Text.Encoding.UTF8.GetString(textarray);
                             GlobalUnlock(hglb);
                             CloseClipboard();
                         }
@@ -1221,10 +1220,8 @@ namespace TIP.UI
                 }
                 catch (Exception exception)
                 {
-                    string log = "Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
-                    + " StackTrace is: " + exception.StackTrace;
-
-                    Caldelin.DebugLog.Write(log);
+                    Caldelin.DebugLog.Write("Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
+                    + " StackTrace is: " + exception.StackTrace);
                 }
                 
 
@@ -1569,9 +1566,7 @@ namespace TIP.UI
                 selectObj = Doc.selection as IHTMLSelectionObject;
                 if (selectObj == null) return false;
 
-                var dispatch = selectObj.createRange();
-           
-                htxt = dispatch as IHTMLTxtRange;
+                htxt = selectObj.createRange() as IHTMLTxtRange;
                 if (htxt == null && selectObj.EventType != "Control") return false;
 
             }
@@ -1588,16 +1583,16 @@ namespace TIP.UI
             // taken, so the paste takes their place.
             if (!string.IsNullOrEmpty(selectObj.EventType) && (selectObj.EventType == "Control"))
             {
-                IHTMLControlRange d = selectObj.createRange() as IHTMLControlRange;
+                IHTMLControlRange controlRange = selectObj.createRange() as IHTMLControlRange;
 
-                if (d != null)
+                if (controlRange != null)
                 {
                     IHTMLElement elem = null;
 
-                    int len = d.length;
+                    int len = controlRange.length;
                     for (int i = 0; i < len; i++)
                     {
-                        elem = d.item(i);
+                        elem = controlRange.item(i);
                         if (elem != null)
                             currentTable.RemoveNode(elem, true);
                     }
@@ -1638,8 +1633,8 @@ namespace TIP.UI
             // Image.FromFile throws for a file GDI+ cannot read, which stops before anything is
             // pasted. GDI+ takes the path as it stands, so it gets this system's separators.
             System.Drawing.Image image = System.Drawing.Image.FromFile(path.Replace('\\', Path.DirectorySeparatorChar));
-            double y1 = Convert.ToDouble(image.Height);
-            double x1 = Convert.ToDouble(image.Width);
+            double height = Convert.ToDouble(image.Height);
+            double width = Convert.ToDouble(image.Width);
 
             PasteIntoSelection(img.outerHTML, img);
         }
@@ -1944,10 +1939,8 @@ namespace TIP.UI
             catch (Exception exception)
             {
                 // A failure part way through keeps the total gathered so far.
-                String log = "Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
-                    + " StackTrace is: " + exception.StackTrace;
-
-                DebugLog.Write(log);
+                DebugLog.Write("Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
+                    + " StackTrace is: " + exception.StackTrace);
             }
 
             return total;
@@ -2378,10 +2371,8 @@ namespace TIP.UI
             }
             catch (Exception exception)
             {
-                String log = "Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
-                    + " StackTrace is: " + exception.StackTrace;
-
-                DebugLog.Write(log);
+                DebugLog.Write("Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
+                    + " StackTrace is: " + exception.StackTrace);
             }
         }
 
