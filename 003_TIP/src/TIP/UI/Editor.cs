@@ -1782,12 +1782,12 @@ namespace TIP.UI
 
             if (m_pDisplayServices == null) return rval;
 
-            IHTMLElement b = Doc.body;
+            IHTMLElement body = Doc.body;
 
-            if (b == null) return rval;
+            if (body == null) return rval;
 
             m_pMarkupServices.CreateMarkupPointer(out mp);
-            mp.MoveAdjacentToElement(b, 1); //1 = afterbegin
+            mp.MoveAdjacentToElement(body, 1); //1 = afterbegin
 
             m_pDisplayServices.CreateDisplayPointer(out dp);
             // The markup pointer moves one unit per character, so the cost grows with charindex.
@@ -1856,11 +1856,11 @@ namespace TIP.UI
                 // A null range text returns 0 even when charindex was already set.
                 if (rg.text == null)
                     return 0;
-                string temp = rg.text;
+                string text = rg.text;
 
                 // Each '\r' is subtracted so a "\r\n" break counts as one position. Example: range
                 // text "ab\r\nc" is 5 long with one '\r', giving 4 before the element correction.
-                while ((lastReturn = temp.IndexOf('\r', lastReturn + 1)) != -1)
+                while ((lastReturn = text.IndexOf('\r', lastReturn + 1)) != -1)
                 {
                     numOfReturns++;
                 }
@@ -1975,8 +1975,8 @@ namespace TIP.UI
 
             int lastReturn = 0;
 
-            string temp = rg.text;
-            while ((lastReturn = temp.IndexOf('\r', lastReturn + 1)) != -1)
+            string text = rg.text;
+            while ((lastReturn = text.IndexOf('\r', lastReturn + 1)) != -1)
             {
                 numOfReturns++;
             }
@@ -2510,8 +2510,7 @@ namespace TIP.UI
                 String item = entry.tagName.ToLower();
                 if (item == "p" && entry.getAttribute("caldelin_rs", 0) != null)
                 {
-                    IHTMLElement def = entry;
-                    var caldelin_rs = def.getAttribute("caldelin_rs", 0).ToString();
+                    var caldelin_rs = entry.getAttribute("caldelin_rs", 0).ToString();
                     List<String> links = new List<String>();
 
                     while (caldelin_rs.Contains("]]"))
@@ -2520,12 +2519,12 @@ namespace TIP.UI
                         caldelin_rs = caldelin_rs.Remove(0, caldelin_rs.IndexOf("]]") + 2);
                         links.Add(label);
                     }
-                    def.setAttribute("caldelin_rs", links[0], 0);
+                    entry.setAttribute("caldelin_rs", links[0], 0);
                     links.RemoveAt(0);
 
                     foreach (String link in links)
                     {
-                        foreach (IHTMLElement child in def.children as IHTMLElementCollection)
+                        foreach (IHTMLElement child in entry.children as IHTMLElementCollection)
                         {
                             if (child.tagName.ToLower() == "span")
                             {
@@ -2558,14 +2557,14 @@ namespace TIP.UI
             if (!before)
                 i += Adjacent.outerHTML.Length;
 
-            string s = this.Doc.body.innerHTML;
+            string bodyHtml = this.Doc.body.innerHTML;
 
-            string s1 = s.Insert(i, "<p>" + NewObject.outerHTML + "</p>");
+            string newBodyHtml = bodyHtml.Insert(i, "<p>" + NewObject.outerHTML + "</p>");
 
             // Replacing body.innerHTML rebuilds every element, so held references such as
             // SelectedImage or the current table no longer point into the page. CursorReset
             // restores the caret by character offset.
-            this.Doc.body.innerHTML = s1;
+            this.Doc.body.innerHTML = newBodyHtml;
             CursorReset();
         }
         #endregion HTML Adjacent
@@ -2588,9 +2587,9 @@ namespace TIP.UI
                 "<META name=GENERATOR content=\"MSHTML 8.00.6001.18943\"></HEAD>" + html + "</HTML>";
             }
             // Always writes to the same path, replacing the previous file.
-            System.IO.StreamWriter m_stream = System.IO.File.CreateText(this.compose.autoSaveClass.SaveHTMLForLoadPath);
-            m_stream.WriteLine(html);
-            m_stream.Close();
+            System.IO.StreamWriter writer = System.IO.File.CreateText(this.compose.autoSaveClass.SaveHTMLForLoadPath);
+            writer.WriteLine(html);
+            writer.Close();
 
             return this.compose.autoSaveClass.SaveHTMLForLoadPath;
         }
