@@ -170,8 +170,8 @@ namespace TIP.UI
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			// The editor's spelling and autosave timers would go on ticking on a closed document.
-			this.editor.time.Stop();
-			this.editor.ACT.Stop();
+			this.editor.autoSaveTimer.Stop();
+			this.editor.spellTimer.Stop();
 			base.OnFormClosed(e);
 		}
 

@@ -34,10 +34,10 @@ namespace TIP.UI
         public IHTMLElement SelectedImage;
         public SelectedItem selectedItem;
         public Table.CurrentTable currentTable;
-        public Timer time;
+        public Timer autoSaveTimer;
         public TIP.Spell.AutoSpell autoSpell;
         public TIP.Save.AutoSaveClass AutoSave;
-        public Timer ACT;
+        public Timer spellTimer;
         public bool mustAutoSave;
         public ProgressPanel proPanel;
         public IDisplayServices m_pDisplayServices;
@@ -86,8 +86,8 @@ namespace TIP.UI
             this.cEXWB1.Resize += new EventHandler(Browser_Resize);            
             this.GotFocus += new EventHandler(Browser_GotFocus);            
             this.cEXWB1.WBAuthenticate += new csExWB.AuthenticateEventHandler(browser_WBAuthenticate);
-            this.time = new Timer();
-            this.ACT = new Timer();
+            this.autoSaveTimer = new Timer();
+            this.spellTimer = new Timer();
             this.initTimer();
             this.autoSpell = spell;
             this.AutoSave = save;
@@ -117,8 +117,8 @@ namespace TIP.UI
             // Suppresses the browser's own menu; the WinForms menu is shown at the end instead.
             // Restarting the 250 ms spell timer delays a check while the menu opens.
             e.AllowDefault = false;
-            ACT.Stop();
-            ACT.Start();
+            spellTimer.Stop();
+            spellTimer.Start();
             bool formattingEnabled = false;
             IHTMLEventObj elemEvent = e.EventObj;
 
@@ -1649,11 +1649,11 @@ namespace TIP.UI
         {
             // Restarting both timers on every input delays them: spell checking runs 250 ms, and
             // autosave 10 s, after the last key, click or mouse-down.
-            ACT.Stop();
-            ACT.Start();
+            spellTimer.Stop();
+            spellTimer.Start();
 
-            time.Stop();
-            time.Start();
+            autoSaveTimer.Stop();
+            autoSaveTimer.Start();
         }
 
         /// <summary>
@@ -1661,23 +1661,23 @@ namespace TIP.UI
         /// </summary>
         public void initTimer()
         {
-            time.Interval = 10000;
-            time.Tick += new EventHandler(time_Tick);
+            autoSaveTimer.Interval = 10000;
+            autoSaveTimer.Tick += new EventHandler(autoSaveTimer_Tick);
 
-            ACT.Interval = 250;
-            ACT.Tick += new EventHandler(ACT_Tick);
+            spellTimer.Interval = 250;
+            spellTimer.Tick += new EventHandler(spellTimer_Tick);
         }
 
 
         /// <summary>
-        /// ACT Tick is the main spell check timer
+        /// spellTimer_Tick is the main spell check timer
         /// once it ticks it checks for spelling errors 
         /// If there are no errors then it puts the cursor back
         /// in its original place. Otherwise it stalls within
         /// AutoSpell.AutoFindMisspelledWords until the user 
         /// stops typing
         /// </summary>
-        private void ACT_Tick(object sender, EventArgs e)
+        private void spellTimer_Tick(object sender, EventArgs e)
         {
             try
             {
@@ -1697,20 +1697,20 @@ namespace TIP.UI
                         // The timer stops itself after one check, so it runs once per pause. It
                         // keeps firing every 250 ms while no parent element and range can be
                         // found.
-                        ACT.Stop();
+                        spellTimer.Stop();
                     }
                 }
             }
             catch (Exception ex)
             {
-                DebugLog.Write("Failed in Editor.ACT_TICK() \n" + ex.Message + "\n" + ex.StackTrace);
+                DebugLog.Write("Failed in Editor.spellTimer_Tick() \n" + ex.Message + "\n" + ex.StackTrace);
             }
         }
 
         /// <summary>
         /// Occurs every 10 seconds of user typing, used to save the file
         /// </summary>
-        private void time_Tick(object sender, EventArgs e)
+        private void autoSaveTimer_Tick(object sender, EventArgs e)
         {
             // The timer is not stopped here. It keeps ticking every 10 s but saves only when a
             // key-up has set mustAutoSave since the last save.
