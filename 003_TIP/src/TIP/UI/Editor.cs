@@ -71,7 +71,7 @@ namespace TIP.UI
         {
             InitializeComponent();
             this.cleanHtml = new CleanHtml(this);
-            this.Load += new EventHandler(frmHTMLeditor_Load);
+            this.Load += new EventHandler(Editor_Load);
         }
 
         /// <summary>
@@ -586,7 +586,7 @@ namespace TIP.UI
         /// Runs when the control has loaded onto the form,
         /// used to assign events to actions
         /// </summary>
-        private void frmHTMLeditor_Load(object sender, EventArgs e)
+        private void Editor_Load(object sender, EventArgs e)
         {
             // Handlers are attached here, but the document element events only start arriving once
             // DocumentComplete connects them to a loaded document.
@@ -611,8 +611,8 @@ namespace TIP.UI
 
                 cEXWB1.WBDragEnter += new WBDragEnterEventHandler(cEXWB1_WBDragEnter);
                 this.AllowDrop = true;
-                this.DragLeave += new EventHandler(frmHTMLeditor_DragLeave);
-                this.DragOver += new DragEventHandler(frmHTMLeditor_DragOver);
+                this.DragLeave += new EventHandler(Editor_DragLeave);
+                this.DragOver += new DragEventHandler(Editor_DragOver);
 
                 this.Left = 0;
                 this.Top = 0;
@@ -625,7 +625,7 @@ namespace TIP.UI
             catch (Exception x)
             {
                 // A failure is only logged; steps after the failing one are left unwired.
-                Caldelin.DebugLog.Write("Error in frmHTMLeditor_Load\r\n" + x.ToString());
+                Caldelin.DebugLog.Write("Error in Editor_Load\r\n" + x.ToString());
             }
         }
 
@@ -1027,11 +1027,11 @@ namespace TIP.UI
             m_pDisplayServices = doc4 as IDisplayServices;
         }
 
-        private void frmHTMLeditor_DragOver(object sender, DragEventArgs e)
+        private void Editor_DragOver(object sender, DragEventArgs e)
         {
         }
 
-        private void frmHTMLeditor_DragLeave(object sender, EventArgs e)
+        private void Editor_DragLeave(object sender, EventArgs e)
         {
         }
 
