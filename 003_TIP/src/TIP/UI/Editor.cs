@@ -2346,7 +2346,7 @@ namespace TIP.UI
 
         #endregion Misc
 
-        #region Consolidated From Frontdoor.cs and Compose.cs
+        #region Formatting and Reloading
 
         #region Compose Events
 
@@ -2498,8 +2498,8 @@ namespace TIP.UI
         /// </summary>
         public void FixLabelsFromEdit()
         {
-            // Each top-level P with caldelin_rs (a P without it has no labels, and reading it threw
-            // and ended the restore) is expected to hold at least one "]]". The value
+            // Each top-level P with caldelin_rs (a P without it has no labels) is expected to
+            // hold at least one "]]". The value
             // is split into pieces ending in "]]". The first piece stays on the P, and each other
             // piece fills the first empty SPAN in that P, which is then made non-editable.
             // Example: "[[a]][[b]]" leaves "[[a]]" on the P and writes "[[b]]" into the first
@@ -2671,8 +2671,8 @@ namespace TIP.UI
 
         #endregion AutoSave Backup
 
-        #endregion Consolidated From Frontdoor.cs and Compose.cs
-        #endregion
+        #endregion Font/Char Formatting
+        #endregion Formatting and Reloading
 
         #region Component Designer generated code
 
