@@ -282,11 +282,9 @@ namespace TIP.UI {
     }
     Pen SelectorPen {
       get {
-        Pen p = new Pen (
+        return new Pen (
           SelectorColor, 1
         );
-
-        return p;
       }
     }
     bool makingSelection_ = false, fuzzyOn_ = false;
@@ -588,10 +586,9 @@ namespace TIP.UI {
           Properties, "ScreenCaptureJpegQuality",
           95
         );
-        EncoderParameter param = new EncoderParameter (
+        jep.Param [0] = new EncoderParameter (
           Encoder.Quality, q
         );
-        jep.Param [0] = param;
 
         return jep;
       }
@@ -600,7 +597,6 @@ namespace TIP.UI {
     /// Returns null when no installed encoder has exactly this MIME type.
     /// </summary>
     private ImageCodecInfo GetImageCodecInfo (string mimetype) {
-      ImageCodecInfo ii = null;
       ImageCodecInfo [] codecs;
 
       codecs = ImageCodecInfo.GetImageEncoders ();
@@ -610,7 +606,7 @@ namespace TIP.UI {
         }
       }
 
-      return ii;
+      return null;
     }
 
     private void ScreenCapture_MouseDown (
