@@ -153,7 +153,7 @@ namespace TIP.Cleaning {
                 // changes the document under it.
                 do {
                     tablesChanges = 0;
-                    IHTMLElementCollection list = (IHTMLElementCollection)elem2.getElementsByTagName("table");
+                    IHTMLElementCollection list = elem2.getElementsByTagName("table");
                     foreach (IHTMLElement tableElem in list) {
 
                         // Only tables that are direct children of body are converted. The do-while
@@ -1194,7 +1194,7 @@ namespace TIP.Cleaning {
                     url != browser.Doc.location.ToString()) {
                     if (cite != null) {
                         try {
-                            IHTMLSelectionObject sel = browser.Doc.selection as IHTMLSelectionObject;
+                            IHTMLSelectionObject sel = browser.Doc.selection;
                             if (sel == null) {
                                 return "";
                             }

@@ -11,7 +11,7 @@ namespace TIP.Cleaning {
         /// src. Stops when the progress display is cancelled.
         /// </summary>
         public void DownloadImages() {
-            IHTMLElementCollection images = (IHTMLElementCollection)((IHTMLElement2)browser.Doc.body).getElementsByTagName("img");
+            IHTMLElementCollection images = ((IHTMLElement2)browser.Doc.body).getElementsByTagName("img");
             this.Progress.Progress2.Minimum = 0;
             this.Progress.Progress2.Maximum = images.length;
             this.Progress.Progress2.Value = 0;

@@ -255,7 +255,7 @@ namespace TIP.UI
                         iconStatus.UpdateMenuItems(compose.ctxmItemArray[30], "Copy");
 
                         IHTMLDOMNode fromNode = elemEvent.ToElement as IHTMLDOMNode;
-                        IHTMLSelectionObject ht = Doc.selection as IHTMLSelectionObject;
+                        IHTMLSelectionObject ht = Doc.selection;
                         // Without a selection object or text range the handler returns before the
                         // menu is shown.
                         if (ht == null) return;
@@ -363,7 +363,7 @@ namespace TIP.UI
             if (elemEvent.keyCode == (int)Keys.ControlKey)
                 ClickAndDragStarted = false;
 
-            IHTMLSelectionObject selectObj = Doc.selection as IHTMLSelectionObject;
+            IHTMLSelectionObject selectObj = Doc.selection;
             if (selectObj == null) return;
 
             IHTMLTxtRange txtRange = selectObj.createRange() as IHTMLTxtRange;
@@ -1297,7 +1297,7 @@ namespace TIP.UI
                     if (item == "head")
                     {
                         IHTMLDOMNode head = entry as IHTMLDOMNode;
-                        IHTMLStyleSheet ss = Doc.createStyleSheet("", 0) as IHTMLStyleSheet;
+                        IHTMLStyleSheet ss = Doc.createStyleSheet("", 0);
                         ss.cssText = html;
 
                         head.appendChild(ss as IHTMLDOMNode);
@@ -1471,7 +1471,7 @@ namespace TIP.UI
                         // found from the window captured at drag-enter, not from the dropped data.
                         // Any failure ends in the status message.
                         IHTMLDocument2 sourceDoc = ((SHDocVw.IWebBrowser2)PCTX.FindIE(sourceWindow.HWnd)).Document as IHTMLDocument2;
-                        IHTMLSelectionObject sourceSelection = sourceDoc.selection as IHTMLSelectionObject;
+                        IHTMLSelectionObject sourceSelection = sourceDoc.selection;
                         IHTMLTxtRange sourceRange = sourceSelection.createRange() as IHTMLTxtRange;
                         string selectedHtml = sourceRange.htmlText;
 
@@ -1563,7 +1563,7 @@ namespace TIP.UI
             {
                 if (Doc == null) return false;
 
-                selectObj = Doc.selection as IHTMLSelectionObject;
+                selectObj = Doc.selection;
                 if (selectObj == null) return false;
 
                 htxt = selectObj.createRange() as IHTMLTxtRange;
@@ -1822,7 +1822,7 @@ namespace TIP.UI
 
                 if (Doc == null) return charindex;
 
-                IHTMLSelectionObject Sel = Doc.selection as IHTMLSelectionObject;
+                IHTMLSelectionObject Sel = Doc.selection;
                 if (Sel == null) return charindex;
 
                 IHTMLTxtRange rg = Sel.createRange() as IHTMLTxtRange;
@@ -1957,7 +1957,7 @@ namespace TIP.UI
             // selection, or for an empty body.
             if (Doc == null) return 0;
 
-            IHTMLSelectionObject Sel = Doc.selection as IHTMLSelectionObject;
+            IHTMLSelectionObject Sel = Doc.selection;
             if (Sel == null) return 0;
 
             if (string.IsNullOrEmpty(Sel.EventType) || Sel.EventType.ToLower() == "control")
@@ -2055,7 +2055,7 @@ namespace TIP.UI
 
             if (elem != null)
             {
-                IHTMLSelectionObject Sel = Doc.selection as IHTMLSelectionObject;
+                IHTMLSelectionObject Sel = Doc.selection;
                 if (Sel != null)
                 {
                     IHTMLTxtRange rg = Sel.createRange() as IHTMLTxtRange;
