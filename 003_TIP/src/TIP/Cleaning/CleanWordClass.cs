@@ -211,8 +211,8 @@ namespace TIP.Cleaning
             dic.Add("”", "&rdquo;");
             dic.Add("–", "&ndash;");
 
-            foreach (string pair in dic.Keys)
-                html = html.Replace(pair, dic[pair]);
+            foreach (string key in dic.Keys)
+                html = html.Replace(key, dic[key]);
 
             return html;
         }
