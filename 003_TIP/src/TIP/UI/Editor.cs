@@ -694,8 +694,8 @@ namespace TIP.UI
                     if (Formats.Contains("LabelDataObject"))
                     {
                         e.AllowDefault = false;
-                        var lobj = dataObj.GetData("LabelDataObject") as LabelDataObject;
-                        String labelName = lobj.Label.FullName;
+                        var labelData = dataObj.GetData("LabelDataObject") as LabelDataObject;
+                        String labelName = labelData.Label.FullName;
 
                         labelName = labelName.Trim();
                         // The full name is wrapped as [[name]]. Names starting with :: or +: are
@@ -786,13 +786,13 @@ namespace TIP.UI
                     }
                     else if (Formats.Contains("AttachmentDataObject"))
                     {
-                        var aobj = dataObj.GetData("AttachmentDataObject") as TIP.Types.IAttachmentDataObject;
+                        var attachmentData = dataObj.GetData("AttachmentDataObject") as TIP.Types.IAttachmentDataObject;
 
                         // Only image extensions are inserted; anything else shows a status
                         // message. The default drop is cancelled either way.
-                        if (CheckFileIsImage(aobj.Att.Path))
+                        if (CheckFileIsImage(attachmentData.Att.Path))
                         {
-                            insertImage(aobj.Att.Path);
+                            insertImage(attachmentData.Att.Path);
                         }
                         else
                         {
@@ -821,10 +821,10 @@ namespace TIP.UI
                     }
                     else if (dataObj.ContainsFileDropList())
                     {
-                        StringCollection MyFiles = dataObj.GetFileDropList();
+                        StringCollection droppedFiles = dataObj.GetFileDropList();
                         // Only the first dropped file is used. It is copied and attached even when
                         // it is not an image; only images are also placed inline.
-                        var path = FileCopyAndAttach(MyFiles[0]);
+                        var path = FileCopyAndAttach(droppedFiles[0]);
 
                         if (CheckFileIsImage(path))
                         {
