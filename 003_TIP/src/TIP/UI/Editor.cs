@@ -255,12 +255,12 @@ namespace TIP.UI
                         iconStatus.UpdateMenuItems(compose.ctxmItemArray[30], "Copy");
 
                         IHTMLDOMNode fromNode = elemEvent.ToElement as IHTMLDOMNode;
-                        IHTMLSelectionObject ht = Doc.selection;
+                        IHTMLSelectionObject selectObj = Doc.selection;
                         // Without a selection object or text range the handler returns before the
                         // menu is shown.
-                        if (ht == null) return;
+                        if (selectObj == null) return;
 
-                        IHTMLTxtRange htxt = ht.createRange() as IHTMLTxtRange;
+                        IHTMLTxtRange htxt = selectObj.createRange() as IHTMLTxtRange;
                         if (htxt == null) return;
 
                         IHTMLElement el = htxt.parentElement();
