@@ -34,10 +34,10 @@ namespace TIP.UI
         public IHTMLElement SelectedImage;
         public SelectedItem selectedItem;
         public Table.CurrentTable currentTable;
-        public Timer time;
+        public Timer autoSaveTimer;
         public TIP.Spell.AutoSpell autoSpell;
         public TIP.Save.AutoSaveClass AutoSave;
-        public Timer ACT;
+        public Timer spellTimer;
         public bool mustAutoSave;
         public ProgressPanel proPanel;
         public IDisplayServices m_pDisplayServices;
@@ -71,7 +71,7 @@ namespace TIP.UI
         {
             InitializeComponent();
             this.cleanHtml = new CleanHtml(this);
-            this.Load += new EventHandler(frmHTMLeditor_Load);
+            this.Load += new EventHandler(Editor_Load);
         }
 
         /// <summary>
@@ -86,8 +86,8 @@ namespace TIP.UI
             this.cEXWB1.Resize += new EventHandler(Browser_Resize);            
             this.GotFocus += new EventHandler(Browser_GotFocus);            
             this.cEXWB1.WBAuthenticate += new csExWB.AuthenticateEventHandler(browser_WBAuthenticate);
-            this.time = new Timer();
-            this.ACT = new Timer();
+            this.autoSaveTimer = new Timer();
+            this.spellTimer = new Timer();
             this.initTimer();
             this.autoSpell = spell;
             this.AutoSave = save;
@@ -117,21 +117,21 @@ namespace TIP.UI
             // Suppresses the browser's own menu; the WinForms menu is shown at the end instead.
             // Restarting the 250 ms spell timer delays a check while the menu opens.
             e.AllowDefault = false;
-            ACT.Stop();
-            ACT.Start();
+            spellTimer.Stop();
+            spellTimer.Start();
             bool formattingEnabled = false;
             IHTMLEventObj elemEvent = e.EventObj;
 
             // Spelling items from the previous opening all carry Name "spelling". They are
             // collected first and removed afterwards, because removing them inside the indexed
             // loop would shift later items.
-            List<ToolStripItem> d = new List<ToolStripItem>();
+            List<ToolStripItem> spellingItems = new List<ToolStripItem>();
             for (int i = 0; i < compose.ctxmBrowser.Items.Count - 1; i++)
             {
                 if (compose.ctxmBrowser.Items[i].Name != null)
                 {
                     if (compose.ctxmBrowser.Items[i].Name == "spelling")
-                        d.Add(compose.ctxmBrowser.Items[i]);
+                        spellingItems.Add(compose.ctxmBrowser.Items[i]);
                 }
             }
 
@@ -139,11 +139,11 @@ namespace TIP.UI
             // returns a list.
             compose.ctxmItemArray[33].Visible = false;
 
-            foreach (var l in d)
+            foreach (var item in spellingItems)
             {
-                compose.ctxmBrowser.Items.Remove(l);
+                compose.ctxmBrowser.Items.Remove(item);
             }
-            d.Clear();
+            spellingItems.Clear();
 
             bool spellElem = false;
 
@@ -255,12 +255,12 @@ namespace TIP.UI
                         iconStatus.UpdateMenuItems(compose.ctxmItemArray[30], "Copy");
 
                         IHTMLDOMNode fromNode = elemEvent.ToElement as IHTMLDOMNode;
-                        IHTMLSelectionObject ht = Doc.selection as IHTMLSelectionObject;
+                        IHTMLSelectionObject selectObj = Doc.selection;
                         // Without a selection object or text range the handler returns before the
                         // menu is shown.
-                        if (ht == null) return;
+                        if (selectObj == null) return;
 
-                        IHTMLTxtRange htxt = ht.createRange() as IHTMLTxtRange;
+                        IHTMLTxtRange htxt = selectObj.createRange() as IHTMLTxtRange;
                         if (htxt == null) return;
 
                         IHTMLElement el = htxt.parentElement();
@@ -272,12 +272,12 @@ namespace TIP.UI
                     //Images and Widgets
                     else if (elemEvent.SrcElement.tagName.ToLower() == "img")
                     {
-                        IHTMLElement Imag = elemEvent.SrcElement;
+                        IHTMLElement image = elemEvent.SrcElement;
 
                         // caldelin_tokentype separates plain images ("image" or empty) from
                         // widgets (any other value); without the attribute it is an image. Item 34
                         // is hidden for widgets and item 35 for images.
-                        var caldelinType = Imag.getAttribute("caldelin_tokentype", 0) ?? "";
+                        var caldelinType = image.getAttribute("caldelin_tokentype", 0) ?? "";
 
                         if (caldelinType.ToString() != "image" && caldelinType.ToString() != "")
                         {
@@ -305,7 +305,7 @@ namespace TIP.UI
                         {
                             compose.ctxmItemArray[33].DropDown.Items.Clear();
                             compose.ctxmItemArray[33].Text = "Synonyms";
-                            List<string> theasourus = new List<string>();
+                            List<string> synonyms = new List<string>();
                             // Only one trailing mark is stripped: "word." becomes "word", but
                             // "word.)" becomes "word.".
                             if (selectedW[selectedW.Length - 1] == '!' || selectedW[selectedW.Length - 1] == '.'
@@ -318,16 +318,16 @@ namespace TIP.UI
 
                             // A null result leaves the synonyms item hidden. Entries are added
                             // disabled, so they are for reading only.
-                            theasourus = autoSpell.TheasourusSuggestions(selectedW);
-                            if (theasourus != null)
+                            synonyms = autoSpell.TheasourusSuggestions(selectedW);
+                            if (synonyms != null)
                             {
                                 compose.ctxmItemArray[33].Visible = true;
-                                foreach (string s in theasourus)
+                                foreach (string s in synonyms)
                                 {
-                                    ToolStripMenuItem index = new ToolStripMenuItem();
-                                    index.Text = s;
-                                    index.Enabled = false;
-                                    compose.ctxmItemArray[33].DropDown.Items.Add(index);
+                                    ToolStripMenuItem synonymItem = new ToolStripMenuItem();
+                                    synonymItem.Text = s;
+                                    synonymItem.Enabled = false;
+                                    compose.ctxmItemArray[33].DropDown.Items.Add(synonymItem);
                                 }
                             }
                         }
@@ -360,10 +360,10 @@ namespace TIP.UI
             this.mustAutoSave = true;
 
             // Releasing Ctrl (17) ends a drag cell selection begun on mouse-down.
-            if (elemEvent.keyCode == 17) //Ctrl
+            if (elemEvent.keyCode == (int)Keys.ControlKey)
                 ClickAndDragStarted = false;
 
-            IHTMLSelectionObject selectObj = Doc.selection as IHTMLSelectionObject;
+            IHTMLSelectionObject selectObj = Doc.selection;
             if (selectObj == null) return;
 
             IHTMLTxtRange txtRange = selectObj.createRange() as IHTMLTxtRange;
@@ -390,7 +390,7 @@ namespace TIP.UI
             }
             // Not chained to the cell branch above: the caret in a cell's own text has that cell
             // as its parent, and Tab must still move from it (keypress never sees Tab).
-            if (elemEvent.keyCode == 9) // Tab
+            if (elemEvent.keyCode == (int)Keys.Tab)
             {
                 // Tab in a table moves between cells through CurrentTable; elsewhere Tab indents
                 // and Shift+Tab outdents.
@@ -401,7 +401,7 @@ namespace TIP.UI
                     Doc.execCommand(elemEvent.ShiftKey ? "Outdent" : "Indent", false, null);
             }
 
-            else if (elemEvent.keyCode == 83 && elemEvent.CtrlKey) //Save Backup
+            else if (elemEvent.keyCode == (int)Keys.S && elemEvent.CtrlKey) //Save Backup
             {
                 // Ctrl+S (key code 83) saves through the autosave menu handler, called with null
                 // sender and arguments.
@@ -586,7 +586,7 @@ namespace TIP.UI
         /// Runs when the control has loaded onto the form,
         /// used to assign events to actions
         /// </summary>
-        private void frmHTMLeditor_Load(object sender, EventArgs e)
+        private void Editor_Load(object sender, EventArgs e)
         {
             // Handlers are attached here, but the document element events only start arriving once
             // DocumentComplete connects them to a loaded document.
@@ -611,8 +611,8 @@ namespace TIP.UI
 
                 cEXWB1.WBDragEnter += new WBDragEnterEventHandler(cEXWB1_WBDragEnter);
                 this.AllowDrop = true;
-                this.DragLeave += new EventHandler(frmHTMLeditor_DragLeave);
-                this.DragOver += new DragEventHandler(frmHTMLeditor_DragOver);
+                this.DragLeave += new EventHandler(Editor_DragLeave);
+                this.DragOver += new DragEventHandler(Editor_DragOver);
 
                 this.Left = 0;
                 this.Top = 0;
@@ -625,7 +625,7 @@ namespace TIP.UI
             catch (Exception x)
             {
                 // A failure is only logged; steps after the failing one are left unwired.
-                Caldelin.DebugLog.Write("Error in frmHTMLeditor_Load\r\n" + x.ToString());
+                Caldelin.DebugLog.Write("Error in Editor_Load\r\n" + x.ToString());
             }
         }
 
@@ -677,9 +677,9 @@ namespace TIP.UI
                 {
                     IntPtr ptr = IntPtr.Zero;
                     svc.QueryService(ref Iid_Clsids.IID_IDataObject, ref Iid_Clsids.IID_IDataObject, out ptr);
-                    object Object = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(ptr);
-                    System.Runtime.InteropServices.ComTypes.IDataObject dataobj = Object as System.Runtime.InteropServices.ComTypes.IDataObject;
-                    DataObject dataObj = new DataObject(dataobj);
+                    object comObject = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(ptr);
+                    System.Runtime.InteropServices.ComTypes.IDataObject comDataObject = comObject as System.Runtime.InteropServices.ComTypes.IDataObject;
+                    DataObject dataObj = new DataObject(comDataObject);
 
                     string[] Formats = dataObj.GetFormats(false);
                     String text = string.Empty;
@@ -694,8 +694,8 @@ namespace TIP.UI
                     if (Formats.Contains("LabelDataObject"))
                     {
                         e.AllowDefault = false;
-                        var lobj = dataObj.GetData("LabelDataObject") as LabelDataObject;
-                        String labelName = lobj.Label.FullName;
+                        var labelData = dataObj.GetData("LabelDataObject") as LabelDataObject;
+                        String labelName = labelData.Label.FullName;
 
                         labelName = labelName.Trim();
                         // The full name is wrapped as [[name]]. Names starting with :: or +: are
@@ -786,13 +786,13 @@ namespace TIP.UI
                     }
                     else if (Formats.Contains("AttachmentDataObject"))
                     {
-                        var aobj = dataObj.GetData("AttachmentDataObject") as TIP.Types.IAttachmentDataObject;
+                        var attachmentData = dataObj.GetData("AttachmentDataObject") as TIP.Types.IAttachmentDataObject;
 
                         // Only image extensions are inserted; anything else shows a status
                         // message. The default drop is cancelled either way.
-                        if (CheckFileIsImage(aobj.Att.Path))
+                        if (CheckFileIsImage(attachmentData.Att.Path))
                         {
-                            insertImage(aobj.Att.Path);
+                            insertImage(attachmentData.Att.Path);
                         }
                         else
                         {
@@ -821,10 +821,10 @@ namespace TIP.UI
                     }
                     else if (dataObj.ContainsFileDropList())
                     {
-                        StringCollection MyFiles = dataObj.GetFileDropList();
+                        StringCollection droppedFiles = dataObj.GetFileDropList();
                         // Only the first dropped file is used. It is copied and attached even when
                         // it is not an image; only images are also placed inline.
-                        var path = FileCopyAndAttach(MyFiles[0]);
+                        var path = FileCopyAndAttach(droppedFiles[0]);
 
                         if (CheckFileIsImage(path))
                         {
@@ -1027,11 +1027,11 @@ namespace TIP.UI
             m_pDisplayServices = doc4 as IDisplayServices;
         }
 
-        private void frmHTMLeditor_DragOver(object sender, DragEventArgs e)
+        private void Editor_DragOver(object sender, DragEventArgs e)
         {
         }
 
-        private void frmHTMLeditor_DragLeave(object sender, EventArgs e)
+        private void Editor_DragLeave(object sender, EventArgs e)
         {
         }
 
@@ -1084,9 +1084,9 @@ namespace TIP.UI
             if (e == null)
             {
                 Clipboard.GetDataObject();
-                Bitmap b = (Bitmap)Clipboard.GetDataObject().GetData(DataFormats.Bitmap);
+                Bitmap bitmap = (Bitmap)Clipboard.GetDataObject().GetData(DataFormats.Bitmap);
                 // Text or HTML goes through the browser's paste event instead.
-                if (b == null)
+                if (bitmap == null)
                     return;
 
 
@@ -1111,7 +1111,7 @@ namespace TIP.UI
 
                 ImageCodecInfo[] myImageCodecInfoArray = ImageCodecInfo.GetImageEncoders();
 
-                b.Save(newFilename, myImageCodecInfoArray[4], myEncoderParameters);
+                bitmap.Save(newFilename, myImageCodecInfoArray[4], myEncoderParameters);
                 Attachment att = AttachmentControl.Attachments.Add(newFilename, AttachmentSource.UserAdded);
 
                 IHTMLElement img = Doc.createElement("IMG");
@@ -1123,9 +1123,9 @@ namespace TIP.UI
 
                 // The saved file is read back to size the element through Format.ImageSize.
                 System.Drawing.Image image = System.Drawing.Image.FromFile(newFilename);
-                double y1 = Convert.ToDouble(image.Height);
-                double x1 = Convert.ToDouble(image.Width);
-                Format.ImageSize imgSize = new Format.ImageSize(y1, x1);
+                double height = Convert.ToDouble(image.Height);
+                double width = Convert.ToDouble(image.Width);
+                Format.ImageSize imgSize = new Format.ImageSize(height, width);
 
                 imgElem.height = (int)imgSize.Height2;
                 imgElem.width = (int)imgSize.Width2;
@@ -1182,8 +1182,7 @@ namespace TIP.UI
                             // The whole global block is copied, so the string is as long as
                             // GlobalSize reports.
                             System.Runtime.InteropServices.Marshal.Copy(text, textarray, 0, (int)maxsize);
-                            string txt = System.Text.Encoding.UTF8.GetString(textarray);
-                            pasteFormat = txt;
+                            pasteFormat = System.Text.Encoding.UTF8.GetString(textarray);
                             GlobalUnlock(hglb);
                             CloseClipboard();
                         }
@@ -1221,10 +1220,8 @@ namespace TIP.UI
                 }
                 catch (Exception exception)
                 {
-                    string log = "Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
-                    + " StackTrace is: " + exception.StackTrace;
-
-                    Caldelin.DebugLog.Write(log);
+                    Caldelin.DebugLog.Write("Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
+                    + " StackTrace is: " + exception.StackTrace);
                 }
                 
 
@@ -1300,7 +1297,7 @@ namespace TIP.UI
                     if (item == "head")
                     {
                         IHTMLDOMNode head = entry as IHTMLDOMNode;
-                        IHTMLStyleSheet ss = Doc.createStyleSheet("", 0) as IHTMLStyleSheet;
+                        IHTMLStyleSheet ss = Doc.createStyleSheet("", 0);
                         ss.cssText = html;
 
                         head.appendChild(ss as IHTMLDOMNode);
@@ -1474,7 +1471,7 @@ namespace TIP.UI
                         // found from the window captured at drag-enter, not from the dropped data.
                         // Any failure ends in the status message.
                         IHTMLDocument2 sourceDoc = ((SHDocVw.IWebBrowser2)PCTX.FindIE(sourceWindow.HWnd)).Document as IHTMLDocument2;
-                        IHTMLSelectionObject sourceSelection = sourceDoc.selection as IHTMLSelectionObject;
+                        IHTMLSelectionObject sourceSelection = sourceDoc.selection;
                         IHTMLTxtRange sourceRange = sourceSelection.createRange() as IHTMLTxtRange;
                         string selectedHtml = sourceRange.htmlText;
 
@@ -1566,12 +1563,10 @@ namespace TIP.UI
             {
                 if (Doc == null) return false;
 
-                selectObj = Doc.selection as IHTMLSelectionObject;
+                selectObj = Doc.selection;
                 if (selectObj == null) return false;
 
-                var dispatch = selectObj.createRange();
-           
-                htxt = dispatch as IHTMLTxtRange;
+                htxt = selectObj.createRange() as IHTMLTxtRange;
                 if (htxt == null && selectObj.EventType != "Control") return false;
 
             }
@@ -1588,16 +1583,16 @@ namespace TIP.UI
             // taken, so the paste takes their place.
             if (!string.IsNullOrEmpty(selectObj.EventType) && (selectObj.EventType == "Control"))
             {
-                IHTMLControlRange d = selectObj.createRange() as IHTMLControlRange;
+                IHTMLControlRange controlRange = selectObj.createRange() as IHTMLControlRange;
 
-                if (d != null)
+                if (controlRange != null)
                 {
                     IHTMLElement elem = null;
 
-                    int len = d.length;
+                    int len = controlRange.length;
                     for (int i = 0; i < len; i++)
                     {
-                        elem = d.item(i);
+                        elem = controlRange.item(i);
                         if (elem != null)
                             currentTable.RemoveNode(elem, true);
                     }
@@ -1638,8 +1633,8 @@ namespace TIP.UI
             // Image.FromFile throws for a file GDI+ cannot read, which stops before anything is
             // pasted. GDI+ takes the path as it stands, so it gets this system's separators.
             System.Drawing.Image image = System.Drawing.Image.FromFile(path.Replace('\\', Path.DirectorySeparatorChar));
-            double y1 = Convert.ToDouble(image.Height);
-            double x1 = Convert.ToDouble(image.Width);
+            double height = Convert.ToDouble(image.Height);
+            double width = Convert.ToDouble(image.Width);
 
             PasteIntoSelection(img.outerHTML, img);
         }
@@ -1654,11 +1649,11 @@ namespace TIP.UI
         {
             // Restarting both timers on every input delays them: spell checking runs 250 ms, and
             // autosave 10 s, after the last key, click or mouse-down.
-            ACT.Stop();
-            ACT.Start();
+            spellTimer.Stop();
+            spellTimer.Start();
 
-            time.Stop();
-            time.Start();
+            autoSaveTimer.Stop();
+            autoSaveTimer.Start();
         }
 
         /// <summary>
@@ -1666,23 +1661,23 @@ namespace TIP.UI
         /// </summary>
         public void initTimer()
         {
-            time.Interval = 10000;
-            time.Tick += new EventHandler(time_Tick);
+            autoSaveTimer.Interval = 10000;
+            autoSaveTimer.Tick += new EventHandler(autoSaveTimer_Tick);
 
-            ACT.Interval = 250;
-            ACT.Tick += new EventHandler(ACT_Tick);
+            spellTimer.Interval = 250;
+            spellTimer.Tick += new EventHandler(spellTimer_Tick);
         }
 
 
         /// <summary>
-        /// ACT Tick is the main spell check timer
+        /// spellTimer_Tick is the main spell check timer
         /// once it ticks it checks for spelling errors 
         /// If there are no errors then it puts the cursor back
         /// in its original place. Otherwise it stalls within
         /// AutoSpell.AutoFindMisspelledWords until the user 
         /// stops typing
         /// </summary>
-        private void ACT_Tick(object sender, EventArgs e)
+        private void spellTimer_Tick(object sender, EventArgs e)
         {
             try
             {
@@ -1702,20 +1697,20 @@ namespace TIP.UI
                         // The timer stops itself after one check, so it runs once per pause. It
                         // keeps firing every 250 ms while no parent element and range can be
                         // found.
-                        ACT.Stop();
+                        spellTimer.Stop();
                     }
                 }
             }
             catch (Exception ex)
             {
-                DebugLog.Write("Failed in Editor.ACT_TICK() \n" + ex.Message + "\n" + ex.StackTrace);
+                DebugLog.Write("Failed in Editor.spellTimer_Tick() \n" + ex.Message + "\n" + ex.StackTrace);
             }
         }
 
         /// <summary>
         /// Occurs every 10 seconds of user typing, used to save the file
         /// </summary>
-        private void time_Tick(object sender, EventArgs e)
+        private void autoSaveTimer_Tick(object sender, EventArgs e)
         {
             // The timer is not stopped here. It keeps ticking every 10 s but saves only when a
             // key-up has set mustAutoSave since the last save.
@@ -1787,12 +1782,12 @@ namespace TIP.UI
 
             if (m_pDisplayServices == null) return rval;
 
-            IHTMLElement b = Doc.body;
+            IHTMLElement body = Doc.body;
 
-            if (b == null) return rval;
+            if (body == null) return rval;
 
             m_pMarkupServices.CreateMarkupPointer(out mp);
-            mp.MoveAdjacentToElement(b, 1); //1 = afterbegin
+            mp.MoveAdjacentToElement(body, 1); //1 = afterbegin
 
             m_pDisplayServices.CreateDisplayPointer(out dp);
             // The markup pointer moves one unit per character, so the cost grows with charindex.
@@ -1827,7 +1822,7 @@ namespace TIP.UI
 
                 if (Doc == null) return charindex;
 
-                IHTMLSelectionObject Sel = Doc.selection as IHTMLSelectionObject;
+                IHTMLSelectionObject Sel = Doc.selection;
                 if (Sel == null) return charindex;
 
                 IHTMLTxtRange rg = Sel.createRange() as IHTMLTxtRange;
@@ -1861,11 +1856,11 @@ namespace TIP.UI
                 // A null range text returns 0 even when charindex was already set.
                 if (rg.text == null)
                     return 0;
-                string temp = rg.text;
+                string text = rg.text;
 
                 // Each '\r' is subtracted so a "\r\n" break counts as one position. Example: range
                 // text "ab\r\nc" is 5 long with one '\r', giving 4 before the element correction.
-                while ((lastReturn = temp.IndexOf('\r', lastReturn + 1)) != -1)
+                while ((lastReturn = text.IndexOf('\r', lastReturn + 1)) != -1)
                 {
                     numOfReturns++;
                 }
@@ -1944,10 +1939,8 @@ namespace TIP.UI
             catch (Exception exception)
             {
                 // A failure part way through keeps the total gathered so far.
-                String log = "Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
-                    + " StackTrace is: " + exception.StackTrace;
-
-                DebugLog.Write(log);
+                DebugLog.Write("Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
+                    + " StackTrace is: " + exception.StackTrace);
             }
 
             return total;
@@ -1964,7 +1957,7 @@ namespace TIP.UI
             // selection, or for an empty body.
             if (Doc == null) return 0;
 
-            IHTMLSelectionObject Sel = Doc.selection as IHTMLSelectionObject;
+            IHTMLSelectionObject Sel = Doc.selection;
             if (Sel == null) return 0;
 
             if (string.IsNullOrEmpty(Sel.EventType) || Sel.EventType.ToLower() == "control")
@@ -1982,8 +1975,8 @@ namespace TIP.UI
 
             int lastReturn = 0;
 
-            string temp = rg.text;
-            while ((lastReturn = temp.IndexOf('\r', lastReturn + 1)) != -1)
+            string text = rg.text;
+            while ((lastReturn = text.IndexOf('\r', lastReturn + 1)) != -1)
             {
                 numOfReturns++;
             }
@@ -2062,7 +2055,7 @@ namespace TIP.UI
 
             if (elem != null)
             {
-                IHTMLSelectionObject Sel = Doc.selection as IHTMLSelectionObject;
+                IHTMLSelectionObject Sel = Doc.selection;
                 if (Sel != null)
                 {
                     IHTMLTxtRange rg = Sel.createRange() as IHTMLTxtRange;
@@ -2353,7 +2346,7 @@ namespace TIP.UI
 
         #endregion Misc
 
-        #region Consolidated From Frontdoor.cs and Compose.cs
+        #region Formatting and Reloading
 
         #region Compose Events
 
@@ -2378,10 +2371,8 @@ namespace TIP.UI
             }
             catch (Exception exception)
             {
-                String log = "Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
-                    + " StackTrace is: " + exception.StackTrace;
-
-                DebugLog.Write(log);
+                DebugLog.Write("Exception thrown: " + exception.ToString() + " Message is: " + exception.Message
+                    + " StackTrace is: " + exception.StackTrace);
             }
         }
 
@@ -2507,8 +2498,8 @@ namespace TIP.UI
         /// </summary>
         public void FixLabelsFromEdit()
         {
-            // Each top-level P with caldelin_rs (a P without it has no labels, and reading it threw
-            // and ended the restore) is expected to hold at least one "]]". The value
+            // Each top-level P with caldelin_rs (a P without it has no labels) is expected to
+            // hold at least one "]]". The value
             // is split into pieces ending in "]]". The first piece stays on the P, and each other
             // piece fills the first empty SPAN in that P, which is then made non-editable.
             // Example: "[[a]][[b]]" leaves "[[a]]" on the P and writes "[[b]]" into the first
@@ -2519,8 +2510,7 @@ namespace TIP.UI
                 String item = entry.tagName.ToLower();
                 if (item == "p" && entry.getAttribute("caldelin_rs", 0) != null)
                 {
-                    IHTMLElement def = entry;
-                    var caldelin_rs = def.getAttribute("caldelin_rs", 0).ToString();
+                    var caldelin_rs = entry.getAttribute("caldelin_rs", 0).ToString();
                     List<String> links = new List<String>();
 
                     while (caldelin_rs.Contains("]]"))
@@ -2529,12 +2519,12 @@ namespace TIP.UI
                         caldelin_rs = caldelin_rs.Remove(0, caldelin_rs.IndexOf("]]") + 2);
                         links.Add(label);
                     }
-                    def.setAttribute("caldelin_rs", links[0], 0);
+                    entry.setAttribute("caldelin_rs", links[0], 0);
                     links.RemoveAt(0);
 
                     foreach (String link in links)
                     {
-                        foreach (IHTMLElement child in def.children as IHTMLElementCollection)
+                        foreach (IHTMLElement child in entry.children as IHTMLElementCollection)
                         {
                             if (child.tagName.ToLower() == "span")
                             {
@@ -2567,14 +2557,14 @@ namespace TIP.UI
             if (!before)
                 i += Adjacent.outerHTML.Length;
 
-            string s = this.Doc.body.innerHTML;
+            string bodyHtml = this.Doc.body.innerHTML;
 
-            string s1 = s.Insert(i, "<p>" + NewObject.outerHTML + "</p>");
+            string newBodyHtml = bodyHtml.Insert(i, "<p>" + NewObject.outerHTML + "</p>");
 
             // Replacing body.innerHTML rebuilds every element, so held references such as
             // SelectedImage or the current table no longer point into the page. CursorReset
             // restores the caret by character offset.
-            this.Doc.body.innerHTML = s1;
+            this.Doc.body.innerHTML = newBodyHtml;
             CursorReset();
         }
         #endregion HTML Adjacent
@@ -2597,9 +2587,9 @@ namespace TIP.UI
                 "<META name=GENERATOR content=\"MSHTML 8.00.6001.18943\"></HEAD>" + html + "</HTML>";
             }
             // Always writes to the same path, replacing the previous file.
-            System.IO.StreamWriter m_stream = System.IO.File.CreateText(this.compose.autoSaveClass.SaveHTMLForLoadPath);
-            m_stream.WriteLine(html);
-            m_stream.Close();
+            System.IO.StreamWriter writer = System.IO.File.CreateText(this.compose.autoSaveClass.SaveHTMLForLoadPath);
+            writer.WriteLine(html);
+            writer.Close();
 
             return this.compose.autoSaveClass.SaveHTMLForLoadPath;
         }
@@ -2681,8 +2671,8 @@ namespace TIP.UI
 
         #endregion AutoSave Backup
 
-        #endregion Consolidated From Frontdoor.cs and Compose.cs
-        #endregion
+        #endregion Font/Char Formatting
+        #endregion Formatting and Reloading
 
         #region Component Designer generated code
 
