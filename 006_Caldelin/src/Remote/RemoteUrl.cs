@@ -47,21 +47,21 @@ namespace Caldelin.Remote {
             } else {
                 start += 2;
             }
-            int port = url.IndexOf(":", start);
+            int serverEnd = url.IndexOf(":", start);
             int pathStart = url.IndexOf('/', start);
             if (pathStart == -1) {
                 // With no '/' after the host, the rest of the string is the server name, path_
                 // stays null and the default port applies.
-                pathStart = port = url.Length;
+                pathStart = serverEnd = url.Length;
             }
             else {
                 int questionStart = url.IndexOf('?', pathStart);
                 // A ':' after the '/' belongs to the path or a query value, not to the host.
-                if (port > pathStart) { //ignore port if in path or params
-                    port = -1;
+                if (serverEnd > pathStart) { //ignore a colon in path or params
+                    serverEnd = -1;
                 }
-                if (port == -1) {
-                    port = pathStart;
+                if (serverEnd == -1) {
+                    serverEnd = pathStart;
                 }
                 if (questionStart == -1) {
                     questionStart = url.Length;
@@ -92,7 +92,7 @@ namespace Caldelin.Remote {
                 }
                 path_ = url.Substring(pathStart + 1, questionStart - (pathStart + 1)); //remove the '/' character
             }
-            servername_ = url.Substring(start, port - start);
+            servername_ = url.Substring(start, serverEnd - start);
             int domainStart = url.IndexOf("//", 0);
             int domainEnd = url.IndexOf("/", domainStart + 2);
             if (domainEnd == -1) { //no path: the domain runs to the end
@@ -100,10 +100,10 @@ namespace Caldelin.Remote {
             }
             domain = url.Substring(domainStart + 2, domainEnd - domainStart - 1);
             try {
-                if (port == pathStart) { //not specified
+                if (serverEnd == pathStart) { //not specified
                     port_ = -1;
                 } else {
-                    string portStr = url.Substring(port + 1, pathStart - (port + 1));
+                    string portStr = url.Substring(serverEnd + 1, pathStart - (serverEnd + 1));
                     // A port that isn't a number is reported and falls back to 443 or 80.
                     port_ = Convert.ToInt32(portStr);
                 }
