@@ -427,28 +427,28 @@ namespace TIP.Cleaning {
             IHTMLElement div = (e.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
             IHTMLElement p = (div.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
             IHTMLElement num_text = (p.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
-            string test = p.innerText;
-            test = test.RemoveLastOf(".").Trim();
-            test = test.RemoveLastOf(")").Trim();
+            string marker = p.innerText;
+            marker = marker.RemoveLastOf(".").Trim();
+            marker = marker.RemoveLastOf(")").Trim();
 
             // i, I, 1, A, a
-            if (test == "" || test.StartsWith("i")) {
+            if (marker == "" || marker.StartsWith("i")) {
                 PrevListType = "i";
                 return "i";
             }
-            if (test.StartsWith("I")) {
+            if (marker.StartsWith("I")) {
                 PrevListType = "I";
                 return "I";
             }
-            if (test.IsInteger()) {
+            if (marker.IsInteger()) {
                 PrevListType = "1";
                 return "1";
             }
-            if (test.IsAllUpperCase()) {
+            if (marker.IsAllUpperCase()) {
                 PrevListType = "A";
                 return "A";
             }
-            if (test.IsAllLowerCase()) {
+            if (marker.IsAllLowerCase()) {
                 PrevListType = "a";
                 return "a";
             }
@@ -463,28 +463,28 @@ namespace TIP.Cleaning {
                 IHTMLElement div = (e.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
                 IHTMLElement p = (div.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
                 IHTMLElement num_text = (p.children as IHTMLElementCollection).item(null, 0) as IHTMLElement;
-                string test = p.innerText;
-                test = test.RemoveLastOf(".").Trim();
-                test = test.RemoveLastOf(")").Trim();
+                string marker = p.innerText;
+                marker = marker.RemoveLastOf(".").Trim();
+                marker = marker.RemoveLastOf(")").Trim();
 
                 // i, I, 1, A, a
-                if (test == "" || test.StartsWith("i")) {
+                if (marker == "" || marker.StartsWith("i")) {
                     this.PrevListType = "<LI type='i'";
                     return "<LI type='i'";
                 }
-                if (test.StartsWith("I")) {
+                if (marker.StartsWith("I")) {
                     this.PrevListType = "<LI type='I'";
                     return "<LI type='I'";
                 }
-                if (test.IsInteger()) {
+                if (marker.IsInteger()) {
                     this.PrevListType = "<LI type='1'";
                     return "<LI type='1'";
                 }
-                if (test.IsAllUpperCase()) {
+                if (marker.IsAllUpperCase()) {
                     this.PrevListType = "<LI type='A'";
                     return "<LI type='A'";
                 }
-                if (test.IsAllLowerCase()) {
+                if (marker.IsAllLowerCase()) {
                     this.PrevListType = "<LI type='a'";
                     return "<LI type='a'";
                 }
