@@ -1646,9 +1646,9 @@ namespace TIP.Widget
 
                                             for (int i = 0; i < cb.Items.Count; i++)
                                             {
-                                                string a = (cb.Items[i] as WidgetComboItem).value;
-                                                string b = ListOfVals[location];
-                                                if (a.ToLower() == b.ToLower())
+                                                string itemValue = (cb.Items[i] as WidgetComboItem).value;
+                                                string storedValue = ListOfVals[location];
+                                                if (itemValue.ToLower() == storedValue.ToLower())
                                                 {
                                                     cb.SelectedIndex = i;
                                                 }
