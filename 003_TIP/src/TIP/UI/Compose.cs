@@ -433,8 +433,8 @@ namespace TIP.UI
 				ImageSize size = new ImageSize(img.height, img.width);
 				if (size.ShowDialog(this) == DialogResult.OK)
 				{
-					img.height = (int)size.Height2;
-					img.width = (int)size.Width2;
+					img.height = (int)size.ImageHeight;
+					img.width = (int)size.ImageWidth;
 				}
 			}
 			else

@@ -1127,8 +1127,8 @@ namespace TIP.UI
                 double width = Convert.ToDouble(image.Width);
                 Format.ImageSize imgSize = new Format.ImageSize(height, width);
 
-                imgElem.height = (int)imgSize.Height2;
-                imgElem.width = (int)imgSize.Width2;
+                imgElem.height = (int)imgSize.ImageHeight;
+                imgElem.width = (int)imgSize.ImageWidth;
 
                 // Where the image goes depends on the selection: into the table cell, as a new
                 // paragraph after the selected image, or at the caret.

@@ -220,7 +220,7 @@ namespace TIP.UI.Format
             }
         }
 
-        public double Height2
+        public double ImageHeight
         {
             get
             {
@@ -228,7 +228,7 @@ namespace TIP.UI.Format
                 return HeightBox.Text == "" ? initHeight : Convert.ToDouble(HeightBox.Text);
             }
         }
-        public double Width2
+        public double ImageWidth
         {
             get {
                 return widthBox.Text == "" ? initWidth : Convert.ToDouble(widthBox.Text);
