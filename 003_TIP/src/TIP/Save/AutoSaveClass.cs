@@ -280,7 +280,7 @@ namespace TIP.Save
                 }
 
                 string folderName;
-                folderName = (DateTime.Now.Month + "-" + DateTime.Now.Day + "-" + DateTime.Now.Year).ToString();
+                folderName = DateTime.Now.Month + "-" + DateTime.Now.Day + "-" + DateTime.Now.Year;
                 AutoSavePath_ = folderName;
 
                 int index = 1;
