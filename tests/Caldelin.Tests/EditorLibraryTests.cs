@@ -19,6 +19,7 @@ namespace Caldelin.Tests
 
         Compose Open()
         {
+            OutFolder.BesideProgram("SpellCheck");
             Compose c = new Compose(fixture.AddServer("alice", "wonderland"), null, null);
             c.SCLoad();
             c.Show();
